@@ -1,0 +1,9 @@
+namespace com.sytelor
+{
+	public class OfficialInfoRequestModel : RequestModel
+	{
+		public OfficialInfoRequestModel ()
+		{
+		}
+	}
+}

@@ -1,0 +1,12 @@
+namespace com.sytelor
+{
+	public class OfficialResourceDirRequestModel : RequestModel
+	{
+		public string device;
+		
+		public OfficialResourceDirRequestModel ()
+		{
+			device = SystemInfoUtility.DeviceType;
+		}
+	}
+}

@@ -1,0 +1,12 @@
+namespace com.sytelor
+{
+	public class OfficialTryoutApplyResponseModel : ResponseModel
+	{
+		public string tryout_name;
+		
+		public OfficialTryoutApplyResponseModel ()
+		{
+			isWriteToCache = false;
+		}
+	}
+}

@@ -1,0 +1,12 @@
+namespace com.sytelor
+{
+	public class PanoramaDeleteResponseModel : ResponseModel
+	{
+		public bool status;
+		
+		public PanoramaDeleteResponseModel ()
+		{
+			isWriteToCache = false;
+		}
+	}
+}
