@@ -1,0 +1,195 @@
+// Stand-in for the Unity player's input and frame loop: runs the commands of shared/DESIGN.md ("The player")
+// against the game's objects and prints what they show. The tests drive the game through the same class.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Player
+{
+    public class Driver
+    {
+        readonly TextWriter output;
+        public Driver(TextWriter output) { this.output = output; }
+
+        // Registers the scenes, loads scene 0 and lets it start.
+        public void Start()
+        {
+            Scenes.Register();
+            if (SceneManager.BuildList.Count == 0)
+            {
+                output.WriteLine("no scenes are registered yet");
+                return;
+            }
+            SceneManager.LoadScene(0);
+            Frames(2);
+        }
+
+        public int Run(TextReader input)
+        {
+            string line;
+            while ((line = input.ReadLine()) != null)
+            {
+                line = line.Trim();
+                if (line.Length == 0 || line.StartsWith("#")) continue;
+                output.WriteLine("> " + line);
+                try
+                {
+                    if (!Do(line)) return 0;
+                }
+                catch (Exception e) when (e is ArgumentException || e is FormatException)
+                {
+                    output.WriteLine("error: " + e.Message);
+                }
+            }
+            return 0;
+        }
+
+        public void Frames(int count) { for (int i = 0; i < count; i++) EngineLoop.Frame(); }
+
+        // Runs for that many game seconds, paced to real time, as a person would wait.
+        public void Wait(float seconds)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            float start = Time.time;
+            while (Time.time - start < seconds)
+            {
+                EngineLoop.Frame();
+                int ahead = (int)((Time.time - start) * 1000 - clock.ElapsedMilliseconds);
+                if (ahead > 0) Thread.Sleep(ahead);
+            }
+        }
+
+        // Runs until no request or download is pending (at most two minutes), then a few frames more.
+        public void WaitIdle()
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            do
+            {
+                EngineLoop.Frame();
+                if (EngineLoop.Pending > 0) Thread.Sleep(5);
+            }
+            while (EngineLoop.Pending > 0 && clock.Elapsed.TotalSeconds < 120);
+            Frames(3);
+        }
+
+        // One command line; false on quit.
+        public bool Do(string line)
+        {
+            List<string> a = Split(line);
+            switch (a[0])
+            {
+                case "click": UICamera.Click(Find(a[1])); break;
+                case "type":
+                    GameObject field = Find(a[1]);
+                    if (UICamera.selectedObject != field) UICamera.Click(field);
+                    EngineLoop.Frame();
+                    Input.inputString = a.Count > 2 ? a[2] : "";
+                    break;
+                case "submit":
+                    GameObject target = Find(a[1]);
+                    if (UICamera.selectedObject != target) UICamera.Click(target);
+                    EngineLoop.Frame();
+                    Input.PressKey(KeyCode.Return);
+                    break;
+                case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), a[1])); break;
+                case "drag": UICamera.Drag(Find(a[1]), new Vector2(Number(a[2]), Number(a[3]))); break;
+                case "scroll":
+                    Input.SetAxis("Mouse ScrollWheel", Number(a[1]));
+                    if (UICamera.hoveredObject != null) UICamera.Scroll(UICamera.hoveredObject, Number(a[1]));
+                    break;
+                case "wait":
+                    if (a.Count > 1) Wait(Number(a[1]));
+                    else WaitIdle();
+                    return true;
+                case "show": output.Write(Show(a.Count > 1 ? Find(a[1]) : null)); return true;
+                case "quit": return false;
+                default: throw new ArgumentException("unknown command " + a[0]);
+            }
+            EngineLoop.Frame();
+            return true;
+        }
+
+        static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+        static List<string> Split(string line)
+        {
+            var parts = new List<string>();
+            int i = 0;
+            while (i < line.Length)
+            {
+                if (char.IsWhiteSpace(line[i])) { i++; continue; }
+                int start = i;
+                if (line[i] == '"')
+                {
+                    int end = line.IndexOf('"', i + 1);
+                    if (end < 0) end = line.Length;
+                    parts.Add(line.Substring(i + 1, end - i - 1));
+                    i = end + 1;
+                    continue;
+                }
+                // The text of "type" runs to the end of the line.
+                if (parts.Count == 2 && parts[0] == "type") { parts.Add(line.Substring(i)); break; }
+                while (i < line.Length && !char.IsWhiteSpace(line[i])) i++;
+                parts.Add(line.Substring(start, i - start));
+            }
+            return parts;
+        }
+
+        static IEnumerable<Transform> Walk(Transform t)
+        {
+            yield return t;
+            foreach (Transform child in t)
+                if (child.gameObject.activeSelf)
+                    foreach (Transform d in Walk(child)) yield return d;
+        }
+
+        static IEnumerable<GameObject> Roots()
+        {
+            return UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).Select(t => t.gameObject);
+        }
+
+        // An object's name (the first active match) or a path A/B/C.
+        public GameObject Find(string name)
+        {
+            string[] parts = name.Split('/');
+            foreach (GameObject root in Roots())
+                foreach (Transform t in Walk(root.transform).Where(t => t.name == parts[0]))
+                {
+                    Transform found = parts.Length == 1 ? t : t.Find(string.Join("/", parts.Skip(1)));
+                    if (found != null && found.gameObject.activeInHierarchy) return found.gameObject;
+                }
+            throw new ArgumentException("no active object " + name);
+        }
+
+        // Each active object under root (or every scene), with what it shows.
+        public string Show(GameObject root)
+        {
+            var sb = new StringBuilder();
+            foreach (GameObject r in root == null ? Roots() : new[] { root }) Describe(sb, r.transform, 0);
+            return sb.ToString();
+        }
+
+        static void Describe(StringBuilder sb, Transform t, int depth)
+        {
+            sb.Append(new string(' ', depth * 2)).Append(t.name);
+            GameObject go = t.gameObject;
+            UIInput input = go.GetComponent<UIInput>();
+            if (input != null) sb.Append(" input=\"").Append(input.value).Append('"');
+            else if (go.GetComponent<UILabel>() is UILabel label && label.enabled) sb.Append(" label=\"").Append(label.text).Append('"');
+            if (go.GetComponent<UIToggle>() is UIToggle toggle) sb.Append(toggle.value ? " [on]" : " [off]");
+            if (go.GetComponent<UITexture>() is UITexture tex && tex.mainTexture != null)
+                sb.Append(" texture=").Append(tex.mainTexture.width).Append('x').Append(tex.mainTexture.height);
+            if (go.GetComponent<Renderer>() is Renderer renderer && renderer.material != null)
+                sb.Append(" shader=").Append(renderer.material.shader == null ? "none" : renderer.material.shader.name);
+            sb.Append('\n');
+            foreach (Transform child in t)
+                if (child.gameObject.activeSelf) Describe(sb, child, depth + 1);
+        }
+    }
+}

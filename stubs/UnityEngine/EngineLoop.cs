@@ -1,0 +1,165 @@
+// Stand-in for the Unity engine's player loop: lifecycle calls in Unity's order, coroutines, Invoke, and
+// destruction at the end of the frame. The player (stubs/Player) and the tests drive it with Frame().
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public static class EngineLoop
+    {
+        static readonly List<Behaviour> toStart = new List<Behaviour>();
+        static readonly List<Object> toDestroy = new List<Object>();
+        static readonly List<Action> endOfFrame = new List<Action>();
+        static readonly List<(float at, Action act)> timers = new List<(float, Action)>();
+        static readonly List<(MonoBehaviour mb, string name, float at, float repeat)> invokes = new List<(MonoBehaviour, string, float, float)>();
+
+        // Work in flight outside the frame (HTTP requests, downloads); the player's "wait" runs until it is 0.
+        public static int Pending;
+
+        internal static void Call(Behaviour b, string method)
+        {
+            if (b is MonoBehaviour) Messages.Invoke(b, method, null, false);
+        }
+
+        internal static void Activate(GameObject go)
+        {
+            if (!go.activeInHierarchy || SceneManagement.SceneManager.IsBuilding) return;
+            foreach (Component c in go.components.ToList()) ActivateComponent(c);
+            foreach (Transform child in go.transform.children.ToList())
+                if (child.gameObject.activeSelf && !child.gameObject.destroyed) Activate(child.gameObject);
+        }
+
+        internal static void ActivateComponent(Component c)
+        {
+            if (!(c is Behaviour b) || b.destroyed || !b.gameObject.activeInHierarchy || SceneManagement.SceneManager.IsBuilding) return;
+            if (!b.awoken)
+            {
+                b.awoken = true;
+                Call(b, "Awake");
+            }
+            if (b.enabled && !b.enableCalled && !b.destroyed && b.gameObject.activeInHierarchy)
+            {
+                b.enableCalled = true;
+                Call(b, "OnEnable");
+                if (!b.started && !toStart.Contains(b)) toStart.Add(b);
+            }
+        }
+
+        internal static void DisableComponent(Component c)
+        {
+            if (!(c is Behaviour b) || !b.enableCalled) return;
+            b.enableCalled = false;
+            Call(b, "OnDisable");
+        }
+
+        internal static void Deactivate(GameObject go) { Deactivate(go, true); }
+        internal static void Deactivate(GameObject go, bool recurse)
+        {
+            foreach (Component c in go.components.ToList())
+            {
+                DisableComponent(c);
+                if (c is MonoBehaviour mb) mb.StopAllCoroutines();
+            }
+            if (recurse)
+                foreach (Transform child in go.transform.children.ToList())
+                    if (child.gameObject.activeSelf) Deactivate(child.gameObject, true);
+        }
+
+        internal static void DestroyComponent(Component c, bool detach)
+        {
+            if (c.destroyed) return;
+            if (c is Transform && detach) { c.gameObject.DestroyNow(); return; }
+            DisableComponent(c);
+            if (c is MonoBehaviour mb)
+            {
+                mb.StopAllCoroutines();
+                CancelInvoke(mb, null);
+                if (mb.awoken) Call(mb, "OnDestroy");
+            }
+            c.destroyed = true;
+            if (detach) c.gameObject.components.Remove(c);
+        }
+
+        internal static void QueueDestroy(Object o) { if (!toDestroy.Contains(o)) toDestroy.Add(o); }
+        internal static void Later(float seconds, Action act) { timers.Add((Time.time + seconds, act)); }
+        internal static void AtEndOfFrame(Action act) { endOfFrame.Add(act); }
+
+        internal static void AddInvoke(MonoBehaviour mb, string name, float time, float repeat) { invokes.Add((mb, name, Time.time + time, repeat)); }
+        internal static void CancelInvoke(MonoBehaviour mb, string name) { invokes.RemoveAll(i => i.mb == (object)mb && (name == null || i.name == name)); }
+        internal static bool IsInvoking(MonoBehaviour mb, string name) { return invokes.Any(i => i.mb == (object)mb && (name == null || i.name == name)); }
+
+        static IEnumerable<MonoBehaviour> Running()
+        {
+            return GameObject.Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>())
+                .Where(b => !b.destroyed && b.enabled && b.started).ToList();
+        }
+
+        // One frame: Start, Update, timers and Invoke, coroutines, LateUpdate, end-of-frame coroutines, destruction,
+        // then scene loads; then time moves on by one step.
+        public static void Frame()
+        {
+            Time.BeginFrame();
+            while (toStart.Count > 0)
+            {
+                Behaviour b = toStart[0];
+                toStart.RemoveAt(0);
+                if (b.destroyed || b.started || !b.isActiveAndEnabled) continue;
+                b.started = true;
+                Call(b, "Start");
+            }
+            foreach (MonoBehaviour b in Running()) if (b.isActiveAndEnabled && !b.destroyed) Call(b, "Update");
+            foreach (var t in timers.Where(t => t.at <= Time.time).ToList())
+            {
+                timers.Remove(t);
+                t.act();
+            }
+            foreach (var i in invokes.Where(i => i.at <= Time.time).ToList())
+            {
+                invokes.Remove(i);
+                if (i.mb == null) continue;
+                if (i.repeat >= 0) invokes.Add((i.mb, i.name, Time.time + Math.Max(i.repeat, Time.deltaTime), i.repeat));
+                Messages.Invoke(i.mb, i.name, null, false);
+            }
+            StepCoroutines(false);
+            foreach (MonoBehaviour b in Running()) if (b.isActiveAndEnabled && !b.destroyed) Call(b, "LateUpdate");
+            StepCoroutines(true);
+            foreach (Action a in endOfFrame.ToList()) { endOfFrame.Remove(a); a(); }
+            while (toDestroy.Count > 0)
+            {
+                Object o = toDestroy[0];
+                toDestroy.RemoveAt(0);
+                if (o) o.DestroyNow();
+            }
+            SceneManagement.SceneManager.ProcessLoads();
+            Input.EndFrame();
+            Time.EndFrame();
+        }
+
+        static void StepCoroutines(bool endOfFrameOnes)
+        {
+            var all = GameObject.Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>())
+                .SelectMany(b => b.routines).ToList();
+            foreach (Coroutine c in all)
+                if (!c.done && c.AtEndOfFrame == endOfFrameOnes && c.Ready && (endOfFrameOnes || c.lastFrame != Time.frameCount)) c.Step();
+        }
+
+        // Ends everything: every object is destroyed and the engine's state starts again (used between tests).
+        public static void Reset()
+        {
+            foreach (GameObject go in GameObject.Live()) if (go.transform.parent == null) go.DestroyNow();
+            GameObject.ForgetAll();
+            toStart.Clear();
+            toDestroy.Clear();
+            endOfFrame.Clear();
+            timers.Clear();
+            invokes.Clear();
+            Pending = 0;
+            Time.Reset();
+            Input.EndFrame();
+            Resources.ClearCache();
+            PlayerPrefs.Reload();
+            SceneManagement.SceneManager.Reset();
+        }
+    }
+}
