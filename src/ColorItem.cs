@@ -1,5 +1,6 @@
 using UnityEngine;
 using com.sytelor;
+using UIFrameWork;
 
 /// <summary>
 /// Only exposes its sprite colour; clicking does nothing.

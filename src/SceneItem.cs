@@ -1,5 +1,6 @@
 using UnityEngine;
 using com.sytelor;
+using UIFrameWork;
 
 public class SceneItem : MonoBehaviour {
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UIFrameWork;
-using UIFrameWork.Extension;
 using com.sytelor;
 
 /// <summary>

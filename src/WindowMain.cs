@@ -641,9 +641,9 @@ public class WindowMain : BaseWindow {
         // closing.
         AppConfig.CurrentRoomSceneInstance.Close(() => {
             
-            // The next window depends on the home category: the hot pictures list is refreshed on
-            // the home window, and every other category returns to the house type window.
-            if (WindowHome.Instance.CurrentSceneCategory == RoomSceneCategory.HotPic) {
+            // The next window depends on the home category: a room opened straight from Home goes
+            // back to the home window, and every other category returns to the house type window.
+            if (WindowHome.Instance.CurrentSceneCategory == SceneCategory.Universal) {
 	            WindowManager.Instance.CreatWindow(WindowID.WindowID_Home);
 	            WindowHome.Instance.Refresh();
             }

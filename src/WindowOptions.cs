@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using UIFrameWork;
-using UIFrameWork.Extension;
 using com.sytelor;
 
 public class WindowOptions : BaseWindow

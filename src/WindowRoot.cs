@@ -1,4 +1,5 @@
 using com.sytelor;
+using UIFrameWork;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -100,10 +101,10 @@ public class WindowRoot : MonoBehaviour
                 // empty.
                 if (!string.IsNullOrEmpty(tokenKV.Value.errmsg))
                 {
-                    PopupsManager.ShowAlert(tokenKV.Value.errmsg, "知道了");
+                    PopupsManager.ShowAlert(tokenKV.Value.errmsg, "知道了", null);
                 } else
                 {
-                    PopupsManager.ShowAlert(Configuration.Prompts[PromptID.FailureLogin], "知道了");
+                    PopupsManager.ShowAlert(Configuration.Prompts[PromptID.FailureLogin], "知道了", null);
                 }
             }
         });

@@ -4,17 +4,6 @@ using UIFrameWork;
 using com.sytelor;
 using Object = UnityEngine.Object;
 /// <summary>
-/// Share targets passed from WindowShare to CatchPicture; the first case hands the texture to the
-/// album, the others hand the saved file path to the share call.
-/// </summary>
-public enum ShareType
-{
-    ToAlbum,
-    ToWeChatFriend,
-    ToWeChatMoment,
-    ToQQ,
-}
-/// <summary>
 /// Previews the room scheme screenshot with one detail item per shown batch, and captures the
 /// region that WindowShare asks for.
 /// </summary>

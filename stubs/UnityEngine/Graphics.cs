@@ -1,7 +1,9 @@
 // Stand-in for the Unity engine (UnityEngine.dll): textures, materials, shaders, renderers, colliders and cameras.
-// Nothing is drawn.
+// Nothing is drawn. A material is a property bag; a shader is a name with the property names that
+// Resources/Shaders.txt lists for it ("Shader/Name: _Prop1 _Prop2").
 using System;
 using System.Collections.Generic;
+using System.IO;
 
 namespace UnityEngine
 {
@@ -19,32 +21,77 @@ namespace UnityEngine
         public float mipMapBias;
     }
 
-    public class Texture2D : Texture
-    {
-        public TextureFormat format = TextureFormat.RGBA32;
-        public bool mipmap;
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false) { }
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap)
-        {
-            this.width = width;
-            this.height = height;
-            this.format = format;
-            this.mipmap = mipmap;
-        }
-    }
-
     public class Shader : Object
     {
-        public static Shader Find(string name) { return new Shader { name = name }; }
+        static Dictionary<string, Shader> shaders;
+        static readonly Dictionary<string, float> globalFloats = new Dictionary<string, float>();
+        internal HashSet<string> properties;
+
+        // Null for a name the list does not hold, as Unity gives for a shader that is not in the build.
+        public static Shader Find(string name)
+        {
+            if (shaders == null)
+            {
+                shaders = new Dictionary<string, Shader>();
+                foreach (string line in File.ReadAllLines(Path.Combine(Resources.Root, "Shaders.txt")))
+                {
+                    int colon = line.IndexOf(':');
+                    if (colon < 0 || line.StartsWith("#")) continue;
+                    string n = line.Substring(0, colon).Trim();
+                    shaders[n] = new Shader { name = n, properties = new HashSet<string>(line.Substring(colon + 1).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)) };
+                }
+            }
+            return shaders.TryGetValue(name, out Shader s) ? s : null;
+        }
+        public static void SetGlobalFloat(string name, float value) { globalFloats[name] = value; }
+        public static float GetGlobalFloat(string name) { return globalFloats.TryGetValue(name, out float v) ? v : 0f; }
     }
 
+    // Values are kept whether or not the shader declares them; HasProperty answers from the shader. An unset
+    // colour reads white, a texture's unset scale one and its offset zero, anything else zero.
     public class Material : Object
     {
         public Shader shader;
-        public Color color = Color.white;
-        public Texture mainTexture;
+        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+        readonly Dictionary<string, Vector4> vectors = new Dictionary<string, Vector4>();
+        readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
+        readonly Dictionary<string, Vector4> scaleOffsets = new Dictionary<string, Vector4>();
+        readonly Dictionary<string, Matrix4x4> matrices = new Dictionary<string, Matrix4x4>();
+
         public Material(Shader shader) { this.shader = shader; name = shader == null ? "" : shader.name; }
-        public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; name = source.name; }
+        public Material(Material source)
+        {
+            shader = source.shader;
+            name = source.name;
+            floats = new Dictionary<string, float>(source.floats);
+            vectors = new Dictionary<string, Vector4>(source.vectors);
+            textures = new Dictionary<string, Texture>(source.textures);
+            scaleOffsets = new Dictionary<string, Vector4>(source.scaleOffsets);
+            matrices = new Dictionary<string, Matrix4x4>(source.matrices);
+        }
+
+        public bool HasProperty(string name) { return shader != null && shader.properties.Contains(name); }
+
+        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+        public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
+        public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
+
+        public void SetFloat(string name, float value) { floats[name] = value; }
+        public float GetFloat(string name) { return floats.TryGetValue(name, out float v) ? v : 0f; }
+        public void SetColor(string name, Color value) { vectors[name] = value; }
+        public Color GetColor(string name) { return vectors.TryGetValue(name, out Vector4 v) ? (Color)v : Color.white; }
+        public void SetVector(string name, Vector4 value) { vectors[name] = value; }
+        public Vector4 GetVector(string name) { return vectors.TryGetValue(name, out Vector4 v) ? v : Vector4.zero; }
+        public void SetTexture(string name, Texture value) { textures[name] = value; }
+        public Texture GetTexture(string name) { return textures.TryGetValue(name, out Texture t) ? t : null; }
+        public void SetMatrix(string name, Matrix4x4 value) { matrices[name] = value; }
+
+        Vector4 ScaleOffset(string name) { return scaleOffsets.TryGetValue(name, out Vector4 v) ? v : new Vector4(1, 1, 0, 0); }
+        public void SetTextureScale(string name, Vector2 value) { Vector4 v = ScaleOffset(name); scaleOffsets[name] = new Vector4(value.x, value.y, v.z, v.w); }
+        public Vector2 GetTextureScale(string name) { Vector4 v = ScaleOffset(name); return new Vector2(v.x, v.y); }
+        public void SetTextureOffset(string name, Vector2 value) { Vector4 v = ScaleOffset(name); scaleOffsets[name] = new Vector4(v.x, v.y, value.x, value.y); }
+        public Vector2 GetTextureOffset(string name) { Vector4 v = ScaleOffset(name); return new Vector2(v.z, v.w); }
     }
 
     public class Collider : Component
@@ -57,6 +104,8 @@ namespace UnityEngine
         public Vector3 center;
         public Vector3 size = Vector3.one;
     }
+    public class MeshCollider : Collider { }
+    public class MeshFilter : Component { }
     public class Collider2D : Behaviour { }
     public class BoxCollider2D : Collider2D
     {
@@ -68,9 +117,15 @@ namespace UnityEngine
         public bool enabled = true;
         public Material material;
         public Material sharedMaterial { get { return material; } set { material = value; } }
+        public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
     }
 
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+    public class GUITexture : Behaviour
+    {
+        public Color color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
+    }
+
+    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Color = 2, Depth = 3, Nothing = 4 }
 
     public class Camera : Behaviour
     {
@@ -92,5 +147,13 @@ namespace UnityEngine
         public Vector3 WorldToViewportPoint(Vector3 p) { Vector3 s = WorldToScreenPoint(p); return new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z); }
         public Vector3 ViewportToWorldPoint(Vector3 p) { return ScreenToWorldPoint(new Vector3(p.x * pixelWidth, p.y * pixelHeight, p.z)); }
         public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / pixelWidth, p.y / pixelHeight, p.z); }
+        public Ray ScreenPointToRay(Vector3 p) { return new Ray(transform.position, transform.forward); }
+
+        public RenderTexture targetTexture;
+        // Draws nothing: the target is only cleared, to the background colour when the camera clears to one.
+        public void Render()
+        {
+            if (targetTexture != null && (clearFlags == CameraClearFlags.SolidColor || clearFlags == CameraClearFlags.Skybox)) targetTexture.cleared = backgroundColor;
+        }
     }
 }

@@ -130,6 +130,9 @@ namespace UnityEngine
                 foreach (object o in array) list.Add(o);
                 return list;
             }
+            // A quoted shader name gives that shader, or for a material a new material with it.
+            if (type == typeof(Shader) && s.StartsWith("\"")) return Shader.Find(Unquote(s));
+            if (type == typeof(Material) && s.StartsWith("\"")) return new Material(Shader.Find(Unquote(s)));
             if (typeof(Object).IsAssignableFrom(type))
             {
                 bool wantsObject = typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject);

@@ -34,6 +34,8 @@ namespace UnityEngine
             (".txt", typeof(TextAsset), (file, name) => new TextAsset(File.ReadAllBytes(file)) { name = name }),
             (".json", typeof(TextAsset), (file, name) => new TextAsset(File.ReadAllBytes(file)) { name = name }),
             (".bytes", typeof(TextAsset), (file, name) => new TextAsset(File.ReadAllBytes(file)) { name = name }),
+            (".png", typeof(Texture2D), Texture2D.FromFile),
+            (".jpg", typeof(Texture2D), Texture2D.FromFile),
         };
         internal static void AddLoader(string ext, Type type, Func<string, string, Object> load) { loaders.Add((ext, type, load)); }
 

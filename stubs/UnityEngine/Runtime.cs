@@ -144,7 +144,7 @@ namespace UnityEngine
         OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17
     }
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-    public enum SystemLanguage { Chinese = 6, English = 10, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
+    public enum SystemLanguage { Chinese = 6, English = 10, Spanish = 34, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
     public enum OperatingSystemFamily { Other, MacOSX, Windows, Linux }
 
     public static class Application
@@ -195,15 +195,17 @@ namespace UnityEngine
             Debug.Log("Application.Quit");
         }
         public static void CaptureScreenshot(string filename) { ScreenCapture.CaptureScreenshot(filename); }
+        public static void CaptureScreenshot(string filename, int superSize) { ScreenCapture.CaptureScreenshot(filename, superSize); }
     }
 
     public static partial class ScreenCapture
     {
-        static partial void Capture(string filename);
-        public static void CaptureScreenshot(string filename)
+        static partial void Capture(string filename, int superSize);
+        public static void CaptureScreenshot(string filename) { CaptureScreenshot(filename, 1); }
+        public static void CaptureScreenshot(string filename, int superSize)
         {
             Debug.Log("CaptureScreenshot: " + filename);
-            Capture(filename);
+            Capture(filename, superSize);
         }
     }
 

@@ -79,8 +79,8 @@ namespace com.sytelor {
 				return;
 			}
 
-			// rIsEnableTest switches between the test and production endpoint lists.
-			var url = AppConfig.rIsEnableTest ? "http://192.168.8.92:96/jsonapi/v1/interfaces" : "https://api.example/jsonapi/v1/interfaces";
+			// The endpoint list's address comes from the APP_SERVER setting.
+			var url = AppConfig.InterfacesUrl;
 
 			_Request<InterfacesRequestModel, InterfacesResponseModel>(
 				url,
@@ -752,9 +752,9 @@ namespace com.sytelor {
 		}
 
 		public static void OnRecordSchemeShare(string sceneID, SharePlatformType shareType, string[] productIDs, string[] areaIDs, string desc, Texture2D tex2D, Action<KeyValuePair<bool, RecordSchemeShareResponseModel>> callback) {
-			// Only the CompleteProcess share type uploads an image, as a PNG data URI; tex2D must
+			// Only the OfficialWebsite share type uploads an image, as a PNG data URI; tex2D must
 			// be non-null in that case. The other types send null.
-			var base64Image = (shareType == SharePlatformType.CompleteProcess) ? "data:image/png;base64," + CryptographyUtility.EncryptBase64(tex2D.EncodeToPNG()) : null;
+			var base64Image = (shareType == SharePlatformType.OfficialWebsite) ? "data:image/png;base64," + CryptographyUtility.EncryptBase64(tex2D.EncodeToPNG()) : null;
 			_Get((interfaces, token) => {
 				_Request<RecordSchemeShareRequestModel, RecordSchemeShareResponseModel>(
 					interfaces.record_scheme_share,

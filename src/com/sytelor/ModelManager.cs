@@ -23,7 +23,7 @@ namespace com.sytelor
                 {
                     AppConfig.IsLogined = true;
                     LoginInfo.Save(new LoginInfo(username, password, keepPassword));
-                    ModelInfo.OnAnalysisLogin();
+                    ModelInfo.OnAnalysisLogin(null);
                 }
                 if (callback != null)
                 {
@@ -84,7 +84,7 @@ namespace com.sytelor
             AssetUtility.ClearWebClientList();
             if (AppConfig.CurrentRoomSceneInstance != null)
             {
-                AppConfig.CurrentRoomSceneInstance.Close();
+                AppConfig.CurrentRoomSceneInstance.Close(null);
             }
         }
         #endregion
@@ -157,7 +157,7 @@ namespace com.sytelor
                     {
                         onSyncFinished();
                     }
-                    PopupsManager.ShowAlert("无法更新数据，请检查网络连接是否正常...", "知道了");
+                    PopupsManager.ShowAlert("无法更新数据，请检查网络连接是否正常...", "知道了", null);
                 }
             }, 15f));
         }

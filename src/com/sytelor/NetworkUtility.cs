@@ -12,7 +12,7 @@ namespace com.sytelor
         /// <summary>
         /// 主服务器IP
         /// </summary>
-        public const string MASTER_SERVER_IP = "202.108.22.5";
+        public static string MASTER_SERVER_IP { get { return AppConfig.ServerHost; } }
 
         /// <summary>
         /// 是否已连接网络

@@ -503,7 +503,7 @@ namespace com.sytelor
                         use_num = (int.Parse(use_num) + 1).ToString();
 
                         // 记录并上传空间分析数据
-                        ModelInfo.OnAnalysisScene(id);
+                        ModelInfo.OnAnalysisScene(id, null);
 
                         // 播放背景音乐和语音解说
                         PlayMusic(() => { Speak(); });

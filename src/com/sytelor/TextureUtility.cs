@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace com.sytelor
 {
-    public sealed class TextureUtility
+    public static class TextureUtility
     {
         #region PUBLIC
         /// <summary>
@@ -19,7 +19,15 @@ namespace com.sytelor
             return false;
         }
 
-        public static Texture2D Setting(Texture2D texture2D, bool mipmap, TextureWrapMode wrapMode)
+        /// <summary>
+        /// A copy without mipmaps that clamps.
+        /// </summary>
+        public static Texture2D Setting(Texture2D texture2D)
+        {
+            return Setting(texture2D, false, TextureWrapMode.Clamp);
+        }
+
+        public static Texture2D Setting(this Texture2D texture2D, bool mipmap, TextureWrapMode wrapMode)
         {
             if (texture2D == null)
             {
