@@ -744,11 +744,11 @@ public class WindowHome : BaseWindow
     {
         if (CurrentSceneCategory == SceneCategory.Universal)
         {
-            // realIndex indexes the list of the current category directly. The city category falls
-            // in neither branch, so its items are not filled here.
+            // realIndex indexes the list of the current category directly. The city category
+            // lists house types too, so it takes the second branch.
             go.GetComponent<SceneItem>().InitRoomScene(_curRooms[realIndex], false);
         }
-        else if (CurrentSceneCategory == SceneCategory.HouseType)
+        else
         {
             go.GetComponent<SceneItem>().InitHouseTypeScene(_curHouses[realIndex], false);
         }

@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace Tests
 {
-    // Each test starts with a fresh engine and a fresh APP_DATA folder; tests run one at a time (xunit.runner.json).
+    // Each test starts as a fresh start of the app: a new engine, empty caches and a new APP_DATA folder; tests run one at a time (xunit.runner.json).
     public abstract class GameTest : IDisposable
     {
         protected readonly string DataDir = Path.Combine(Path.GetTempPath(), "showroom-test-" + Guid.NewGuid().ToString("N"));
@@ -13,6 +13,7 @@ namespace Tests
         {
             Environment.SetEnvironmentVariable("APP_DATA", DataDir);
             EngineLoop.Reset();
+            com.sytelor.ModelInfo.Clear();
         }
 
         public virtual void Dispose()

@@ -17,7 +17,6 @@ namespace Tests
 
         public PavingSchemeTests()
         {
-            ModelInfo.Clear();
             RoomSceneInfo.Clean();
             LoginInfo.Save(new LoginInfo("tester", "", false));
             File.WriteAllText(AppConfig.ServerDataDirectory + "InterfacesResponseModel.json", "{}");

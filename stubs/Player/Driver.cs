@@ -65,17 +65,21 @@ namespace Player
             }
         }
 
-        // Runs until no request or download is pending (at most two minutes), then a few frames more.
+        // Runs until no request or download has been pending for three frames (at most two minutes).
         public void WaitIdle()
         {
             var clock = System.Diagnostics.Stopwatch.StartNew();
-            do
+            int idleFrames = 0;
+            while (idleFrames < 3 && clock.Elapsed.TotalSeconds < 120)
             {
                 EngineLoop.Frame();
-                if (EngineLoop.Pending > 0) Thread.Sleep(5);
+                if (EngineLoop.Pending > 0)
+                {
+                    idleFrames = 0;
+                    Thread.Sleep(5);
+                }
+                else idleFrames++;
             }
-            while (EngineLoop.Pending > 0 && clock.Elapsed.TotalSeconds < 120);
-            Frames(3);
         }
 
         // One command line; false on quit.

@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using com.sytelor;
+using Xunit;
+
+namespace Tests
+{
+    // Logging in as WindowLogin does it: a token, then the store's info.
+    public class LoginJobTests : ServerTest
+    {
+        [Fact]
+        public void FullAccountLogsInAndGetsTheStore()
+        {
+            StoreInfoResponseModel store = null;
+            ModelManager.OnLogin("demo", "demo1234", true, token =>
+            {
+                Assert.True(token.Key);
+                ModelInfo.GetStoreInfo(kvp => store = kvp.Value, false);
+            });
+            Player.Do("wait");
+            Assert.Equal("样板展厅", store.name);
+            Assert.Equal("demo", LoginInfo.Read().Account);
+        }
+
+        [Fact]
+        public void WrongPasswordGivesTheServerMessageAndNoToken()
+        {
+            KeyValuePair<bool, TokenResponseModel> answer = default(KeyValuePair<bool, TokenResponseModel>);
+            ModelManager.OnLogin("demo", "wrong", true, token => answer = token);
+            Player.Do("wait");
+            Assert.False(answer.Key);
+            Assert.Equal("账号或密码不正确", answer.Value.errmsg);
+            Assert.Null(answer.Value.access_token);
+            Assert.Null(LoginInfo.Read());
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using System;
+using System.IO;
+using System.Linq;
+using Microsoft.AspNetCore.Builder;
+using Player;
+
+namespace Tests
+{
+    // A test against the backend stand-in: one server for the whole run, on a free loopback port, which APP_SERVER
+    // points at; the game is driven with the player's own commands.
+    public abstract class ServerTest : GameTest
+    {
+        static WebApplication server;
+        protected readonly Driver Player = new Driver(TextWriter.Null);
+
+        protected ServerTest()
+        {
+            if (server == null)
+            {
+                server = ServerApp.Build(new[] { "--urls", "http://127.0.0.1:0" });
+                server.StartAsync().Wait();
+            }
+            Environment.SetEnvironmentVariable("APP_SERVER", server.Urls.First());
+        }
+    }
+}
