@@ -190,7 +190,7 @@ public class ClientItem : MonoBehaviour
         // On mobile the shared confirm box is widened to 500 after the call prompt.
         if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
         {
-            GameUtility.FindChild(Global.PopUpWindowRoot, "ConfirmWithoutTitle").GetComponent<MessageBox>()._SetBackgroundWidth = 500;
+            GameUtility.FindChild(Global.UIRoot, "ConfirmWithoutTitle").GetComponent<MessageBox>()._SetBackgroundWidth = 500;
         }
     }
 

@@ -81,7 +81,7 @@ public class WindowAbout : BaseWindow
         // use.
         if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
         {
-            GameUtility.FindChild(Global.PopUpWindowRoot, "ConfirmWithoutTitle").GetComponent<MessageBox>()._SetBackgroundWidth= 500;
+            GameUtility.FindChild(Global.UIRoot, "ConfirmWithoutTitle").GetComponent<MessageBox>()._SetBackgroundWidth= 500;
         }
     }
 

@@ -169,11 +169,11 @@ public class WindowMerchant : BaseWindow
         else
         {
             _store.CallPhone();
-            // On phones the call confirmation is found by name under the popup root and widened to
+            // On phones the call confirmation is found by name under the UI root and widened to
             // 500; this relies on CallPhone having already created that box.
             if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
             {
-                GameObject go = GameUtility.FindChild(Global.PopUpWindowRoot, "ConfirmWithoutTitle");
+                GameObject go = GameUtility.FindChild(Global.UIRoot, "ConfirmWithoutTitle");
 			    go.GetComponent<MessageBox>()._SetBackgroundWidth = 500;
             }
         }
