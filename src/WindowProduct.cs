@@ -260,9 +260,9 @@ public class WindowProduct : BaseWindow
 			} else {
 				_collectLabel.text = Configuration.Prompts [PromptID.ToCollect];
 			}
-			// The list is refreshed only when this page was opened from the main window; isMain
+			// The list is refreshed only when opened from a favourites list (WindowID_Invaild); isMain
 			// chooses between the main window's list and the favourite window's list.
-			if (_fromWindowID == WindowID.WindowID_Main) {
+			if (_fromWindowID == WindowID.WindowID_Invaild) {
 				if (isMain) {
 					WindowMain.Instance.RefreshFavorite ();
 				} else {

@@ -1,0 +1,36 @@
+using System.Linq;
+using UIFrameWork;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    // The category picker, created as Window_Main's ProTitle_Button creates it the first time and replayed as it does
+    // later. Picking a category filters Window_Main's list, so it is not played here.
+    public class ProductCategoriesTests : ProductsTest
+    {
+        [Fact]
+        public void PickerListsTheTopCategoriesAndCloseOnlySlidesItAway()
+        {
+            LogIn();
+            WindowManager.Instance.CreatWindow(WindowID.WindowID_ProductCategories);
+            WindowProductCategories.Instance.IsMain = true;
+            Player.Do("wait 1.5");
+            Transform panel = Player.Find("ProductCategories_Bg").transform;
+            Assert.Equal(Vector3.zero, panel.localPosition);
+            Assert.Equal(new[] { "地砖", "墙砖" }, panel.GetComponentsInChildren<ProductCategoriesToggle>().Select(t => t.Categories.stc_name));
+            Assert.True(panel.GetComponentsInChildren<ProductCategoriesToggle>().All(t => t.Level == 0));
+            Assert.True(Shown("Title_Label"));
+            Assert.False(Shown("FirstCategories_Button"));
+
+            Player.Do("click Close_Button");
+            Player.Do("wait 1.5");
+            Assert.Equal(new Vector3(600, 0, 0), panel.localPosition);
+            Assert.True(Shown("Window_ProductCategories"));
+
+            WindowProductCategories.Instance.SwitchTweeners(true);
+            Player.Do("wait 1.5");
+            Assert.Equal(Vector3.zero, panel.localPosition);
+        }
+    }
+}
