@@ -47,10 +47,10 @@ namespace UnityEngine
             return root;
         }
 
-        // "[path:]Component.member value", or "Component@path.member value"
+        // "[path:]Component.member value", or "Component@path.member value"; a path with spaces is quoted.
         static void Assign(GameObject root, string line)
         {
-            int space = line.IndexOf(' ');
+            int space = line.IndexOf(' ', line.StartsWith("\"") ? line.IndexOf('"', 1) : 0);
             string lhs = line.Substring(0, space), value = line.Substring(space + 1).Trim();
             string path = null, comp, member;
             int colon = lhs.LastIndexOf(':'), at = lhs.IndexOf('@');
