@@ -195,7 +195,7 @@ public class WidthWindowMore : BaseWindow
     void OnChineseButtonClick(WindowWidget eventObj)
     {
         // Clicking the language already in use does nothing, which avoids a needless resync.
-        if (LeanLocalization.CurrentLanguage.Equals(Language.Chinese))
+        if (LeanLocalization.CurrentLanguage.Equals(Language.Chinese.ToString()))
             return;
         _englishMark.SetActive(false);
         _chineseMark.SetActive(true);
@@ -204,7 +204,7 @@ public class WidthWindowMore : BaseWindow
 
     void OnEnglishButtonClick(WindowWidget eventObj)
     {
-        if (LeanLocalization.CurrentLanguage.Equals(Language.English))
+        if (LeanLocalization.CurrentLanguage.Equals(Language.English.ToString()))
             return;
         _englishMark.SetActive(true);
         _chineseMark.SetActive(false);

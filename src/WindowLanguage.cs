@@ -65,7 +65,7 @@ public class WindowLanguage : BaseWindow
 	{
 		// Choosing the language already in use does nothing, so no sync or loading popup is
 		// triggered.
-		if(LeanLocalization.CurrentLanguage.Equals(Language.Chinese))
+		if(LeanLocalization.CurrentLanguage.Equals(Language.Chinese.ToString()))
 			return;
 		_englishMark.SetActive (false);
 		_chineseMark.SetActive (true);
@@ -74,7 +74,7 @@ public class WindowLanguage : BaseWindow
 	
 	private void OnEnglishButtonClick (WindowWidget eventObj)
 	{
-		if(LeanLocalization.CurrentLanguage.Equals(Language.English))
+		if(LeanLocalization.CurrentLanguage.Equals(Language.English.ToString()))
 			return;
 		_englishMark.SetActive (true);
 		_chineseMark.SetActive (false);

@@ -154,7 +154,6 @@ namespace UnityEngine
             endOfFrame.Clear();
             timers.Clear();
             invokes.Clear();
-            Pending = 0;
             Time.Reset();
             Input.EndFrame();
             Resources.ClearCache();
