@@ -22,5 +22,12 @@ namespace Tests
             }
             Environment.SetEnvironmentVariable("APP_SERVER", server.Urls.First());
         }
+
+        // Downloads still running finish before the engine is reset, as they would before the app is closed.
+        public override void Dispose()
+        {
+            Player.WaitIdle();
+            base.Dispose();
+        }
     }
 }
