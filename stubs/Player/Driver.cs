@@ -65,15 +65,16 @@ namespace Player
             }
         }
 
-        // Runs until no request or download has been pending for three frames (at most two minutes).
+        // Runs until no request or download has been pending or started for three frames (at most two minutes).
         public void WaitIdle()
         {
             var clock = System.Diagnostics.Stopwatch.StartNew();
             int idleFrames = 0;
             while (idleFrames < 3 && clock.Elapsed.TotalSeconds < 120)
             {
+                int started = EngineLoop.Started;
                 EngineLoop.Frame();
-                if (EngineLoop.Pending > 0)
+                if (EngineLoop.Pending > 0 || EngineLoop.Started != started)
                 {
                     idleFrames = 0;
                     Thread.Sleep(5);
@@ -103,6 +104,15 @@ namespace Player
                     break;
                 case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), a[1])); break;
                 case "drag": UICamera.Drag(Find(a[1]), new Vector2(Number(a[2]), Number(a[3]))); break;
+                case "tap3d":
+                    // The pointer on T's collider (at u v, the middle by default): pressed one frame, released the next.
+                    Physics.SetTarget(Find(a[1]).GetComponent<Collider>(), a.Count > 3 ? new Vector2(Number(a[2]), Number(a[3])) : new Vector2(0.5f, 0.5f));
+                    Input.PressKey(KeyCode.Mouse0);
+                    EngineLoop.Frame();
+                    Input.ReleaseKey(KeyCode.Mouse0);
+                    EngineLoop.Frame();
+                    Physics.SetTarget(null, Vector2.zero);
+                    break;
                 case "scroll":
                     Input.SetAxis("Mouse ScrollWheel", Number(a[1]));
                     if (UICamera.hoveredObject != null) UICamera.Scroll(UICamera.hoveredObject, Number(a[1]));

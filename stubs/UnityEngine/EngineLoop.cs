@@ -16,6 +16,9 @@ namespace UnityEngine
 
         // Work in flight outside the frame (HTTP requests, downloads); the player's "wait" runs until it is 0.
         public static int Pending;
+        // Requests started so far: one that starts and ends within a frame is never seen pending, yet its answer comes
+        // in the next frame.
+        public static int Started;
 
         internal static void Call(Behaviour b, string method)
         {

@@ -26,6 +26,7 @@ namespace UnityEngine
         {
             this.url = url;
             Interlocked.Increment(ref EngineLoop.Pending);
+            Interlocked.Increment(ref EngineLoop.Started);
             Task.Run(async () =>
             {
                 try

@@ -1,0 +1,105 @@
+using System;
+using System.Linq;
+using com.sytelor;
+using UIFrameWork;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    // The home browsing job: Window_Home shows the store's title and scenes on SceneItem tiles, searches them by name and
+    // opens Window_SceneCategories to switch between rooms and house types. Logged in through the code as WindowLogin
+    // does on success, then driven with the player's commands.
+    public class HomeJobTests : ServerTest
+    {
+        static readonly string[] Rooms = { "欧式卧室", "现代客厅" };
+
+        void OpenHome()
+        {
+            Player.Start();
+            Player.Do("wait");
+            ModelManager.OnLogin("demo", "demo1234", true, token =>
+                ModelInfo.GetStoreInfo(store =>
+                {
+                    Global.Store = store.Value;
+                    WindowManager.Instance.CreatWindow(WindowID.WindowID_Home);
+                }, false));
+            Player.Do("wait");
+        }
+
+        // The names on the shown tiles (a room's or a house's Site_Label), in code-point order.
+        string[] Tiles()
+        {
+            return Player.Find("Scenes/Content").GetComponentsInChildren<SceneItem>()
+                .Select(tile => tile.GetComponentsInChildren<UILabel>().Single(l => l.name == "Site_Label").text)
+                .OrderBy(name => name, StringComparer.Ordinal).ToArray();
+        }
+
+        // The labels of a filter group's shown options.
+        string[] Options(string group)
+        {
+            return Player.Find(group + "/Filtrates_Container").GetComponentsInChildren<FiltrateToggle>()
+                .Select(option => option.GetComponentInChildren<UILabel>().text).ToArray();
+        }
+
+        [Theory]
+        [InlineData(1920, 1080)]
+        [InlineData(2048, 1536)]
+        public void HomeShowsTheStoreTitleAndItsRoomsByName(int width, int height)
+        {
+            Screen.width = width;
+            Screen.height = height;
+            try
+            {
+                OpenHome();
+                // The sample store's title type 3 is an image with the text.
+                Assert.Equal(" 样板展厅", Player.Find("Mix_Title/Mix_Label").GetComponent<UILabel>().text);
+                Assert.Equal(Rooms, Tiles());
+            }
+            finally
+            {
+                Screen.width = 1920;
+                Screen.height = 1080;
+            }
+        }
+
+        [Theory]
+        [InlineData("客厅", new[] { "现代客厅" })]
+        [InlineData("卧室", new[] { "欧式卧室" })]
+        [InlineData("书房", new string[0])]  // no match: every tile is hidden
+        public void SearchKeepsTheScenesWhoseNameHasTheTextAndCancelShowsAllAgain(string text, string[] found)
+        {
+            OpenHome();
+            Player.Do("type Search_Input " + text);
+            Player.Do("wait");
+            Assert.Equal(found, Tiles());
+
+            Player.Do("click Cancel_Button");
+            Player.Do("wait");
+            Assert.Equal("", Player.Find("Search_Input").GetComponent<UIInput>().value);
+            Assert.Null(GameObject.Find("Cancel_Button"));
+            Assert.Equal(Rooms, Tiles());
+        }
+
+        [Fact]
+        public void FiltrateOpensTheCategoriesWhereHouseTypesListTheHouseScenes()
+        {
+            OpenHome();
+            Assert.Null(GameObject.Find("Backgorund"));
+            Player.Do("click Filtrate_Button");
+            Assert.NotNull(GameObject.Find("Backgorund"));  // the catcher behind the panel that slides in
+            Assert.Equal(new[] { "全部", "客厅", "卧室" }, Options("AParent_Toggle"));
+
+            Player.Do("click HouseType_Toggle");
+            Player.Do("wait");
+            Assert.Equal(new[] { "碧桂园 A户型" }, Tiles());
+            Assert.Equal(Configuration.Prompts[PromptID.HouseType], Player.Find("AParent_Toggle/Name_Label").GetComponent<UILabel>().text);
+            Assert.Equal(new[] { "全部", "两室一厅" }, Options("AParent_Toggle"));
+
+            Player.Do("click Single_Toggle");
+            Player.Do("wait");
+            Assert.Equal(Rooms, Tiles());
+            Assert.Equal(new[] { "全部", "客厅", "卧室" }, Options("AParent_Toggle"));
+        }
+    }
+}
