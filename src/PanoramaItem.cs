@@ -110,7 +110,7 @@ public class PanoramaItem : MonoBehaviour
 		
 		// When the list is rebuilt, a tile for the current panorama whose previous toggle is off
 		// starts with its border hidden.
-		if(WindowPanoramas.Instance.CurPanorama == _panorama && 
+		if(WindowPanoramas.Instance.CurPanorama == _panorama && WindowPanoramas.Instance.CurPanoramaToggle != null &&
 			!WindowPanoramas.Instance.CurPanoramaToggle.Value)
 		{
 			_mValue	=	false;

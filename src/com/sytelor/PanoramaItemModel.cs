@@ -374,37 +374,37 @@ namespace com.sytelor
             AssetUtility.DownloadDataAsync(GetCacheDir(), dir, "Thumbnail.jpg", null, delegate (float progress)
             {
                 _Download(ref downloaded, progress, onProgress);
-            });
+            }, false);
 
             AssetUtility.DownloadDataAsync(GetCacheDir(), dir, "Front.jpg", null, delegate (float progress)
             {
                 _Download(ref downloaded, progress, onProgress);
-            });
+            }, false);
 
             AssetUtility.DownloadDataAsync(GetCacheDir(), dir, "Back.jpg", null, delegate (float progress)
             {
                 _Download(ref downloaded, progress, onProgress);
-            });
+            }, false);
 
             AssetUtility.DownloadDataAsync(GetCacheDir(), dir, "Left.jpg", null, delegate (float progress)
             {
                 _Download(ref downloaded, progress, onProgress);
-            });
+            }, false);
 
             AssetUtility.DownloadDataAsync(GetCacheDir(), dir, "Right.jpg", null, delegate (float progress)
             {
                 _Download(ref downloaded, progress, onProgress);
-            });
+            }, false);
 
             AssetUtility.DownloadDataAsync(GetCacheDir(), dir, "Up.jpg", null, delegate (float progress)
             {
                 _Download(ref downloaded, progress, onProgress);
-            });
+            }, false);
 
             AssetUtility.DownloadDataAsync(GetCacheDir(), dir, "Down.jpg", null, delegate (float progress)
             {
                 _Download(ref downloaded, progress, onProgress);
-            });
+            }, false);
         }
 
         /// <summary>
