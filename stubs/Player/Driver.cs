@@ -105,8 +105,9 @@ namespace Player
                 case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), a[1])); break;
                 case "drag": UICamera.Drag(Find(a[1]), new Vector2(Number(a[2]), Number(a[3]))); break;
                 case "tap3d":
-                    // The pointer on T's collider (at u v, the middle by default): pressed one frame, released the next.
-                    Physics.SetTarget(Find(a[1]).GetComponent<Collider>(), a.Count > 3 ? new Vector2(Number(a[2]), Number(a[3])) : new Vector2(0.5f, 0.5f));
+                    // The pointer on T's collider (at u v, the middle by default): pressed a frame, released the next.
+                    Vector2 uv = a.Count > 3 ? new Vector2(Number(a[2]), Number(a[3])) : new Vector2(0.5f, 0.5f);
+                    Physics.SetTarget(Find(a[1]).GetComponent<Collider>(), uv);
                     Input.PressKey(KeyCode.Mouse0);
                     EngineLoop.Frame();
                     Input.ReleaseKey(KeyCode.Mouse0);
