@@ -83,8 +83,15 @@ namespace Player
             }
         }
 
-        // One command line; false on quit.
+        // One command line, played on the game's main thread; false on quit.
         public bool Do(string line)
+        {
+            bool goOn = true;
+            EngineLoop.OnMainThread(() => goOn = Play(line));
+            return goOn;
+        }
+
+        bool Play(string line)
         {
             List<string> a = Split(line);
             switch (a[0])

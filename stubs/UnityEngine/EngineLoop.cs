@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 
 namespace UnityEngine
 {
@@ -98,11 +99,42 @@ namespace UnityEngine
                 .Where(b => !b.destroyed && b.enabled && b.started).ToList();
         }
 
-        // One frame: Start, Update, timers and Invoke, coroutines, LateUpdate, end-of-frame coroutines, destruction,
-        // then scene loads; then time moves on by one step.
-        public static void Frame()
+        // As in Unity, the callbacks of asynchronous .NET work begun during a frame (WebClient's events) run on the
+        // main thread in a later frame; the work counts in Pending meanwhile.
+        sealed class MainThreadContext : SynchronizationContext
+        {
+            readonly System.Collections.Concurrent.ConcurrentQueue<(SendOrPostCallback, object)> posted = new System.Collections.Concurrent.ConcurrentQueue<(SendOrPostCallback, object)>();
+            public override void Post(SendOrPostCallback d, object state) { posted.Enqueue((d, state)); }
+            public override void OperationStarted() { Interlocked.Increment(ref Pending); Interlocked.Increment(ref Started); }
+            public override void OperationCompleted() { Interlocked.Decrement(ref Pending); }
+            internal void Run()
+            {
+                while (posted.TryDequeue(out var p))
+                {
+                    try { p.Item1(p.Item2); }
+                    catch (Exception e) { Debug.LogException(e); }
+                }
+            }
+        }
+        static readonly MainThreadContext mainThread = new MainThreadContext();
+
+        // One frame: posted callbacks, Start, Update, timers and Invoke, coroutines, LateUpdate, end-of-frame
+        // coroutines, destruction, then scene loads; then time moves on by one step.
+        public static void Frame() { OnMainThread(RunFrame); }
+
+        // Runs game code as the main thread does, so that the callbacks of the work it begins come back into a frame.
+        public static void OnMainThread(Action action)
+        {
+            SynchronizationContext previous = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(mainThread);
+            try { action(); }
+            finally { SynchronizationContext.SetSynchronizationContext(previous); }
+        }
+
+        static void RunFrame()
         {
             Time.BeginFrame();
+            mainThread.Run();
             while (toStart.Count > 0)
             {
                 Behaviour b = toStart[0];
