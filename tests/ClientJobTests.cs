@@ -16,11 +16,7 @@ namespace Tests
     {
         void OpenClients()
         {
-            Player.Start();
-            Player.Do("wait");
-            ModelManager.OnLogin("demo", "demo1234", true, token =>
-                ModelInfo.GetStoreInfo(store => Global.Store = store.Value, false));
-            Player.Do("wait");
+            LogIn();
             // Past the login the game has closed Window_Login (WindowAd, WindowLogin.UnLoadBackScene).
             WindowManager.Instance.CloseWindow(WindowID.WindowID_Login);
             WindowManager.Instance.CreatWindow(WindowID.WindowID_Client);

@@ -16,14 +16,8 @@ namespace Tests
 
         void OpenHome()
         {
-            Player.Start();
-            Player.Do("wait");
-            ModelManager.OnLogin("demo", "demo1234", true, token =>
-                ModelInfo.GetStoreInfo(store =>
-                {
-                    Global.Store = store.Value;
-                    WindowManager.Instance.CreatWindow(WindowID.WindowID_Home);
-                }, false));
+            LogIn();
+            WindowManager.Instance.CreatWindow(WindowID.WindowID_Home);
             Player.Do("wait");
         }
 

@@ -25,11 +25,7 @@ namespace Tests
         protected void StartLoggedIn(int width = 1920, int height = 1080)
         {
             Screen.SetResolution(width, height, false);
-            Player.Start();
-            Player.Do("wait");
-            ModelManager.OnLogin("demo", "demo1234", true, token =>
-                ModelInfo.GetStoreInfo(store => Global.Store = store.Value, false));
-            Player.Do("wait");
+            LogIn();
         }
 
         protected string Text(string name)

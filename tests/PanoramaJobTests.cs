@@ -37,15 +37,6 @@ namespace Tests
             Logs.Add(text);
         }
 
-        protected void LogIn()
-        {
-            Player.Start();
-            Player.Do("wait");
-            ModelManager.OnLogin("demo", "demo1234", true, token =>
-                ModelInfo.GetStoreInfo(store => Global.Store = store.Value, false));
-            Player.Do("wait");
-        }
-
         // As WindowHome.OnPanoramasButtonClick opens it.
         protected void OpenAlbum()
         {
@@ -323,24 +314,6 @@ namespace Tests
 
     public class PanoramaViewerTests : PanoramasTest
     {
-        static string Scan(Texture2D tex)
-        {
-            Color32[] pixels = tex.GetPixels32();
-            var bytes = new byte[pixels.Length * 3];
-            for (int y = 0; y < tex.height; y++)
-            {
-                for (int x = 0; x < tex.width; x++)
-                {
-                    Color32 c = pixels[(tex.height - 1 - y) * tex.width + x];
-                    int i = (y * tex.width + x) * 3;
-                    bytes[i] = c.r;
-                    bytes[i + 1] = c.g;
-                    bytes[i + 2] = c.b;
-                }
-            }
-            return new BarcodeReaderGeneric().Decode(new RGBLuminanceSource(bytes, tex.width, tex.height, RGBLuminanceSource.BitmapFormat.RGB24))?.Text;
-        }
-
         // On a desktop only the product list and the QR code are offered; the toolbox is as tall as those two.
         [Fact]
         public void ViewerListsTheProductsUsedAndOpensOne()
@@ -386,7 +359,7 @@ namespace Tests
             Player.Do("wait");
             Texture2D qr = (Texture2D)Player.Find("QR_Texture").GetComponent<UITexture>().mainTexture;
             Assert.Equal(512, qr.width);
-            Assert.Equal(url, Scan(qr));
+            Assert.Equal(url, QRCodeTests.Scan(qr));
             Player.Do("click Sure_Button");
             Assert.False(Shown("SaveQR"));
             Assert.Single(Directory.GetFiles(AppConfig.ScreenshotDirectory, "*.jpg"));

@@ -22,15 +22,6 @@ namespace Tests
             Player.Do("wait");
         }
 
-        protected void LogIn()
-        {
-            Player.Start();
-            Player.Do("wait");
-            ModelManager.OnLogin("demo", "demo1234", true, token =>
-                ModelInfo.GetStoreInfo(store => Global.Store = store.Value, false));
-            Player.Do("wait");
-        }
-
         // The products of the shown tiles of the active grid.
         protected string[] Tiles()
         {

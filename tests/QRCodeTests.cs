@@ -9,7 +9,7 @@ namespace Tests
     // The share and store QR codes must scan back to their text, the logo in the middle included.
     public class QRCodeTests : GameTest
     {
-        static string Scan(Texture2D tex)
+        internal static string Scan(Texture2D tex)
         {
             // Texture rows run from the bottom; the reader wants them from the top.
             Color32[] pixels = tex.GetPixels32();

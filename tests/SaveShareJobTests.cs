@@ -42,11 +42,7 @@ namespace Tests
         // Logs in with that account, opens the living room (a panorama room) from Home and puts its panels out.
         protected void OpenRoomAs(string account, string password)
         {
-            Player.Start();
-            Player.Do("wait");
-            ModelManager.OnLogin(account, password, true, token =>
-                ModelInfo.GetStoreInfo(store => Global.Store = store.Value, false));
-            Player.Do("wait");
+            LogIn(account, password);
             WindowManager.Instance.CreatWindow(WindowID.WindowID_Home);
             Player.Do("wait");
             DownloadTile("现代客厅");

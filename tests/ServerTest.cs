@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using com.sytelor;
 using Microsoft.AspNetCore.Builder;
 using Player;
 
@@ -21,6 +22,16 @@ namespace Tests
                 server.StartAsync().Wait();
             }
             Environment.SetEnvironmentVariable("APP_SERVER", server.Urls.First());
+        }
+
+        // Starts the game and logs in through the code as WindowLogin does, keeping the store in Global.Store.
+        protected void LogIn(string account = "demo", string password = "demo1234")
+        {
+            Player.Start();
+            Player.Do("wait");
+            ModelManager.OnLogin(account, password, true, token =>
+                ModelInfo.GetStoreInfo(store => Global.Store = store.Value, false));
+            Player.Do("wait");
         }
 
         // Downloads still running finish before the engine is reset, as they would before the app is closed.
