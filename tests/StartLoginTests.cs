@@ -139,7 +139,8 @@ namespace Tests
             Global.Store = new StoreInfoResponseModel { posters = new List<string> { files + "logo.png", files + "title.png", files + "missing.png" } };
             WindowManager.Instance.CreatWindow(WindowID.WindowID_Ad);
             Player.Do("wait");
-            Assert.Same(Global.Thumbnail, Player.Find("Poster_Grid/2").GetComponent<UITexture>().mainTexture);
+            // Slots fill in the order the posters arrive, so the failed one may be in any slot.
+            Assert.Single(Player.Find("Poster_Grid").GetComponentsInChildren<UITexture>(), t => t.mainTexture == Global.Thumbnail);
             Color lit = new Color32(255, 119, 1, 255), grey = new Color32(209, 209, 209, 255);
             var dots = Player.Find("Points").GetComponentsInChildren<UISprite>();
             Assert.Equal(new[] { lit, grey, grey }, System.Array.ConvertAll(dots, d => d.color));
