@@ -24,7 +24,6 @@ namespace UnityEngine
     public class Shader : Object
     {
         static Dictionary<string, Shader> shaders;
-        static readonly Dictionary<string, float> globalFloats = new Dictionary<string, float>();
         internal HashSet<string> properties;
 
         // Null for a name the list does not hold, as Unity gives for a shader that is not in the build.
@@ -43,8 +42,7 @@ namespace UnityEngine
             }
             return shaders.TryGetValue(name, out Shader s) ? s : null;
         }
-        public static void SetGlobalFloat(string name, float value) { globalFloats[name] = value; }
-        public static float GetGlobalFloat(string name) { return globalFloats.TryGetValue(name, out float v) ? v : 0f; }
+        public static void SetGlobalFloat(string name, float value) { }
     }
 
     // Values are kept whether or not the shader declares them; HasProperty answers from the shader. An unset

@@ -37,7 +37,6 @@ namespace UnityEngine
             (".png", typeof(Texture2D), Texture2D.FromFile),
             (".jpg", typeof(Texture2D), Texture2D.FromFile),
         };
-        internal static void AddLoader(string ext, Type type, Func<string, string, Object> load) { loaders.Add((ext, type, load)); }
 
         public static string Root
         {
