@@ -13,6 +13,7 @@ public class NarrowWindowMore : BaseWindow
     private UILabel _accountLabel;
     private WindowToggle _calculatorToggle;
     private WindowToggle _aboutToggle;
+    private WindowToggle _faqToggle;
     private WindowToggle _languageToggle;
     private WindowWidget _fullScreenButton;
     private WindowWidget _exitButton;
@@ -77,6 +78,12 @@ public class NarrowWindowMore : BaseWindow
             _aboutToggle.WindowID = WindowID.WindowID_About;
             _aboutToggle.OnMouseClick = OnAboutToggleClick;
         }
+        _faqToggle = GameUtility.FindChild(transform, "Faq_Toggle").GetComponent<WindowToggle>();
+        if (_faqToggle != null)
+        {
+            _faqToggle.WindowID = WindowID.WindowID_Faq;
+            _faqToggle.OnMouseClick = OnFaqToggleClick;
+        }
         _languageToggle = GameUtility.FindChild(transform, "Language_Toggle").GetComponent<WindowToggle>();
         if (_languageToggle != null)
         {
@@ -135,6 +142,11 @@ public class NarrowWindowMore : BaseWindow
     private void OnAboutToggleClick(WindowToggle eventObj)
     {
         SwitchWindow(WindowID.WindowID_About, eventObj);
+    }
+
+    private void OnFaqToggleClick(WindowToggle eventObj)
+    {
+        SwitchWindow(WindowID.WindowID_Faq, eventObj);
     }
 
     private void OnLanguageToggleClick(WindowToggle eventObj)

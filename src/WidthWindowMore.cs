@@ -16,6 +16,7 @@ public class WidthWindowMore : BaseWindow
     private WindowWidget _calculatorButton;
     private UISprite _buttonsBg;
     private WindowWidget _aboutButton;
+    private WindowWidget _faqButton;
     private WindowWidget _chineseButton;
     private WindowWidget _englishButton;
     private WindowWidget _fullScreenButton;
@@ -99,6 +100,11 @@ public class WidthWindowMore : BaseWindow
         {
             _aboutButton.OnMouseClick = OnAboutButtonClick;
         }
+        _faqButton = GetWidget("Faq_Button");
+        if (_faqButton != null)
+        {
+            _faqButton.OnMouseClick = OnFaqButtonClick;
+        }
         _chineseButton = GetWidget("Chinese_Button");
         if (_chineseButton != null)
         {
@@ -181,6 +187,11 @@ public class WidthWindowMore : BaseWindow
     void OnAboutButtonClick(WindowWidget eventObj)
     {
         SwitchWindow(WindowID.WindowID_About);
+    }
+
+    void OnFaqButtonClick(WindowWidget eventObj)
+    {
+        SwitchWindow(WindowID.WindowID_Faq);
     }
 
     /// <summary>

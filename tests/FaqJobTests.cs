@@ -5,14 +5,18 @@ using Xunit;
 
 namespace Tests
 {
-    // The FAQ accordion. No code of the game opens WindowID_Faq, so the test opens it the way every window is opened.
+    // The FAQ accordion, opened from More: its Faq_Button on 16:9, its Faq_Toggle on 4:3 (a pane beside More).
     public class FaqJobTests : MoreWindowsTest
     {
-        [Fact]
-        public void FaqListsTheQuestionsAndOpensOneAnswerAtATime()
+        [Theory]
+        [InlineData(1920, 1080, "Faq_Button")]
+        [InlineData(2048, 1536, "Faq_Toggle")]
+        public void FaqOpensFromMoreListsTheQuestionsAndOpensOneAnswerAtATime(int width, int height, string opener)
         {
-            StartLoggedIn();
-            WindowManager.Instance.CreatWindow(WindowID.WindowID_Faq);
+            StartLoggedIn(width, height);
+            WindowManager.Instance.CreatWindow(WindowID.WindowID_More);
+            Player.Do("wait");
+            Player.Do("click " + opener);
             Player.Do("wait");
             QuestItem[] items = Player.Find("Quest_Table").GetComponentsInChildren<QuestItem>();
             Assert.Equal(new[] { "如何铺贴地面？", "如何生成全景图？" }, items.Select(i => i.transform.Find("Title_Label").GetComponent<UILabel>().text));
@@ -26,7 +30,7 @@ namespace Tests
             Click(items[1]);
             Assert.Equal((0f, 0f), (Answer(0), Answer(1)));
 
-            Player.Do("click Window_Faq/Back_Button");
+            Player.Do(opener == "Faq_Button" ? "click Window_Faq/Back_Button" : "click Calculator_Toggle");
             Assert.True(Shown("Window_More"));
             Assert.False(Shown("Window_Faq"));
         }
