@@ -83,6 +83,14 @@ public class WindowLogin : BaseWindow {
         if(_loginButton != null) {
             _loginButton.OnMouseClick = OnLoginButtonClick;
         }
+        _mallButton = GetWidget("Mall_Button");
+        if(_mallButton != null) {
+            _mallButton.OnMouseClick = OnMallButtonClick;
+        }
+        _consultButton = GetWidget("Consult_Button");
+        if(_consultButton != null) {
+            _consultButton.OnMouseClick = OnConsultButtonClick;
+        }
     }
 
     // 点击登录

@@ -128,6 +128,35 @@ namespace Tests
             Assert.Equal(1f, Player.Find("Window_Ad").GetComponent<UIPanel>().alpha);
         }
 
+        // The mall link opens its page; the consult phone asks in a wide box on a phone and calls once confirmed.
+        [Fact]
+        public void MallButtonOpensTheMallAndConsultButtonAsksBeforeCallingOnAPhone()
+        {
+            var log = new List<string>();
+            Application.LogCallback keep = (text, stack, type) => log.Add(text);
+            Application.logMessageReceived += keep;
+            RuntimePlatform platform = Application.platform;
+            try
+            {
+                Player.Start();
+                Player.Do("wait");
+                Player.Do("click Mall_Button");
+                Assert.Contains("OpenURL: http://mall.example/", log);
+
+                Application.platform = RuntimePlatform.Android;
+                Player.Do("click Consult_Button");
+                Assert.Equal("0000-00000000", Player.Find("ConfirmWithoutTitle/Content").GetComponent<UILabel>().text);
+                Assert.Equal(500, Player.Find("ConfirmWithoutTitle/Background").GetComponent<UISprite>().width);
+                Player.Do("click ConfirmWithoutTitle/Yes_Button");
+                Assert.Contains("OpenURL: tel:0000-00000000", log);
+            }
+            finally
+            {
+                Application.platform = platform;
+                Application.logMessageReceived -= keep;
+            }
+        }
+
         // The sample store has one poster, so this store is made by hand: one slot and one dot per poster, the
         // first dot lit; a poster that fails to load shows the thumbnail; swiping to the next poster lights its dot.
         [Fact]
