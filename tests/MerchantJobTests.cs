@@ -27,7 +27,7 @@ namespace Tests
             Assert.Contains("图片已损坏", Logs);
             Assert.Same(Global.Thumbnail, Player.Find("QR_Texture").GetComponent<UITexture>().mainTexture);
 
-            Player.Do("click Mall_Button");
+            Player.Do("click Window_Merchant/Mall_Button");
             Assert.Contains("OpenURL: http://showroom.example/", Logs);
             // On a desktop the number is shown, not called.
             Player.Do("click Dial_Button");

@@ -115,8 +115,8 @@ namespace Tests
             OpenMore();
             Player.Do("click About_Button");
             Assert.Equal(Application.version, Text("Version_Label"));
-            Player.Do("click Consult_Button");
-            Assert.Equal(Text("Consult_Button/Label"), Text("Alert/Content"));
+            Player.Do("click Window_About/Consult_Button");
+            Assert.Equal(Text("Window_About/Consult_Button/Label"), Text("Alert/Content"));
             Player.Do("click Officia_Button");
             Assert.Contains("OpenURL: " + Text("Officia_Button/Label"), Logs);
         }
