@@ -176,17 +176,24 @@ namespace Player
             return UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).Select(t => t.gameObject);
         }
 
-        // An object's name (the first active match) or a path A/B/C.
+        // An object's name (the first active match) or a path A/B/C, each child in it under the one before; a name#k is
+        // the k-th active match of that name (#1 the first), e.g. ClientItem#2 or Client_Grid/ClientItem#2/Delete_Button.
         public GameObject Find(string name)
         {
-            string[] parts = name.Split('/');
-            foreach (GameObject root in Roots())
-                foreach (Transform t in Walk(root.transform).Where(t => t.name == parts[0]))
+            IEnumerable<Transform> found = null;
+            foreach (string part in name.Split('/'))
+            {
+                string[] nk = part.Split('#');
+                Func<IEnumerable<Transform>, IEnumerable<Transform>> pick = ts =>
                 {
-                    Transform found = parts.Length == 1 ? t : t.Find(string.Join("/", parts.Skip(1)));
-                    if (found != null && found.gameObject.activeInHierarchy) return found.gameObject;
-                }
-            throw new ArgumentException("no active object " + name);
+                    IEnumerable<Transform> named = ts.Where(t => t.name == nk[0] && t.gameObject.activeInHierarchy);
+                    return nk.Length > 1 ? named.Skip(int.Parse(nk[1]) - 1).Take(1) : named;
+                };
+                found = found == null ? pick(Roots().SelectMany(r => Walk(r.transform))) : found.SelectMany(t => pick(t.Cast<Transform>()));
+            }
+            Transform first = found.FirstOrDefault();
+            if (first == null) throw new ArgumentException("no active object " + name);
+            return first.gameObject;
         }
 
         // Each active object under root (or every scene), with what it shows.
