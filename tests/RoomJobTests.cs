@@ -121,6 +121,36 @@ namespace Tests
             Assert.NotNull(Floor.mainTexture);
         }
 
+        // The job: a tile dragged from the product list and released over the floor paves it.
+        [Fact]
+        public void ATileDraggedOntoTheFloorPavesIt()
+        {
+            OpenRoom();
+            Player.Do("click Preview_Toggle");
+            Player.Do("drag Product1 400 0 DM_01");
+            Player.Do("wait");
+            Assert.Equal(new[] { "102", null, null, null }, PavedWith("DM_01"));
+        }
+
+        // On a phone the room reads touches (TouchManager): a tap on the floor paves it.
+        [Fact]
+        public void OnAPhoneATappedFloorIsPaved()
+        {
+            Application.platform = RuntimePlatform.Android;
+            try
+            {
+                OpenRoom();
+                Player.Do("click Preview_Toggle");
+                Player.Do("tap3d DM_01");
+                Player.Do("wait");
+                Assert.Equal("101", PavedWith("DM_01")[0]);
+            }
+            finally
+            {
+                Application.platform = RuntimePlatform.WindowsPlayer;
+            }
+        }
+
         // While the room turns by itself (as it opens, and again when the panels are put away) a tap paves nothing;
         // on a first run, putting the panels out shows the preview guide.
         [Fact]
@@ -272,6 +302,20 @@ namespace Tests
             Assert.True(AppConfig.IsEnableTileGap);
             Player.Do("click Exit_Button");
             Assert.False(AppConfig.IsEnableTileGap);
+        }
+
+        // The job: in move mode a drag over a paved area moves its tiles with the pointer.
+        [Fact]
+        public void MoveModeShiftsAPavedAreaByADrag()
+        {
+            OpenRoom();
+            Player.Do("click Preview_Toggle");
+            Player.Do("tap3d DM_01");
+            Player.Do("wait");
+            Player.Do("click ToolBox_Button");
+            Player.Do("click Move_Toggle");
+            Player.Do("drag DM_01 192 0");
+            Assert.Equal(-0.1f, ShaderUtility.GetGlobalOffset(Floor).x, 3);
         }
 
         // The job: in seam mode a tap on a paved area dims the room and opens the seam window for it; the slider sets

@@ -77,11 +77,11 @@ public class UICamera : MonoBehaviour
         }
     }
 
-    // The pointer is over the UI only while the player presses a UI object; the player's other
-    // input goes to the 3D scene.
+    // The pointer is over the UI only while the player presses a UI object and has not dragged it
+    // off the UI; the player's other input goes to the 3D scene.
     public static bool Raycast(Vector3 inPos)
     {
-        return currentTouch != null && currentTouch.pressed != null;
+        return currentTouch != null && currentTouch.current != null;
     }
 
     public static void Click(GameObject go)
@@ -97,8 +97,9 @@ public class UICamera : MonoBehaviour
     }
 
     // One drag by delta: OnDragStart, OnDrag and OnDragEnd go to the touch's dragged object, which a
-    // handler may change.
-    public static void Drag(GameObject go, Vector2 delta)
+    // handler may change. A drag offUI moves the pointer off the UI: no UI object is under it after
+    // OnDragStart.
+    public static void Drag(GameObject go, Vector2 delta, bool offUI = false)
     {
         MouseOrTouch touch = Press(go);
         if (touch == null)
@@ -108,6 +109,10 @@ public class UICamera : MonoBehaviour
         touch.delta = delta;
         touch.totalDelta = delta;
         Notify(touch.dragged, "OnDragStart", null);
+        if (offUI)
+        {
+            touch.current = hoveredObject = null;
+        }
         currentTouch = touch;
         Notify(touch.dragged, "OnDrag", delta);
         currentTouch = touch;

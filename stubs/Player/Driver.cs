@@ -110,16 +110,22 @@ namespace Player
                     Input.PressKey(KeyCode.Return);
                     break;
                 case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), a[1])); break;
-                case "drag": UICamera.Drag(Find(a[1]), new Vector2(Number(a[2]), Number(a[3]))); break;
-                case "tap3d":
-                    // The pointer on T's collider (at u v, the middle by default): pressed a frame, released the next.
-                    Vector2 uv = a.Count > 3 ? new Vector2(Number(a[2]), Number(a[3])) : new Vector2(0.5f, 0.5f);
-                    Physics.SetTarget(Find(a[1]).GetComponent<Collider>(), uv);
-                    Input.PressKey(KeyCode.Mouse0);
-                    EngineLoop.Frame();
-                    Input.ReleaseKey(KeyCode.Mouse0);
-                    EngineLoop.Frame();
+                case "drag":
+                    GameObject dragged = Find(a[1]);
+                    Vector2 by = new Vector2(Number(a[2]), Number(a[3]));
+                    if (dragged.GetComponentInParent<UIRoot>() == null)
+                    {
+                        Pointer(dragged.GetComponent<Collider>(), new Vector2(0.5f, 0.5f), by);
+                        break;
+                    }
+                    // A UI item dragged onto an object of the room (AREA) is released over that object's collider.
+                    if (a.Count > 4) Physics.SetTarget(Find(a[4]).GetComponent<Collider>(), new Vector2(0.5f, 0.5f));
+                    UICamera.Drag(dragged, by, a.Count > 4);
                     Physics.SetTarget(null, Vector2.zero);
+                    break;
+                case "tap3d":
+                    Vector2 uv = a.Count > 3 ? new Vector2(Number(a[2]), Number(a[3])) : new Vector2(0.5f, 0.5f);
+                    Pointer(Find(a[1]).GetComponent<Collider>(), uv, Vector2.zero);
                     break;
                 case "scroll":
                     Input.SetAxis("Mouse ScrollWheel", Number(a[1]));
@@ -135,6 +141,29 @@ namespace Player
             }
             EngineLoop.Frame();
             return true;
+        }
+
+        // The pointer on a room object's collider (at u v of it): pressed a frame; for a drag, held a frame and moved by
+        // `by` over five more, the hit moving over the texture (a screen's width or height spans it); released the next.
+        // On a phone it is a touch, which the mouse position follows as in Unity; elsewhere the left mouse button.
+        void Pointer(Collider target, Vector2 uv, Vector2 by)
+        {
+            var phases = new List<TouchPhase> { TouchPhase.Began };
+            if (by != Vector2.zero) phases.Add(TouchPhase.Stationary);
+            if (by != Vector2.zero) phases.AddRange(Enumerable.Repeat(TouchPhase.Moved, 5));
+            phases.Add(TouchPhase.Ended);
+            foreach (TouchPhase phase in phases)
+            {
+                Vector2 delta = phase == TouchPhase.Moved ? by / 5f : Vector2.zero;
+                Input.mousePosition += (Vector3)delta;
+                uv += new Vector2(delta.x / Screen.width, delta.y / Screen.height);
+                Physics.SetTarget(target, uv);
+                if (Application.isMobilePlatform) Input.AddTouch(new Touch { position = Input.mousePosition, deltaPosition = delta, phase = phase });
+                else if (phase == TouchPhase.Began) Input.PressKey(KeyCode.Mouse0);
+                else if (phase == TouchPhase.Ended) Input.ReleaseKey(KeyCode.Mouse0);
+                EngineLoop.Frame();
+            }
+            Physics.SetTarget(null, Vector2.zero);
         }
 
         static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
