@@ -125,6 +125,7 @@ namespace Tests
             }
             Application.logMessageReceived -= OnLog;
             Application.platform = _platform;
+            SystemInfo.supportsGyroscope = false;
             Global.Store = null;
             Global.CurrentPanorama = null;
             base.Dispose();
@@ -363,6 +364,26 @@ namespace Tests
             Player.Do("click Sure_Button");
             Assert.False(Shown("SaveQR"));
             Assert.Single(Directory.GetFiles(AppConfig.ScreenshotDirectory, "*.jpg"));
+        }
+
+        // The job: on a phone with a gyroscope, VR from the viewer splits the panorama camera into two eyes; back
+        // joins them again and shows the viewer.
+        [Fact]
+        public void VRFromTheViewerSplitsThePanoramaCameraUntilBack()
+        {
+            LogIn();
+            Application.platform = RuntimePlatform.Android;
+            SystemInfo.supportsGyroscope = true;
+            OpenViewer("1");
+            Camera eye = GameObject.Find("Pano Camera").GetComponent<Camera>();
+            Player.Do("click VR_Button");
+            Player.Do("wait");
+            Assert.Equal(new Rect(0f, 0f, 0.5f, 1f), eye.rect);
+
+            Player.Do("click Window_VR/Back_Button");
+            Player.Do("wait");
+            Assert.True(Shown("Window_Panorama"));
+            Assert.Equal(new Rect(0f, 0f, 1f, 1f), eye.rect);
         }
     }
 }

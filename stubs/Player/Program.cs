@@ -19,7 +19,10 @@ namespace Player
                 {
                     case "--server": Environment.SetEnvironmentVariable("APP_SERVER", value); break;
                     case "--data": Environment.SetEnvironmentVariable("APP_DATA", value); break;
-                    case "--platform": Application.platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), value); break;
+                    case "--platform":
+                        Application.platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), value);
+                        SystemInfo.supportsGyroscope = Application.isMobilePlatform;  // a phone has one
+                        break;
                     case "--script": script = value; break;
                     case "--screen":
                         string[] size = value.Split('x');

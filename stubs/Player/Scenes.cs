@@ -80,6 +80,7 @@ namespace Player
             camera.AddComponent<Camera>().fieldOfView = 90f;
             camera.AddComponent<PanoSettings>();
             camera.AddComponent<PanoramaCameraController>();
+            camera.AddComponent<StereoCamera>();
         }
     }
 }
