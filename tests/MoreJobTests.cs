@@ -56,6 +56,7 @@ namespace Tests
             Assert.Contains("Screen: 1706x960 windowed", Logs);
             Player.Do("key Escape");
             Assert.True(Screen.fullScreen);
+            Assert.Equal(1920, Screen.width);
         }
 
         [Fact]

@@ -24,7 +24,8 @@ namespace Tests
 
         protected void StartLoggedIn(int width = 1920, int height = 1080)
         {
-            Screen.SetResolution(width, height, false);
+            Screen.width = width;
+            Screen.height = height;
             LogIn();
         }
 
@@ -46,7 +47,9 @@ namespace Tests
         public override void Dispose()
         {
             Application.logMessageReceived -= OnLog;
-            Screen.SetResolution(1920, 1080, false);
+            Screen.width = 1920;
+            Screen.height = 1080;
+            Screen.fullScreen = false;
             Application.platform = _platform;
             Lean.LeanLocalization.CurrentLanguage = _language;
             Global.Store = null;

@@ -120,20 +120,26 @@ namespace UnityEngine
     public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
     public enum FullScreenMode { ExclusiveFullScreen, FullScreenWindow, MaximizedWindow, Windowed }
 
+    // The host sets the screen's size (width, height): the display's, and the window's that fills it. SetResolution
+    // sizes the window, and in full screen the display with it; currentResolution stays the display's.
     public static class Screen
     {
-        public static int width = 1920, height = 1080;
+        static Resolution display = new Resolution { width = 1920, height = 1080, refreshRate = 60 };
+        static int windowWidth = 1920, windowHeight = 1080;
+        public static int width { get { return windowWidth; } set { windowWidth = display.width = value; } }
+        public static int height { get { return windowHeight; } set { windowHeight = display.height = value; } }
         public static bool fullScreen;
         public static float dpi = 96f;
         public static int sleepTimeout;
         public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
         public static bool autorotateToPortrait, autorotateToPortraitUpsideDown, autorotateToLandscapeLeft = true, autorotateToLandscapeRight = true;
-        public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
+        public static Resolution currentResolution { get { return display; } }
         public static Resolution[] resolutions { get { return new[] { currentResolution }; } }
         public static void SetResolution(int w, int h, bool full)
         {
-            width = w;
-            height = h;
+            if (full) display = new Resolution { width = w, height = h, refreshRate = 60 };
+            windowWidth = w;
+            windowHeight = h;
             fullScreen = full;
             Debug.Log("Screen: " + w + "x" + h + (full ? " full screen" : " windowed"));
         }
