@@ -34,6 +34,15 @@ namespace Tests
             Assert.Equal("1900", Text("TotalPrice_Label"));
         }
 
+        // A typed size is corrected from the keyboard: Backspace takes its last digit.
+        [Fact]
+        public void BackspaceCorrectsATypedField()
+        {
+            Type("RoomLength_Input", "45");
+            Player.Do("key Backspace");
+            Assert.Equal("4", Value("RoomLength_Input"));
+        }
+
         [Fact]
         public void KeypadWritesIntoTheFocusedFieldAndEnterAndArrowsMoveRoundTheSix()
         {

@@ -151,8 +151,7 @@ public class UIInput : MonoBehaviour
         UpdateLabel();
     }
 
-    // Nothing is typed in the frame the field got selected. Characters below space are dropped;
-    // Backspace deletes, Enter submits.
+    // Nothing is typed in the frame the field got selected. Characters below space are dropped.
     protected virtual void Update()
     {
         if (!isSelected || mSelectTime == Time.frameCount)
@@ -185,6 +184,16 @@ public class UIInput : MonoBehaviour
         if (typed.Length > 0)
         {
             Insert(typed);
+        }
+    }
+
+    // Keys are taken outside Update, as NGUI takes them, so a field that overrides Update keeps them:
+    // Backspace deletes, Enter submits.
+    void LateUpdate()
+    {
+        if (!isSelected || mSelectTime == Time.frameCount)
+        {
+            return;
         }
         if (Input.GetKeyDown(KeyCode.Backspace))
         {
