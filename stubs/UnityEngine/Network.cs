@@ -91,7 +91,7 @@ namespace UnityEngine
         {
             get
             {
-                var t = new Texture2D(2, 2);
+                var t = new Texture2D(8, 8);
                 t.LoadImage(bytes);
                 return t;
             }
