@@ -110,16 +110,22 @@ namespace Player
                     Input.PressKey(KeyCode.Return);
                     break;
                 case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), a[1])); break;
-                case "drag": UICamera.Drag(Find(a[1]), new Vector2(Number(a[2]), Number(a[3]))); break;
-                case "tap3d":
-                    // The pointer on T's collider (at u v, the middle by default): pressed a frame, released the next.
-                    Vector2 uv = a.Count > 3 ? new Vector2(Number(a[2]), Number(a[3])) : new Vector2(0.5f, 0.5f);
-                    Physics.SetTarget(Find(a[1]).GetComponent<Collider>(), uv);
-                    Input.PressKey(KeyCode.Mouse0);
-                    EngineLoop.Frame();
-                    Input.ReleaseKey(KeyCode.Mouse0);
-                    EngineLoop.Frame();
+                case "drag":
+                    GameObject dragged = Find(a[1]);
+                    Vector2 by = new Vector2(Number(a[2]), Number(a[3]));
+                    if (dragged.GetComponentInParent<UIRoot>() == null)
+                    {
+                        Pointer(dragged.GetComponent<Collider>(), new Vector2(0.5f, 0.5f), by);
+                        break;
+                    }
+                    // A UI item dragged onto an object of the room (AREA) is released over that object's collider.
+                    if (a.Count > 4) Physics.SetTarget(Find(a[4]).GetComponent<Collider>(), new Vector2(0.5f, 0.5f));
+                    UICamera.Drag(dragged, by, a.Count > 4);
                     Physics.SetTarget(null, Vector2.zero);
+                    break;
+                case "tap3d":
+                    Vector2 uv = a.Count > 3 ? new Vector2(Number(a[2]), Number(a[3])) : new Vector2(0.5f, 0.5f);
+                    Pointer(Find(a[1]).GetComponent<Collider>(), uv, Vector2.zero);
                     break;
                 case "scroll":
                     Input.SetAxis("Mouse ScrollWheel", Number(a[1]));
@@ -135,6 +141,29 @@ namespace Player
             }
             EngineLoop.Frame();
             return true;
+        }
+
+        // The pointer on a room object's collider (at u v of it): pressed a frame; for a drag, held a frame and moved by
+        // `by` over five more, the hit moving over the texture (a screen's width or height spans it); released the next.
+        // On a phone it is a touch, which the mouse position follows as in Unity; elsewhere the left mouse button.
+        void Pointer(Collider target, Vector2 uv, Vector2 by)
+        {
+            var phases = new List<TouchPhase> { TouchPhase.Began };
+            if (by != Vector2.zero) phases.Add(TouchPhase.Stationary);
+            if (by != Vector2.zero) phases.AddRange(Enumerable.Repeat(TouchPhase.Moved, 5));
+            phases.Add(TouchPhase.Ended);
+            foreach (TouchPhase phase in phases)
+            {
+                Vector2 delta = phase == TouchPhase.Moved ? by / 5f : Vector2.zero;
+                Input.mousePosition += (Vector3)delta;
+                uv += new Vector2(delta.x / Screen.width, delta.y / Screen.height);
+                Physics.SetTarget(target, uv);
+                if (Application.isMobilePlatform) Input.AddTouch(new Touch { position = Input.mousePosition, deltaPosition = delta, phase = phase });
+                else if (phase == TouchPhase.Began) Input.PressKey(KeyCode.Mouse0);
+                else if (phase == TouchPhase.Ended) Input.ReleaseKey(KeyCode.Mouse0);
+                EngineLoop.Frame();
+            }
+            Physics.SetTarget(null, Vector2.zero);
         }
 
         static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
@@ -176,17 +205,24 @@ namespace Player
             return UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).Select(t => t.gameObject);
         }
 
-        // An object's name (the first active match) or a path A/B/C.
+        // An object's name (the first active match) or a path A/B/C, each child in it under the one before; a name#k is
+        // the k-th active match of that name (#1 the first), e.g. ClientItem#2 or Client_Grid/ClientItem#2/Delete_Button.
         public GameObject Find(string name)
         {
-            string[] parts = name.Split('/');
-            foreach (GameObject root in Roots())
-                foreach (Transform t in Walk(root.transform).Where(t => t.name == parts[0]))
+            IEnumerable<Transform> found = null;
+            foreach (string part in name.Split('/'))
+            {
+                string[] nk = part.Split('#');
+                Func<IEnumerable<Transform>, IEnumerable<Transform>> pick = ts =>
                 {
-                    Transform found = parts.Length == 1 ? t : t.Find(string.Join("/", parts.Skip(1)));
-                    if (found != null && found.gameObject.activeInHierarchy) return found.gameObject;
-                }
-            throw new ArgumentException("no active object " + name);
+                    IEnumerable<Transform> named = ts.Where(t => t.name == nk[0] && t.gameObject.activeInHierarchy);
+                    return nk.Length > 1 ? named.Skip(int.Parse(nk[1]) - 1).Take(1) : named;
+                };
+                found = found == null ? pick(Roots().SelectMany(r => Walk(r.transform))) : found.SelectMany(t => pick(t.Cast<Transform>()));
+            }
+            Transform first = found.FirstOrDefault();
+            if (first == null) throw new ArgumentException("no active object " + name);
+            return first.gameObject;
         }
 
         // Each active object under root (or every scene), with what it shows.
