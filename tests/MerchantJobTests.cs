@@ -22,10 +22,8 @@ namespace Tests
             Assert.Equal("[b]样板展厅[/b]", Text("StroeName_Label"));
             Assert.Equal("广州市天河区示例路1号", Text("Address_Label"));
             Assert.Equal("瓷砖与陶瓷产品的线下体验展厅。", Text("Summary_Label"));
-            Assert.Equal(8, Player.Find("Logo_Texture").GetComponent<UITexture>().mainTexture.width);
-            // The stand-in's QR image is 8x8, which the card takes for a broken image: the placeholder stays.
-            Assert.Contains("图片已损坏", Logs);
-            Assert.Same(Global.Thumbnail, Player.Find("QR_Texture").GetComponent<UITexture>().mainTexture);
+            Assert.Equal(16, Player.Find("Logo_Texture").GetComponent<UITexture>().mainTexture.width);
+            Assert.Equal("http://showroom.example/", QRCodeTests.Scan((Texture2D)Player.Find("QR_Texture").GetComponent<UITexture>().mainTexture));
 
             Player.Do("click Mall_Button");
             Assert.Contains("OpenURL: http://showroom.example/", Logs);

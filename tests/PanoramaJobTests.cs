@@ -140,7 +140,7 @@ namespace Tests
             OpenAlbum();
             Assert.Contains("1", Ids());
             Assert.Equal("现代客厅全景", Text(Tile("1") + "/Name_Label"));
-            Assert.Equal(8, Player.Find(Tile("1") + "/Texture").GetComponent<UITexture>().mainTexture.width);
+            Assert.Equal(16, Player.Find(Tile("1") + "/Texture").GetComponent<UITexture>().mainTexture.width);
             Assert.True(Shown(Tile("1") + "/Download_Button"));
             Assert.Equal(Ids().Length + " / 5", Text("Capacity_Label"));
             Assert.Equal(new[] { "全部", "客厅", "卧室" }, Player.Find("Space_Parent").GetComponentsInChildren<UILabel>().Select(l => l.text));

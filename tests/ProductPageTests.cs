@@ -8,8 +8,8 @@ using Xunit;
 
 namespace Tests
 {
-    // The product page opened from a tile of the product centre, its full view and its favourite toggle. The store's
-    // pictures are 8x8, which the app takes for a failed load; a readable picture is put in the app's picture cache.
+    // The product page opened from a tile of the product centre, its full view and its favourite toggle. A picture of
+    // a given size is put in the app's picture cache; an 8x8 one is what the app takes for a failed load.
     public class ProductPageTests : ProductsTest
     {
         static void KeepPicture(string file, int width, int height)
@@ -44,6 +44,7 @@ namespace Tests
         public void AnUnreadablePictureKeepsThePlaceholderAndSaysSo()
         {
             OpenCentre();
+            KeepPicture("102_1024.jpg", 8, 8);
             Player.Do("click Product1");
             Player.Do("wait");
             Assert.Equal("图片格式错误！", Toast());
@@ -75,6 +76,7 @@ namespace Tests
         public void AnUnreadableOriginalShowsTheThumbnailAndSaysSo()
         {
             OpenCentre();
+            KeepPicture("102.jpg", 8, 8);
             Player.Do("click Product1");
             Player.Do("wait");
             Player.Do("click Product_Texture");
