@@ -96,6 +96,7 @@ sealed class Backend
             ["record_scheme_share"] = b => Keep("shares", b, S(Session(b), "user_id")),
         };
         foreach (string key in StoreKeys) handlers[key] = b => Localize(Store(b)[key], Lang(b));
+        handlers["room_scene"] = RoomScenes;
         foreach (string key in CommonKeys) handlers[key] = b => Localize(common[key], Lang(b));
         foreach (string key in new[] { "analysis_login", "analysis_scene", "analysis_product", "record_login" }) handlers[key] = b => Keep("reports", b, key);
     }
@@ -187,6 +188,15 @@ sealed class Backend
         var info = Localize(Store(b)["store_info"], Lang(b)).AsObject();
         info["posters"] = info["posters"]?[S(b, "is_widescreen") == "true" ? "wide" : "narrow"]?.DeepClone();
         return info;
+    }
+
+    // A room's use count is the number of analysis_scene reports of it from its store (a house's is its rooms' sum).
+    JsonNode RoomScenes(JsonObject b)
+    {
+        JsonNode scenes = Localize(Store(b)["room_scene"], Lang(b));
+        foreach (JsonNode room in scenes.AsArray().SelectMany(h => h["room_list"].AsArray()))
+            room["use_num"] = Arr("reports").Count(r => S(r, "kind") == "analysis_scene" && S(r, "store_id") == S(b, "store_id") && S(r, "room_scene_id") == S(room, "id")).ToString();
+        return scenes;
     }
 
     JsonNode CheckUpdate(JsonObject b)
