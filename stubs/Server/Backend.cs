@@ -254,7 +254,7 @@ sealed class Backend
         string status = S(b, "status");
         if (status != "0" && status != "1") throw new Fail(BadRequest, "状态只能是0或1");
         tryout["tryout_status"] = status;
-        return Saved(new JsonObject { ["tryoutItem"] = Pick(tryout, TryoutFields) });
+        return Saved(new JsonObject { ["tryoutItem"] = Pick(tryout, TryoutFields), ["errcode"] = 0, ["errmsg"] = status == "0" ? "关闭体验成功！" : "开启体验成功！" });
     }
 
     // The official trial form signs its request with md5(time + "official")[10..18] of a server time at most ten
