@@ -265,10 +265,10 @@ namespace Tests
             Assert.False(AppConfig.RoomRoot.gameObject.activeSelf);
         }
 
-        // The limit for a trial account: with its panorama made, 720 reminds it; going on anyway is refused by the
-        // backend, and the window closes with nothing made.
+        // The limit for a trial account: with its panorama made, 720 reminds it; going on anyway makes a new one, which
+        // the backend keeps in the old one's place.
         [Fact]
-        public void ATrialAccountWithNoPanoramaLeftIsRemindedAndRefused()
+        public void ATrialAccountWithNoPanoramaLeftIsRemindedAndItsNewOneTakesTheOldOnesPlace()
         {
             OpenRoomAs("100001", "13800138000");
             UseUpPanoramas();
@@ -285,10 +285,11 @@ namespace Tests
             Player.Do("wait");
             Player.Do("click ReminderSure_Button");
             Assert.True(Showing("Creating_Container"));
-            for (int i = 0; i < 100 && Shown("Window_Save"); i++)
-                Player.Do("wait 0.1");
-            Assert.False(Shown("Window_Save"));
-            Assert.Equal(before, PanoramaIds());
+            WaitFor("Share_Container");
+            Player.Do("wait");
+            Assert.Equal(Configuration.Prompts[PromptID.PanoramaCompleted], Text("ShareTitle_Label"));
+            List<string> after = PanoramaIds();
+            Assert.DoesNotContain(Assert.Single(after), before);
             Assert.Equal(0, Unused());
         }
     }

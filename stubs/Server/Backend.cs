@@ -295,8 +295,10 @@ sealed class Backend
     JsonNode AddPanorama(JsonObject b)
     {
         JsonNode account = AccountOf(S(b, "user_id"));
-        if (Unused(account) <= 0) throw new Fail(NoPanoramaLeft, "全景图数量已用完");
+        if (Unused(account) <= 0 && S(account, "tryout_id") == null) throw new Fail(NoPanoramaLeft, "全景图数量已用完");
         var images = Faces.Select(face => Image(S(b, face.ToLower()))).ToList();
+        // A trial-code account with none left: the new panorama takes the place of its oldest.
+        while (Unused(account) <= 0) Drop(Arr("panoramas").First(p => S(p, "user_id") == S(account, "user_id")));
         string id = NextId(), dir = Path.Combine(uploadDir, "panoramas", id);
         Directory.CreateDirectory(dir);
         for (int i = 0; i < Faces.Length; i++) File.WriteAllBytes(Path.Combine(dir, Faces[i] + ".jpg"), images[i]);
@@ -320,11 +322,15 @@ sealed class Backend
 
     JsonNode DeletePanorama(JsonObject b)
     {
-        JsonNode panorama = Owned("panoramas", "id", S(b, "panorama_id"), "user_id", User(b));
+        Drop(Owned("panoramas", "id", S(b, "panorama_id"), "user_id", User(b)));
+        return Saved(new JsonObject { ["status"] = true });
+    }
+
+    void Drop(JsonNode panorama)
+    {
         Arr("panoramas").Remove(panorama);
         string dir = Path.Combine(uploadDir, "panoramas", S(panorama, "id"));
         if (Directory.Exists(dir)) Directory.Delete(dir, true);
-        return Saved(new JsonObject { ["status"] = true });
     }
 
     // Share records and usage reports are kept as sent, with who and when.
