@@ -48,8 +48,8 @@ public static class ServerApp
         return app;
     }
 
-    // The client asks for some files in lower case (bundles, panorama faces) and for others as named, so the
-    // path is matched without regard to case, one part at a time.
+    // The client asks for room and house bundles in lower case and for other files as named, so the path is
+    // matched without regard to case, one part at a time.
     static string FindFile(string root, string path)
     {
         string current = root;
