@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Text.RegularExpressions;
 using System.Threading;
 using com.sytelor;
 using UIFrameWork;
@@ -126,6 +127,31 @@ namespace Tests
             Restart();
             Assert.False(Shown("Window_Login"));
             Assert.Equal(1f, Player.Find("Window_Ad").GetComponent<UIPanel>().alpha);
+        }
+
+        // Logging out with a saved session the server does not know (its token changed here) is answered 40303: the
+        // app says the login has expired and its button ends at the login screen.
+        [Fact]
+        public void LogoutWithAnUnknownTokenSaysTheLoginExpiredAndEndsAtLogin()
+        {
+            Player.Start();
+            Player.Do("wait");
+            LogIn("demo", "demo1234", true);
+            string saved = AppConfig.ServerDataDirectory + "TokenResponseModel.json";
+            File.WriteAllText(saved, Regex.Replace(File.ReadAllText(saved), "\"access_token\"\\s*:\\s*\"\\w+\"", "\"access_token\": \"unknown\""));
+            Restart();
+            Player.Do("click Timer_Button");
+            Player.Do("click ShowMore_Button");
+            Player.Do("click More_Button");
+            Player.Do("wait");
+            Player.Do("click Exit_Button");
+            Player.Do("click Yes_Button");
+            Player.Do("wait");
+            Assert.Equal("您的登录信息已失效，请重新登录！", AlertText());
+            Player.Do("click Yes_Button");
+            Player.Do("wait");
+            Assert.True(Shown("Window_Login"));
+            Assert.False(Shown("Window_Home"));
         }
 
         // The sample store has one poster, so this store is made by hand: one slot and one dot per poster, the
