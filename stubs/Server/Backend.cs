@@ -96,6 +96,7 @@ sealed class Backend
             ["record_scheme_share"] = b => Keep("shares", b, S(Session(b), "user_id")),
         };
         foreach (string key in StoreKeys) handlers[key] = b => Localize(Store(b)[key], Lang(b));
+        handlers["room_scene"] = RoomScenes;
         foreach (string key in CommonKeys) handlers[key] = b => Localize(common[key], Lang(b));
         foreach (string key in new[] { "analysis_login", "analysis_scene", "analysis_product", "record_login" }) handlers[key] = b => Keep("reports", b, key);
     }
@@ -189,6 +190,15 @@ sealed class Backend
         return info;
     }
 
+    // A room's use count is the number of analysis_scene reports of it from its store (a house's is its rooms' sum).
+    JsonNode RoomScenes(JsonObject b)
+    {
+        JsonNode scenes = Localize(Store(b)["room_scene"], Lang(b));
+        foreach (JsonNode room in scenes.AsArray().SelectMany(h => h["room_list"].AsArray()))
+            room["use_num"] = Arr("reports").Count(r => S(r, "kind") == "analysis_scene" && S(r, "store_id") == S(b, "store_id") && S(r, "room_scene_id") == S(room, "id")).ToString();
+        return scenes;
+    }
+
     JsonNode CheckUpdate(JsonObject b)
     {
         JsonNode latest = common["check_update"];
@@ -244,7 +254,7 @@ sealed class Backend
         string status = S(b, "status");
         if (status != "0" && status != "1") throw new Fail(BadRequest, "状态只能是0或1");
         tryout["tryout_status"] = status;
-        return Saved(new JsonObject { ["tryoutItem"] = Pick(tryout, TryoutFields) });
+        return Saved(new JsonObject { ["tryoutItem"] = Pick(tryout, TryoutFields), ["errcode"] = 0, ["errmsg"] = status == "0" ? "关闭体验成功！" : "开启体验成功！" });
     }
 
     // The official trial form signs its request with md5(time + "official")[10..18] of a server time at most ten
@@ -285,8 +295,10 @@ sealed class Backend
     JsonNode AddPanorama(JsonObject b)
     {
         JsonNode account = AccountOf(S(b, "user_id"));
-        if (Unused(account) <= 0) throw new Fail(NoPanoramaLeft, "全景图数量已用完");
+        if (Unused(account) <= 0 && S(account, "tryout_id") == null) throw new Fail(NoPanoramaLeft, "全景图数量已用完");
         var images = Faces.Select(face => Image(S(b, face.ToLower()))).ToList();
+        // A trial-code account with none left: the new panorama takes the place of its oldest.
+        while (Unused(account) <= 0) Drop(Arr("panoramas").First(p => S(p, "user_id") == S(account, "user_id")));
         string id = NextId(), dir = Path.Combine(uploadDir, "panoramas", id);
         Directory.CreateDirectory(dir);
         for (int i = 0; i < Faces.Length; i++) File.WriteAllBytes(Path.Combine(dir, Faces[i] + ".jpg"), images[i]);
@@ -310,11 +322,15 @@ sealed class Backend
 
     JsonNode DeletePanorama(JsonObject b)
     {
-        JsonNode panorama = Owned("panoramas", "id", S(b, "panorama_id"), "user_id", User(b));
+        Drop(Owned("panoramas", "id", S(b, "panorama_id"), "user_id", User(b)));
+        return Saved(new JsonObject { ["status"] = true });
+    }
+
+    void Drop(JsonNode panorama)
+    {
         Arr("panoramas").Remove(panorama);
         string dir = Path.Combine(uploadDir, "panoramas", S(panorama, "id"));
         if (Directory.Exists(dir)) Directory.Delete(dir, true);
-        return Saved(new JsonObject { ["status"] = true });
     }
 
     // Share records and usage reports are kept as sent, with who and when.
