@@ -26,7 +26,6 @@ public class WindowTutorial : BaseWindow
     /// </summary>
     public bool IsFirst
     {
-        get { return _mainGuide.activeSelf; }
         set
         {
             _mainGuide.SetActive(value);

@@ -1,3 +1,5 @@
+// DecryptDES decodes nothing: no key ships with this code, so the bytes are handed back as they are, and only plain
+// (not DES-wrapped) bundles load.
 using System;
 using System.Security.Cryptography;
 using System.Text;
@@ -14,7 +16,15 @@ namespace com.sytelor
         /// </summary>
         public static string EncryptMD5(string text)
         {
-            return Convert.ToHexStringLower(MD5.HashData(Encoding.UTF8.GetBytes(text)));
+            using (MD5 md5 = MD5.Create())
+            {
+                StringBuilder sb = new StringBuilder();
+                foreach (byte b in md5.ComputeHash(Encoding.UTF8.GetBytes(text)))
+                {
+                    sb.Append(b.ToString("x2"));
+                }
+                return sb.ToString();
+            }
         }
 
         public static string EncryptBase64(byte[] bytes)
@@ -22,10 +32,6 @@ namespace com.sytelor
             return Convert.ToBase64String(bytes);
         }
 
-        /// <summary>
-        /// Decodes nothing: no key ships with this code, so the bytes are handed back as they are.
-        /// Only plain (not DES-wrapped) bundles load.
-        /// </summary>
         public static byte[] DecryptDES(byte[] bytes)
         {
             return bytes;
