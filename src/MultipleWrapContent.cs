@@ -15,14 +15,25 @@ public class MultipleWrapContent : WrapContentBase
     /// </summary>
     public void InitializeRooms(List<RoomSceneItemModel> rooms)
     {
-        _scrollView.onDragFinished = WindowHome.Instance.ShowScenesTexture;
+        _scrollView.onDragFinished = ShowScenes;
         InstantiateItems(rooms.Count, (item, index) => item.GetComponent<SceneItem>().InitRoomScene(rooms[index], true), null);
     }
 
     public void InitializeHouseType(List<HouseSceneItemModel> houses)
     {
-        _scrollView.onDragFinished = WindowHome.Instance.ShowScenesTexture;
+        _scrollView.onDragFinished = ShowScenes;
         InstantiateItems(houses.Count, (item, index) => item.GetComponent<SceneItem>().InitHouseTypeScene(houses[index], true), null);
+    }
+
+    /// <summary>
+    /// The drag has not moved the rows yet (that waits for LateUpdate), so they are moved for the
+    /// view's new place first, as NGUI's wrap content moves them while the view moves; the tiles
+    /// that came into view are then shown too.
+    /// </summary>
+    void ShowScenes()
+    {
+        WrapContent();
+        WindowHome.Instance.ShowScenesTexture();
     }
 
     public void InitializeProducts(List<GoodsCommonItemModel> goodList, Action callback)

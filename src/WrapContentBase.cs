@@ -78,6 +78,14 @@ public class WrapContentBase : MonoBehaviour
 
     void LateUpdate()
     {
+        WrapContent();
+    }
+
+    /// <summary>
+    /// Moves each row that has left the clip region to the other end and fills its items again.
+    /// </summary>
+    protected void WrapContent()
+    {
         int rows = (_items.Count + _columns - 1) / _columns;
         float extents = rows * itemSize * 0.5f;
         Vector3 center = transform.InverseTransformPoint(_panel.transform.TransformPoint(
