@@ -154,11 +154,11 @@ public class WindowSceneCategories : BaseWindow
 		_currentSceneCategory.Value = false;
 		_currentSceneCategory = eventObj;
 
-	    WindowHome.Instance.CurrentSceneCategory = category;
-
-        // Conditions are reset before groups rebuild, since rebuilding triggers scene reloads with
-        // the current conditions.
+        // Conditions are reset before the category changes and the groups rebuild, since clearing a
+        // search and rebuilding both trigger scene reloads with the current conditions.
         WindowHome.Instance.ResetCurrentSceneCondition();
+
+	    WindowHome.Instance.CurrentSceneCategory = category;
 
 		switch (category)
 		{
@@ -187,8 +187,10 @@ public class WindowSceneCategories : BaseWindow
 		{
 			_parentB.Standard = standardB;
 		}
-		// Cache and sort groups are hidden in development mode.
+		// Cache and sort groups are hidden in development mode; the cache group shows the reset
+		// condition (All) again.
 		_parentC.gameObject.SetActive(active);
+		_parentC.Standard = GroupStandard.CachedStatus;
 		_parentD.gameObject.SetActive(active);
 	}
 
