@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using com.sytelor;
 using UIFrameWork;
@@ -75,6 +76,21 @@ namespace Tests
             Assert.Equal(Rooms, Tiles());
         }
 
+        // Twelve rooms kept from the store's answer, four rows of three: a drag of two rows brings the fourth row into
+        // view, and its tiles are filled once the drag ends.
+        [Fact]
+        public void TilesThatADragBringsIntoViewAreFilledWhenItEnds()
+        {
+            LogIn();
+            File.WriteAllText(AppConfig.ServerDataDirectory + "RoomSceneResponseModel.json", "{\"list\":[{\"room_list\":[" + string.Join(",",
+                Enumerable.Range(10, 12).Select(i => "{\"id\":\"" + i + "\",\"name\":\"房间" + i + "\",\"room_type_id\":\"2\",\"style_type_id\":\"2\",\"update_time\":\"0\",\"small_image_name\":\"KT01.jpg\",\"asset_name\":\"KT01.unity3d\",\"version\":\"1\"}")) + "]}]}");
+            WindowManager.Instance.CreatWindow(WindowID.WindowID_Home);
+            Player.Do("wait");
+            Player.Do("drag Scene_0 0 720");
+            Player.Do("wait");
+            Assert.Equal(Enumerable.Range(10, 9).Select(i => "房间" + i), Tiles());
+        }
+
         [Fact]
         public void FiltrateOpensTheCategoriesWhereHouseTypesListTheHouseScenes()
         {
@@ -94,6 +110,21 @@ namespace Tests
             Player.Do("wait");
             Assert.Equal(Rooms, Tiles());
             Assert.Equal(new[] { "全部", "客厅", "卧室" }, Options("AParent_Toggle"));
+        }
+
+        // Development clears a search first, then lists the cities and the first one's house scenes.
+        [Fact]
+        public void DevelopmentAfterASearchClearsItAndListsTheCities()
+        {
+            OpenHome();
+            Player.Do("type Search_Input 客厅");
+            Player.Do("wait");
+            Player.Do("click Filtrate_Button");
+            Player.Do("click Realestate_Toggle");
+            Player.Do("wait");
+            Assert.Equal("", Player.Find("Search_Input").GetComponent<UIInput>().value);
+            Assert.Equal(Configuration.Prompts[PromptID.City], Player.Find("AParent_Toggle/Name_Label").GetComponent<UILabel>().text);
+            Assert.Equal(new[] { "碧桂园 A户型" }, Tiles());
         }
     }
 }
