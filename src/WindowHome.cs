@@ -824,9 +824,8 @@ public class WindowHome : BaseWindow
             if (storeKV.Key)
             {
                 Global.Store = storeKV.Value;
-                // After a refresh the title shows the store name as plain text, whatever title
-                // type was shown before.
-                _titleLabel.text = storeKV.Value.name;
+                // The title is drawn again by its type, as at start.
+                ShowTitle(storeKV.Value.GetTitleType());
             }
             else if (storeKV.Value != null)
             {
