@@ -83,7 +83,7 @@ public class WindowAd : BaseWindow
                     }
                     component.name = this._index.ToString();
                     this._index++;
-                    if (this._index == store.posters.Count)
+                    if (this._index == Mathf.Min(count, childCount))
                     {
                         this.ShowWindowAd();
                     }
