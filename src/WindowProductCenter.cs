@@ -431,9 +431,11 @@ public class WindowProductCenter : BaseWindow
         // Assumes a first-level toggle is selected; the second menu only opens from one.
         _currentFirstToggle.Value = false;
         _currentFirstToggle = null;
-        // Passing null as the class lists all products for the current search text.
+        // Passing null as the class lists all products for the current search text, and the class
+        // is forgotten so that a later search or cancel looks through all products too.
         ModelManager.GetFilterProducts(_curSearchStr, null, allProducts =>
         {
+            _curGoodsClass = null;
             if (allProducts == null || allProducts.Count < 1)
             {
                 Debug.Log("Data loading failed!");
