@@ -271,10 +271,10 @@ public class WindowPanoramas : UIFrameWork.BaseWindow
         {
             _curPanoramaList    = panoramas;
             // With no panoramas, both delete controls are hidden because there is nothing to
-            // delete.
+            // delete; with some, the delete button shows again unless delete mode is on.
+            _deleteButton.gameObject.SetActive(panoramas.Count > 0 && !isDeleteStatus);
             if(panoramas.Count <= 0)
             {
-                _deleteButton.gameObject.SetActive(false);
                 if (_cancelDeleteButton.gameObject.activeSelf)
                 {
                     _cancelDeleteButton.gameObject.SetActive(false);
