@@ -76,6 +76,21 @@ namespace Tests
             Assert.Equal(Rooms, Tiles());
         }
 
+        // The title was text when Home opened; Sync brings the store's image+text title, and Home draws it by its type.
+        [Fact]
+        public void SyncRedrawsTheTitleByItsType()
+        {
+            LogIn();
+            Global.Store.title_type = "1";
+            WindowManager.Instance.CreatWindow(WindowID.WindowID_Home);
+            Player.Do("wait");
+            Assert.NotNull(GameObject.Find("Title_Label"));
+            Player.Do("click Sync_Button");
+            Player.Do("wait");
+            Assert.Null(GameObject.Find("Title_Label"));
+            Assert.Equal(" 样板展厅", Player.Find("Mix_Title/Mix_Label").GetComponent<UILabel>().text);
+        }
+
         // Twelve rooms kept from the store's answer, four rows of three: a drag of two rows brings the fourth row into
         // view, and its tiles are filled once the drag ends.
         [Fact]

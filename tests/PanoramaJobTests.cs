@@ -276,6 +276,23 @@ namespace Tests
             Assert.Equal(count, Text("Capacity_Label"));
         }
 
+        // A sift that finds nothing hides the delete button; one that finds panoramas again shows it.
+        [Fact]
+        public void DeleteComesBackWhenASiftFindsPanoramasAgain()
+        {
+            LogIn();
+            OpenAlbum();
+            Player.Do("click Sift_Button");
+            Player.Do("click Space_Parent/WS");
+            Assert.Empty(Ids());
+            Assert.False(Shown("DeletePanorama_Button"));
+            Player.Do("click Space_Parent/KT");
+            Assert.Contains("1", Ids());
+            Player.Do("click Window_Button");
+            Player.Do("click DeletePanorama_Button");
+            Assert.True(Shown("CancelDelete_Button"));
+        }
+
         [Fact]
         public void AddAsksBeforeGivingTheNumberToBuyMore()
         {

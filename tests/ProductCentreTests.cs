@@ -127,6 +127,23 @@ namespace Tests
             Assert.False(Player.Find("GoodSeriesItem").GetComponent<GoodClassToggle>().Value);
         }
 
+        // Closing the second row forgets the category: a search then looks through every product.
+        [Fact]
+        public void AfterTheSecondRowIsClosedASearchLooksThroughEveryProduct()
+        {
+            LogIn();
+            File.WriteAllText(AppConfig.ServerDataDirectory + "GoodsClassResponseModel.json", "{\"list\":[{\"stc_id\":\"1\",\"stc_name\":\"地砖\"," +
+                "\"stc_sort\":\"1\",\"stc_children\":[{\"stc_id\":\"11\",\"stc_name\":\"抛光砖\",\"stc_sort\":\"1\"}]},{\"stc_id\":\"2\",\"stc_name\":\"墙砖\",\"stc_sort\":\"2\"}]}");
+            Open();
+            Player.Do("click GoodSeriesItem");
+            Player.Do("wait");
+            Player.Do("click SecondClose_Button");
+            Player.Do("wait");
+            Player.Do("type Search_Input 墙砖");
+            Player.Do("wait");
+            Assert.Equal(new[] { "201", "202" }, Tiles());
+        }
+
         [Fact]
         public void SearchFiltersByNameWithinTheCategoryAndCancelClearsIt()
         {
