@@ -97,8 +97,9 @@ namespace Tests
         public void TilesThatADragBringsIntoViewAreFilledWhenItEnds()
         {
             LogIn();
-            File.WriteAllText(AppConfig.ServerDataDirectory + "RoomSceneResponseModel.json", "{\"list\":[{\"room_list\":[" + string.Join(",",
-                Enumerable.Range(10, 12).Select(i => "{\"id\":\"" + i + "\",\"name\":\"房间" + i + "\",\"room_type_id\":\"2\",\"style_type_id\":\"2\",\"update_time\":\"0\",\"small_image_name\":\"KT01.jpg\",\"asset_name\":\"KT01.unity3d\",\"version\":\"1\"}")) + "]}]}");
+            string rooms = string.Join(",", Enumerable.Range(10, 12).Select(i => "{\"id\":\"" + i + "\",\"name\":\"房间" + i + "\",\"room_type_id\":\"2\"," +
+                "\"style_type_id\":\"2\",\"update_time\":\"0\",\"small_image_name\":\"KT01.jpg\",\"asset_name\":\"KT01.unity3d\",\"version\":\"1\"}"));
+            File.WriteAllText(AppConfig.ServerDataDirectory + "RoomSceneResponseModel.json", "{\"list\":[{\"room_list\":[" + rooms + "]}]}");
             WindowManager.Instance.CreatWindow(WindowID.WindowID_Home);
             Player.Do("wait");
             Player.Do("drag Scene_0 0 720");
