@@ -2,7 +2,8 @@ using UnityEngine;
 using com.sytelor;
 
 /// <summary>
-/// Turns a room camera where it stands: a drag that starts off the UI turns it with the pointer.
+/// Turns a room camera where it stands: a drag that starts off the UI turns it with the pointer, the wheel or a pinch
+/// off the UI zooms it, and while AppConfig.IsAutoRotateCamera is set it turns slowly by itself between drags.
 /// </summary>
 public class MouseOrbitZoom : MonoBehaviour
 {
@@ -31,6 +32,18 @@ public class MouseOrbitZoom : MonoBehaviour
         {
             _isDragging = false;
             IsRotating = false;
+        }
+        else if (TouchManager.HasScale && !TouchManager.IsOverUI)
+        {
+            // A wheel notch of 0.1 narrows the view by 3 degrees.
+            Camera cam = GetComponent<Camera>();
+            cam.fieldOfView = Mathf.Clamp(cam.fieldOfView - TouchManager.PinchScale * 30f, 20f, 90f);
+        }
+
+        if (AppConfig.IsAutoRotateCamera && !_isDragging)
+        {
+            // A full turn a minute.
+            transform.localEulerAngles += new Vector3(0f, 6f * Time.deltaTime, 0f);
         }
     }
 }
