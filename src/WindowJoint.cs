@@ -97,6 +97,7 @@ public class WindowJoint : BaseWindow {
 		var color = colorSprite.GetComponent<UISprite>().color;
 		_curColorSprite.color = color;
 		ShaderUtility.SetGapColor(WindowMain.Instance.CurMaterial, color);
+		RecordArea();
 	}
 
 	// 关闭窗口
@@ -109,6 +110,16 @@ public class WindowJoint : BaseWindow {
 	void AdjustJointWidth() {
 		_thumLabel.text = (Math.Round(_jointSlider.value * 10, 1)).ToString();
 		ShaderUtility.SetGapWidth(WindowMain.Instance.CurMaterial, _jointSlider.value);
+		RecordArea();
+	}
+
+	// 记录使用当前材质的区域的方案
+	void RecordArea() {
+		foreach(var render in AppConfig.RoomSceneMeshRoot.GetComponentsInChildren<Renderer>()) {
+			if(render.sharedMaterial == WindowMain.Instance.CurMaterial) {
+				RoomSceneInfo.RecordAreaScheme(render.gameObject);
+			}
+		}
 	}
 
 	void OnCloseWindow() {

@@ -64,8 +64,8 @@ namespace com.sytelor
 
         /// <summary>
         /// 加载铺装方案: reads the file of the room just opened and gives each recorded area back its visibility,
-        /// tile offset, scale and rotation, its paving (through PavingManager, as a tap would, but without an undo
-        /// record) and its seam image. Areas the room no longer has are skipped.
+        /// tile offset, scale and rotation, seam width and colour, its paving (through PavingManager, as a tap would,
+        /// but without an undo record) and its seam image. Areas the room no longer has are skipped.
         /// </summary>
         public static void RestoreAreaScheme()
         {
@@ -89,6 +89,8 @@ namespace com.sytelor
                 ShaderUtility.SetGlobalScaleWithoutLerp(render, model.Scale);
                 // PavingManager keeps the global rotation over the new paving.
                 ShaderUtility.SetGlobalRotation(render, model.Rotation);
+                ShaderUtility.SetGapWidth(render, model.GapWidth);
+                ShaderUtility.SetGapColor(render, new Color(model.GapColor[0], model.GapColor[1], model.GapColor[2], model.GapColor[3]));
                 RecordAreaScheme(area.gameObject);
 
                 if (model.PavingType != null)
@@ -162,6 +164,12 @@ namespace com.sytelor
         public SeamItemModel GapModel;
 
         /// <summary>
+        /// The seam width (0..1, as Window_Joint's slider shows it) and colour (r, g, b, a) set in Window_Joint.
+        /// </summary>
+        public float GapWidth;
+        public float[] GapColor;
+
+        /// <summary>
         /// The tile offset (x, y), scale and rotation that PavingAreaController changes on the material.
         /// </summary>
         public float[] Offset;
@@ -186,6 +194,9 @@ namespace com.sytelor
             Offset = new float[] { offset.x, offset.y };
             Scale = ShaderUtility.GetGlobalScaleWithoutLerp(material);
             Rotation = ShaderUtility.GetGlobalRotation(material);
+            GapWidth = ShaderUtility.GetGapWidth(material);
+            Color gapColor = ShaderUtility.GetGapColor(material);
+            GapColor = new float[] { gapColor.r, gapColor.g, gapColor.b, gapColor.a };
         }
     }
 }
