@@ -183,9 +183,7 @@ namespace com.sytelor
             {
                 return;
             }
-            // GetComponentsInChildren without includeInactive skips components on inactive
-            // objects, so schemes in hidden areas are left as they are.
-            PavingAreaScheme[] pasArr = root.GetComponentsInChildren<PavingAreaScheme>();
+            PavingAreaScheme[] pasArr = root.GetComponentsInChildren<PavingAreaScheme>(true);
             if (pasArr != null)
             {
                 foreach (var item in pasArr)
