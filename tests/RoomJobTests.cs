@@ -347,6 +347,58 @@ namespace Tests
             Assert.Equal(0.5f, ShaderUtility.GlobalLightIntensity);
         }
 
+        // The seam width and colour come back with the scheme when the room is opened again.
+        [Fact]
+        public void ASeamComesBackOnReopeningTheRoom()
+        {
+            OpenRoom();
+            Player.Do("click Preview_Toggle");
+            Player.Do("tap3d DM_01");
+            Player.Do("wait");
+            Player.Do("click ToolBox_Button");
+            Player.Do("click Joint_Toggle");
+            Player.Do("tap3d DM_01");
+            Player.Do("drag Joint_Slider 200 0");
+            Player.Do("click Grey_Color");
+            Player.Do("click Window_Joint/Close_Button");
+            Player.Do("click Home_Button");
+            Player.Do("wait");
+
+            TapTile("现代客厅");
+            Assert.Equal(0.4f, Floor.GetFloat("_GapWidth"), 3);
+            Assert.Equal(Grey, (Color32)ShaderUtility.GetGapColor(Floor));
+        }
+
+        // The job: a drag over the room turns its camera with the pointer, and the wheel zooms it.
+        [Fact]
+        public void ADragOverTheRoomTurnsTheCameraAndTheWheelZoomsIt()
+        {
+            OpenRoom();
+            Player.Do("click Preview_Toggle");
+            Camera camera = Player.Find("Main Camera").GetComponent<Camera>();
+            float yaw = camera.transform.localEulerAngles.y, fov = camera.fieldOfView;
+            Player.Do("drag DM_01 300 0");
+            Assert.Equal(yaw + 30, camera.transform.localEulerAngles.y, 3);
+            Player.Do("scroll 0.1");
+            Assert.Equal(fov - 3, camera.fieldOfView, 3);
+        }
+
+        // The room's camera turns by itself as the room opens, and stops when the edit panels come out.
+        [Fact]
+        public void TheCameraTurnsByItselfUntilTheEditPanelsComeOut()
+        {
+            OpenRoom();
+            Transform camera = Player.Find("Main Camera").transform;
+            float yaw = camera.localEulerAngles.y;
+            Player.Do("wait 1");
+            Assert.True(camera.localEulerAngles.y > yaw + 5);
+
+            Player.Do("click Preview_Toggle");
+            yaw = camera.localEulerAngles.y;
+            Player.Do("wait 1");
+            Assert.Equal(yaw, camera.localEulerAngles.y);
+        }
+
         // The job: the options list the areas that can be hidden; a row hides its area and shows it again. The store's
         // sample product types have none such, so the device's cache of them holds a wall picture type (HP).
         [Fact]
