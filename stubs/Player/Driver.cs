@@ -245,6 +245,8 @@ namespace Player
                 sb.Append(" texture=").Append(tex.mainTexture.width).Append('x').Append(tex.mainTexture.height);
             if (go.GetComponent<Renderer>() is Renderer renderer && renderer.material != null)
                 sb.Append(" shader=").Append(renderer.material.shader == null ? "none" : renderer.material.shader.name);
+            if (go.GetComponent<Camera>() is Camera camera)
+                sb.Append(" angles=").Append(t.localEulerAngles).Append(" fov=").Append(camera.fieldOfView.ToString("F1", CultureInfo.InvariantCulture));
             sb.Append('\n');
             foreach (Transform child in t)
                 if (child.gameObject.activeSelf) Describe(sb, child, depth + 1);
