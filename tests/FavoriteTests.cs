@@ -21,7 +21,7 @@ namespace Tests
             Assert.False(Shown("Window_Favorite"));
             Assert.True(Shown("Window_ProductCenter"));
             Assert.False(WindowProductCenter.Instance.IsFavorite);
-            Assert.Equal(new[] { "101", "102", "201", "202" }, Tiles());
+            Assert.Equal(new[] { "101", "102", "201", "202", "301" }, Tiles());
         }
 
         [Fact]

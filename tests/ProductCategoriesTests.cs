@@ -18,7 +18,7 @@ namespace Tests
             Player.Do("wait 1.5");
             Transform panel = Player.Find("ProductCategories_Bg").transform;
             Assert.Equal(Vector3.zero, panel.localPosition);
-            Assert.Equal(new[] { "地砖", "墙砖" }, panel.GetComponentsInChildren<ProductCategoriesToggle>().Select(t => t.Categories.stc_name));
+            Assert.Equal(new[] { "地砖", "墙砖", "挂画" }, panel.GetComponentsInChildren<ProductCategoriesToggle>().Select(t => t.Categories.stc_name));
             Assert.True(panel.GetComponentsInChildren<ProductCategoriesToggle>().All(t => t.Level == 0));
             Assert.True(Shown("Title_Label"));
             Assert.False(Shown("FirstCategories_Button"));

@@ -63,9 +63,9 @@ namespace Tests
         public void CentreShowsEveryProductAndTheTopCategories()
         {
             OpenCentre();
-            Assert.Equal(new[] { "101", "102", "201", "202" }, Tiles());
+            Assert.Equal(new[] { "101", "102", "201", "202", "301" }, Tiles());
             Assert.Equal("莎安娜米黄 800x800", Text("Product0/Name"));
-            Assert.Equal(new[] { "地砖", "墙砖" }, Player.Find("Scroll View").GetComponentsInChildren<GoodClassToggle>().Select(t => t.Categories.stc_name));
+            Assert.Equal(new[] { "地砖", "墙砖", "挂画" }, Player.Find("Scroll View").GetComponentsInChildren<GoodClassToggle>().Select(t => t.Categories.stc_name));
             Assert.True(Shown("Download_Button"));
             Assert.False(Shown("Download_Label"));
 

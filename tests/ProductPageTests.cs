@@ -110,7 +110,7 @@ namespace Tests
             Assert.Equal(Configuration.Prompts[PromptID.ToCollect], Text("Collect_Toggle/Label"));
             Assert.Empty(ServerFavourites());
             // Opened from the centre's own list, which stays as it was.
-            Assert.Equal(new[] { "101", "102", "201", "202" }, Tiles());
+            Assert.Equal(new[] { "101", "102", "201", "202", "301" }, Tiles());
         }
 
         List<string> ServerFavourites()

@@ -490,7 +490,7 @@ namespace Tests
 
             Player.Do("click SearchBack_Button");
             Player.Do("wait");
-            Assert.Equal(4, TileNames().Length);
+            Assert.Equal(5, TileNames().Length);
             Assert.Equal("", Player.Find("Search_Input").GetComponent<UIInput>().value);
         }
 
@@ -506,7 +506,7 @@ namespace Tests
 
             Player.Do("click CollectBack_Button");
             Player.Do("wait");
-            Assert.Equal(4, TileNames().Length);
+            Assert.Equal(5, TileNames().Length);
             Assert.False(Player.Find("Collect_Toggle").GetComponent<UIToggle>().value);
         }
 
