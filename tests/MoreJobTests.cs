@@ -13,6 +13,7 @@ namespace Tests
         void OpenMore(int width = 1920, int height = 1080)
         {
             StartLoggedIn(width, height);
+            WindowManager.Instance.CreatWindow(WindowID.WindowID_Home);
             WindowManager.Instance.CreatWindow(WindowID.WindowID_More);
             Player.Do("wait");
         }
@@ -104,10 +105,10 @@ namespace Tests
             Assert.Equal("English", LoginInfo.Read().Language);
             Assert.True(Shown("English_Mark"));
             Assert.False(Shown("Chinese_Mark"));
-            // The loading popup stays until the sync has refreshed Home (not part of this test: no Home prefab yet).
+            // The loading popup stays until the sync has refreshed Home.
             Assert.NotNull(GameUtility.FindChild(Global.UIRoot, "Loading"));
-            // The sync's requests finish here, not in the next test.
             Player.Do("wait");
+            Assert.Null(GameUtility.FindChild(Global.UIRoot, "Loading"));
         }
 
         [Fact]
@@ -192,10 +193,10 @@ namespace Tests
             Assert.Equal("English", LoginInfo.Read().Language);
             Assert.True(Shown("English_Mark"));
             Assert.False(Shown("Chinese_Mark"));
-            // The loading popup stays until the sync has refreshed Home (not part of this test: no Home prefab yet).
+            // The loading popup stays until the sync has refreshed Home.
             Assert.NotNull(GameUtility.FindChild(Global.UIRoot, "Loading"));
-            // The sync's requests finish here, not in the next test.
             Player.Do("wait");
+            Assert.Null(GameUtility.FindChild(Global.UIRoot, "Loading"));
         }
     }
 }
