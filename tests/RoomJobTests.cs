@@ -399,18 +399,15 @@ namespace Tests
             Assert.Equal(yaw, camera.localEulerAngles.y);
         }
 
-        // The job: the options list the areas that can be hidden; a row hides its area and shows it again. The store's
-        // sample product types have none such, so the device's cache of them holds a wall picture type (HP).
+        // The job: the options list the areas that can be hidden (the sample's wall picture type, HP); a row hides its
+        // area and shows it again.
         [Fact]
         public void OptionsHideAndShowAnArea()
         {
-            File.WriteAllText(AppConfig.ServerDataDirectory + "ProductTypeResponseModel.json",
-                "{\"list\":[{\"id\":\"1\",\"name\":\"地砖\",\"code\":\"DZ\",\"paving_area\":\"DM\"}," +
-                "{\"id\":\"3\",\"name\":\"背景画\",\"code\":\"HP\",\"paving_area\":\"QHP\"}]}");
             OpenRoom();
             Player.Do("click Options_Button");
             Player.Do("wait");
-            Assert.Equal("背景画", Text("HideAreaItem/Label"));
+            Assert.Equal("挂画", Text("HideAreaItem/Label"));
             Assert.True(Player.Find("HideAreaItem").GetComponent<UIToggle>().value);
 
             Player.Do("click HideAreaItem");
