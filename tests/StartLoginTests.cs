@@ -63,8 +63,6 @@ namespace Tests
             Player.Do("wait 1");
             Assert.Equal(prompt + "4", Player.Find("Timer_Label").GetComponent<UILabel>().text);
 
-            // Home's prefab is written with the Home job.
-            if (!File.Exists(Path.Combine(Resources.Root, "Windows/16-9/Window_Home.prefab"))) return;
             Player.Do(skip ? "click Timer_Button" : "wait 5");
             Assert.True(Shown("Window_Home"));
             Assert.False(Shown("Window_Ad"));
