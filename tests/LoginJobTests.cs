@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using com.sytelor;
 using Xunit;
 
@@ -19,18 +18,6 @@ namespace Tests
             Player.Do("wait");
             Assert.Equal("样板展厅", store.name);
             Assert.Equal("demo", LoginInfo.Read().Account);
-        }
-
-        [Fact]
-        public void WrongPasswordGivesTheServerMessageAndNoToken()
-        {
-            KeyValuePair<bool, TokenResponseModel> answer = default(KeyValuePair<bool, TokenResponseModel>);
-            ModelManager.OnLogin("demo", "wrong", true, token => answer = token);
-            Player.Do("wait");
-            Assert.False(answer.Key);
-            Assert.Equal("账号或密码不正确", answer.Value.errmsg);
-            Assert.Null(answer.Value.access_token);
-            Assert.Null(LoginInfo.Read());
         }
     }
 }

@@ -91,6 +91,7 @@ namespace Tests
             Assert.Equal("账号或密码不正确", AlertText());
             Assert.True(Shown("Window_Login"));
             Assert.False(Shown("Window_Ad"));
+            Assert.Null(LoginInfo.Read());
 
             Player.Do("click Yes_Button");
             Thread.Sleep(600);
