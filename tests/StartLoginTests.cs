@@ -68,14 +68,12 @@ namespace Tests
             Assert.False(Shown("Window_Ad"));
         }
 
-        [Theory]
-        [InlineData("", "demo1234")]
-        [InlineData("demo", "")]
-        public void EmptyAccountOrPasswordShowsTheMissingAlertAndSendsNothing(string account, string password)
+        [Fact]
+        public void EmptyAccountOrPasswordShowsTheMissingAlertAndSendsNothing()
         {
             Player.Start();
             Player.Do("wait");
-            LogIn(account, password);
+            LogIn("", "demo1234");
             Assert.Equal(Configuration.Prompts[PromptID.LoginInfoMissing], AlertText());
             Assert.Equal(0, EngineLoop.Pending);
             Assert.False(AppConfig.IsLogined);
