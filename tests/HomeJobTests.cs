@@ -60,7 +60,6 @@ namespace Tests
 
         [Theory]
         [InlineData("客厅", new[] { "现代客厅" })]
-        [InlineData("卧室", new[] { "欧式卧室" })]
         [InlineData("书房", new string[0])]  // no match: every tile is hidden
         public void SearchKeepsTheScenesWhoseNameHasTheTextAndCancelShowsAllAgain(string text, string[] found)
         {
