@@ -73,17 +73,6 @@ namespace Tests
             Assert.False(Shown("Window_ProductCenter"));
         }
 
-        [Fact]
-        public void PickingACategoryShowsItsProducts()
-        {
-            OpenCentre();
-            Player.Do("click GoodSeriesItem");
-            Player.Do("wait");
-            Assert.Equal(new[] { "101", "102" }, Tiles());
-            Assert.True(Player.Find("GoodSeriesItem").GetComponent<GoodClassToggle>().Value);
-            Assert.False(Shown("SecondSeries_Container"));
-        }
-
         // Sub-categories, as the app keeps the store's answer when it has one: 地砖 > 抛光砖 > 米黄; the store's
         // products are all filed under the top categories.
         [Fact]
@@ -103,6 +92,7 @@ namespace Tests
             Assert.Equal(240, background.height);
             Assert.Equal("抛光砖", Text("SecondSeries_Container/Table/GoodSeriesItem/Label"));
             Assert.Equal(new[] { "101", "102" }, Tiles());
+            Assert.True(Player.Find("GoodSeriesItem").GetComponent<GoodClassToggle>().Value);
 
             Player.Do("click SecondSeries_Container/Table/GoodSeriesItem");
             Player.Do("wait");
@@ -156,6 +146,7 @@ namespace Tests
             Player.Do("click GoodSeriesItem");
             Player.Do("wait");
             Assert.Equal(new[] { "102" }, Tiles());
+            Assert.False(Shown("SecondSeries_Container"));  // a category without children
 
             Player.Do("type Search_Input 瓷");
             Player.Do("wait");
