@@ -357,7 +357,7 @@ namespace Tests
             LogIn();
             string id = Add("无产品全景", "2", "2");
             OpenViewer(id);
-            Assert.False(Shown("List_Button"));
+            Assert.False(GameUtility.FindChild(Player.Find("Window_Panorama").transform, "List_Button").activeSelf);
         }
 
         // On a phone the link goes to WeChat and the QR code of the link is saved to the album.

@@ -538,7 +538,7 @@ namespace Tests
         public void WithoutAGyroscopeThereIsNoVR()
         {
             OpenRoomAs("demo", "demo1234");
-            Assert.False(Showing("VR_Button"));
+            Assert.False(GameUtility.FindChild(Player.Find("Window_Main").transform, "VR_Button").activeSelf);
         }
     }
 
