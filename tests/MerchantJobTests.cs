@@ -23,7 +23,7 @@ namespace Tests
             Assert.Equal("广州市天河区示例路1号", Text("Address_Label"));
             Assert.Equal("瓷砖与陶瓷产品的线下体验展厅。", Text("Summary_Label"));
             Assert.Equal(16, Player.Find("Logo_Texture").GetComponent<UITexture>().mainTexture.width);
-            Assert.Equal("http://showroom.example/", QRCodeTests.Scan((Texture2D)Player.Find("QR_Texture").GetComponent<UITexture>().mainTexture));
+            Assert.Equal("http://showroom.example/", Scan((Texture2D)Player.Find("QR_Texture").GetComponent<UITexture>().mainTexture));
 
             Player.Do("click Window_Merchant/Mall_Button");
             Assert.Contains("OpenURL: http://showroom.example/", Logs);

@@ -377,7 +377,7 @@ namespace Tests
             Player.Do("wait");
             Texture2D qr = (Texture2D)Player.Find("QR_Texture").GetComponent<UITexture>().mainTexture;
             Assert.Equal(512, qr.width);
-            Assert.Equal(url, QRCodeTests.Scan(qr));
+            Assert.Equal(url, Scan(qr));
             Player.Do("click Sure_Button");
             Assert.False(Shown("SaveQR"));
             Assert.Single(Directory.GetFiles(AppConfig.ScreenshotDirectory, "*.jpg"));

@@ -4,6 +4,8 @@ using System.Linq;
 using com.sytelor;
 using Microsoft.AspNetCore.Builder;
 using Player;
+using UnityEngine;
+using ZXing;
 
 namespace Tests
 {
@@ -32,6 +34,27 @@ namespace Tests
             ModelManager.OnLogin(account, password, true, token =>
                 ModelInfo.GetStoreInfo(store => Global.Store = store.Value, false));
             Player.Do("wait");
+        }
+
+        // The text a QR code the game drew scans back to. Texture rows run from the bottom; the reader wants them from
+        // the top.
+        protected static string Scan(Texture2D tex)
+        {
+            Color32[] pixels = tex.GetPixels32();
+            var bytes = new byte[pixels.Length * 3];
+            for (int y = 0; y < tex.height; y++)
+            {
+                for (int x = 0; x < tex.width; x++)
+                {
+                    Color32 c = pixels[(tex.height - 1 - y) * tex.width + x];
+                    int i = (y * tex.width + x) * 3;
+                    bytes[i] = c.r;
+                    bytes[i + 1] = c.g;
+                    bytes[i + 2] = c.b;
+                }
+            }
+            var source = new RGBLuminanceSource(bytes, tex.width, tex.height, RGBLuminanceSource.BitmapFormat.RGB24);
+            return new BarcodeReaderGeneric().Decode(source)?.Text;
         }
 
         // Downloads still running finish before the engine is reset, as they would before the app is closed.
