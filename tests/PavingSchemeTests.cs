@@ -73,32 +73,6 @@ namespace Tests
             Assert.Equal("2", Assert.Single(record.ProductList).goods_commonid);
         }
 
-        [Fact]
-        public void UndoPutsThePreviousPavingBackAndRedoTheNewOne()
-        {
-            Transform floor = BuildRoom().Find("DM/DM_01");
-            Texture roomTexture = floor.GetComponent<Renderer>().sharedMaterial.mainTexture;
-            PavingManager.Instance.OnPavingTile(PlainTile(), floor, _square, null, null, null);
-            PavingManager.Instance.OnPavingTile(PlainTile(), floor, _portrait, null, null, null);
-
-            UndoCommandManager.Instance.Undo();
-            Material material = floor.GetComponent<Renderer>().sharedMaterial;
-            Assert.Same(_squareImage, material.mainTexture);
-            Assert.Equal(new Vector2(2f, 2f), material.mainTextureScale);
-            Assert.Equal("1", Assert.Single(RoomSceneInfo.Read().List).ProductList[0].goods_commonid);
-
-            UndoCommandManager.Instance.Undo();
-            Assert.Same(roomTexture, floor.GetComponent<Renderer>().sharedMaterial.mainTexture);
-            Assert.Null(Assert.Single(RoomSceneInfo.Read().List).PavingType);
-
-            UndoCommandManager.Instance.Redo();
-            UndoCommandManager.Instance.Redo();
-            material = floor.GetComponent<Renderer>().sharedMaterial;
-            Assert.Same(_portraitImage, material.mainTexture);
-            Assert.Equal(new Vector2(2f, 1f), material.mainTextureScale);
-            Assert.Equal("2", Assert.Single(RoomSceneInfo.Read().List).ProductList[0].goods_commonid);
-        }
-
         // A mesh root as RoomSceneItemModel.InitScene leaves it: the floor group DM and the wall picture group QHP, each
         // with one area that has its own material and a PavingAreaScheme.
         static Transform BuildRoom()

@@ -270,6 +270,7 @@ namespace Tests
             Player.Do("click Undo_Button");
             Assert.Equal("101", PavedWith("DM_01")[0]);
             Assert.Same(firstTile, Floor.mainTexture);
+            Assert.Equal("101", Assert.Single(RoomSceneInfo.Read().List).ProductList[0].goods_commonid);
             Assert.Equal(new Color32(255, 255, 255, 255), SpriteColour("Undo_Button"));
             Thread.Sleep(600);
             Player.Do("click Undo_Button");
