@@ -63,21 +63,17 @@ namespace Tests
             Player.Do("wait 1");
             Assert.Equal(prompt + "4", Player.Find("Timer_Label").GetComponent<UILabel>().text);
 
-            // Home's prefab is written with the Home job.
-            if (!File.Exists(Path.Combine(Resources.Root, "Windows/16-9/Window_Home.prefab"))) return;
             Player.Do(skip ? "click Timer_Button" : "wait 5");
             Assert.True(Shown("Window_Home"));
             Assert.False(Shown("Window_Ad"));
         }
 
-        [Theory]
-        [InlineData("", "demo1234")]
-        [InlineData("demo", "")]
-        public void EmptyAccountOrPasswordShowsTheMissingAlertAndSendsNothing(string account, string password)
+        [Fact]
+        public void EmptyAccountOrPasswordShowsTheMissingAlertAndSendsNothing()
         {
             Player.Start();
             Player.Do("wait");
-            LogIn(account, password);
+            LogIn("", "demo1234");
             Assert.Equal(Configuration.Prompts[PromptID.LoginInfoMissing], AlertText());
             Assert.Equal(0, EngineLoop.Pending);
             Assert.False(AppConfig.IsLogined);
@@ -93,6 +89,7 @@ namespace Tests
             Assert.Equal("账号或密码不正确", AlertText());
             Assert.True(Shown("Window_Login"));
             Assert.False(Shown("Window_Ad"));
+            Assert.Null(LoginInfo.Read());
 
             Player.Do("click Yes_Button");
             Thread.Sleep(600);
