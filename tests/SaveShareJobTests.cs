@@ -335,21 +335,17 @@ namespace Tests
             Assert.Equal(Vector3.zero, BottomPanel);
         }
 
-        // Only shown and paved areas get a card: a hidden paved wall picture and a wall only turned are left out. The
-        // store's wall tiles may go on the wall picture here, by the device's cache of the product types.
+        // Only shown and paved areas get a card: a hidden paved wall picture and a wall only turned are left out.
         [Fact]
         public void HiddenAndUnpavedAreasGetNoCard()
         {
-            File.WriteAllText(AppConfig.ServerDataDirectory + "ProductTypeResponseModel.json",
-                "{\"list\":[{\"id\":\"1\",\"name\":\"地砖\",\"code\":\"DZ\",\"paving_area\":\"DM\"}," +
-                "{\"id\":\"2\",\"name\":\"墙砖\",\"code\":\"QZ\",\"paving_area\":\"QM,QHP\"}]}");
             OpenRoomAs("demo", "demo1234");
             PaveFloor();
-            Player.Do("click Product2");
+            Player.Do("click Product4");
             Player.Do("wait");
             Player.Do("tap3d QHP_01");
             Player.Do("wait");
-            Assert.Equal("201", PavedWith("QHP_01")[0]);
+            Assert.Equal("301", PavedWith("QHP_01")[0]);
             PavingAreaUtility.Show(PavingAreaType.QHP, false);
             Player.Do("click ToolBox_Button");
             Player.Do("click Rotate_Toggle");
