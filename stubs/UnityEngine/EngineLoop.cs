@@ -11,9 +11,8 @@ namespace UnityEngine
     {
         static readonly List<Behaviour> toStart = new List<Behaviour>();
         static readonly List<Object> toDestroy = new List<Object>();
-        static readonly List<Action> endOfFrame = new List<Action>();
         static readonly List<(float at, Action act)> timers = new List<(float, Action)>();
-        static readonly List<(MonoBehaviour mb, string name, float at, float repeat)> invokes = new List<(MonoBehaviour, string, float, float)>();
+        static readonly List<(MonoBehaviour mb, string name, float at)> invokes = new List<(MonoBehaviour, string, float)>();
 
         // Work in flight outside the frame (HTTP requests, downloads); the player's "wait" runs until it is 0.
         public static int Pending;
@@ -78,7 +77,7 @@ namespace UnityEngine
             if (c is MonoBehaviour mb)
             {
                 mb.StopAllCoroutines();
-                CancelInvoke(mb, null);
+                CancelInvoke(mb);
                 if (mb.awoken) Call(mb, "OnDestroy");
             }
             c.destroyed = true;
@@ -87,11 +86,9 @@ namespace UnityEngine
 
         internal static void QueueDestroy(Object o) { if (!toDestroy.Contains(o)) toDestroy.Add(o); }
         internal static void Later(float seconds, Action act) { timers.Add((Time.time + seconds, act)); }
-        internal static void AtEndOfFrame(Action act) { endOfFrame.Add(act); }
 
-        internal static void AddInvoke(MonoBehaviour mb, string name, float time, float repeat) { invokes.Add((mb, name, Time.time + time, repeat)); }
-        internal static void CancelInvoke(MonoBehaviour mb, string name) { invokes.RemoveAll(i => i.mb == (object)mb && (name == null || i.name == name)); }
-        internal static bool IsInvoking(MonoBehaviour mb, string name) { return invokes.Any(i => i.mb == (object)mb && (name == null || i.name == name)); }
+        internal static void AddInvoke(MonoBehaviour mb, string name, float time) { invokes.Add((mb, name, Time.time + time)); }
+        internal static void CancelInvoke(MonoBehaviour mb) { invokes.RemoveAll(i => i.mb == (object)mb); }
 
         static IEnumerable<MonoBehaviour> Running()
         {
@@ -153,13 +150,11 @@ namespace UnityEngine
             {
                 invokes.Remove(i);
                 if (i.mb == null) continue;
-                if (i.repeat >= 0) invokes.Add((i.mb, i.name, Time.time + Math.Max(i.repeat, Time.deltaTime), i.repeat));
                 Messages.Invoke(i.mb, i.name, null, false);
             }
             StepCoroutines(false);
             foreach (MonoBehaviour b in Running()) if (b.isActiveAndEnabled && !b.destroyed) Call(b, "LateUpdate");
             StepCoroutines(true);
-            foreach (Action a in endOfFrame.ToList()) { endOfFrame.Remove(a); a(); }
             while (toDestroy.Count > 0)
             {
                 Object o = toDestroy[0];
@@ -186,7 +181,6 @@ namespace UnityEngine
             GameObject.ForgetAll();
             toStart.Clear();
             toDestroy.Clear();
-            endOfFrame.Clear();
             timers.Clear();
             invokes.Clear();
             Time.Reset();
