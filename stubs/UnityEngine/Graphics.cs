@@ -18,7 +18,6 @@ namespace UnityEngine
         public TextureWrapMode wrapMode;
         public FilterMode filterMode = FilterMode.Bilinear;
         public int anisoLevel = 1;
-        public float mipMapBias;
     }
 
     public class Shader : Object
@@ -70,7 +69,6 @@ namespace UnityEngine
 
         public bool HasProperty(string name) { return shader != null && shader.properties.Contains(name); }
 
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
         public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
@@ -95,20 +93,11 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger;
     }
-    public class BoxCollider : Collider
-    {
-        public Vector3 center;
-        public Vector3 size = Vector3.one;
-    }
+    public class BoxCollider : Collider { }
     public class MeshCollider : Collider { }
     public class MeshFilter : Component { }
     public class Collider2D : Behaviour { }
-    public class BoxCollider2D : Collider2D
-    {
-        public Vector2 offset, size = Vector2.one;
-    }
 
     public class Renderer : Component
     {
@@ -136,15 +125,10 @@ namespace UnityEngine
         public Rect rect = new Rect(0, 0, 1, 1);
         public static Camera main { get { foreach (Camera c in allCameras) if (c.CompareTag("MainCamera")) return c; return null; } }
         public static Camera[] allCameras { get { live.RemoveAll(c => c == null); return live.FindAll(c => c.isActiveAndEnabled).ToArray(); } }
-        public static int allCamerasCount { get { return allCameras.Length; } }
         public Camera() { live.Add(this); }
         public float pixelWidth { get { return Screen.width * rect.width; } }
         public float pixelHeight { get { return Screen.height * rect.height; } }
         public Vector3 WorldToScreenPoint(Vector3 p) { return new Vector3(p.x + pixelWidth / 2, p.y + pixelHeight / 2, p.z); }
-        public Vector3 ScreenToWorldPoint(Vector3 p) { return new Vector3(p.x - pixelWidth / 2, p.y - pixelHeight / 2, p.z); }
-        public Vector3 WorldToViewportPoint(Vector3 p) { Vector3 s = WorldToScreenPoint(p); return new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z); }
-        public Vector3 ViewportToWorldPoint(Vector3 p) { return ScreenToWorldPoint(new Vector3(p.x * pixelWidth, p.y * pixelHeight, p.z)); }
-        public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / pixelWidth, p.y / pixelHeight, p.z); }
         public Ray ScreenPointToRay(Vector3 p) { return new Ray(transform.position, transform.forward); }
 
         public RenderTexture targetTexture;
