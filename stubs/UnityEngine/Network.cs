@@ -103,11 +103,10 @@ namespace UnityEngine
     }
 
     // Reachable means a TCP connect within two seconds: to APP_SERVER's port when the address is APP_SERVER's host,
-    // else to port 80. Unreachable leaves isDone false and time -1, as Unity's Ping that gets no reply.
+    // else to port 80. Unreachable leaves isDone false, as Unity's Ping that gets no reply.
     public sealed class Ping
     {
         volatile bool done;
-        volatile int ms = -1;
         public Ping(string address)
         {
             int port = 80;
@@ -115,13 +114,11 @@ namespace UnityEngine
             Interlocked.Increment(ref EngineLoop.Pending);
             Task.Run(() =>
             {
-                var clock = System.Diagnostics.Stopwatch.StartNew();
                 try
                 {
                     using (var tcp = new TcpClient())
                         if (tcp.ConnectAsync(address, port).Wait(2000))
                         {
-                            ms = (int)clock.ElapsedMilliseconds;
                             done = true;
                         }
                 }
@@ -131,6 +128,5 @@ namespace UnityEngine
         }
 
         public bool isDone { get { return done; } }
-        public int time { get { return ms; } }
     }
 }
