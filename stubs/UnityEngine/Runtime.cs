@@ -14,11 +14,7 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float deltaTime { get { return Step * timeScale; } }
-        public static float unscaledDeltaTime { get { return Step; } }
-        public static float smoothDeltaTime { get { return deltaTime; } }
-        public static float fixedDeltaTime = 0.02f;
         public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float timeSinceLevelLoad { get { return time; } }
         public static int frameCount { get; private set; }
         internal static void BeginFrame() { }
         internal static void EndFrame()
@@ -34,25 +30,16 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool isDebugBuild { get { return true; } }
         static void Write(LogType type, string text)
         {
             Console.WriteLine((type == LogType.Log ? "" : type + ": ") + text);
             Application.RaiseLog(text, type);
         }
         public static void Log(object message) { Write(LogType.Log, message?.ToString() ?? "Null"); }
-        public static void Log(object message, Object context) { Log(message); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
         public static void LogWarning(object message) { Write(LogType.Warning, message?.ToString() ?? "Null"); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
-        public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
         public static void LogError(object message) { Write(LogType.Error, message?.ToString() ?? "Null"); }
-        public static void LogError(object message, Object context) { LogError(message); }
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
         public static void LogException(Exception e) { Write(LogType.Exception, e.ToString()); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -60,10 +47,7 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position, deltaPosition;
-        public float deltaTime;
-        public int tapCount;
         public TouchPhase phase;
     }
 
@@ -78,10 +62,6 @@ namespace UnityEngine
         public static IMECompositionMode imeCompositionMode;
         public static Vector2 compositionCursorPos;
         public static Vector3 mousePosition;
-        public static bool multiTouchEnabled = true;
-        public static bool mousePresent = true;
-        public static bool touchSupported;
-        public static Vector3 acceleration;
 
         public static void PressKey(KeyCode key) { down.Add(key); held.Add(key); }
         public static void ReleaseKey(KeyCode key) { held.Remove(key); up.Add(key); }
@@ -89,18 +69,12 @@ namespace UnityEngine
         public static void AddTouch(Touch t) { touchList.Add(t); }
 
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-        public static bool GetKey(KeyCode key) { return held.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
         public static bool GetMouseButtonDown(int button) { return down.Contains(KeyCode.Mouse0 + button); }
         public static bool GetMouseButton(int button) { return held.Contains(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonUp(int button) { return up.Contains(KeyCode.Mouse0 + button); }
         public static float GetAxis(string name) { return axes.TryGetValue(name, out float v) ? v : 0f; }
-        public static float GetAxisRaw(string name) { return GetAxis(name); }
-        public static bool anyKeyDown { get { return down.Count > 0; } }
-        public static bool anyKey { get { return held.Count > 0; } }
         public static int touchCount { get { return touchList.Count; } }
         public static Touch GetTouch(int index) { return touchList[index]; }
-        public static Touch[] touches { get { return touchList.ToArray(); } }
 
         internal static void EndFrame()
         {
@@ -117,8 +91,6 @@ namespace UnityEngine
     {
         public int width, height, refreshRate;
     }
-    public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
-    public enum FullScreenMode { ExclusiveFullScreen, FullScreenWindow, MaximizedWindow, Windowed }
 
     // The host sets the screen's size (width, height): the display's, and the window's that fills it. SetResolution
     // sizes the window, and in full screen the display with it; currentResolution stays the display's.
@@ -129,12 +101,7 @@ namespace UnityEngine
         public static int width { get { return windowWidth; } set { windowWidth = display.width = value; } }
         public static int height { get { return windowHeight; } set { windowHeight = display.height = value; } }
         public static bool fullScreen;
-        public static float dpi = 96f;
-        public static int sleepTimeout;
-        public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
-        public static bool autorotateToPortrait, autorotateToPortraitUpsideDown, autorotateToLandscapeLeft = true, autorotateToLandscapeRight = true;
         public static Resolution currentResolution { get { return display; } }
-        public static Resolution[] resolutions { get { return new[] { currentResolution }; } }
         public static void SetResolution(int w, int h, bool full)
         {
             if (full) display = new Resolution { width = w, height = h, refreshRate = 60 };
@@ -161,12 +128,8 @@ namespace UnityEngine
 
         public static RuntimePlatform platform = RuntimePlatform.WindowsPlayer;
         public static string productName = "Showroom";
-        public static string companyName = "";
         public static string version = "1.0.0";
-        public static string identifier = "";
         public static int targetFrameRate = -1;
-        public static bool runInBackground;
-        public static bool isPlaying = true;
         public static bool isQuitting { get; private set; }
         public static SystemLanguage systemLanguage = SystemLanguage.ChineseSimplified;
         public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
@@ -190,8 +153,6 @@ namespace UnityEngine
             return path.Replace('\\', '/');
         }
         public static string persistentDataPath { get { return Folder("persistent"); } }
-        public static string temporaryCachePath { get { return Folder("cache"); } }
-        public static string dataPath { get { return Folder("data"); } }
         public static string streamingAssetsPath { get { return Folder("StreamingAssets"); } }
 
         public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
@@ -200,14 +161,12 @@ namespace UnityEngine
             isQuitting = true;
             Debug.Log("Application.Quit");
         }
-        public static void CaptureScreenshot(string filename) { ScreenCapture.CaptureScreenshot(filename); }
         public static void CaptureScreenshot(string filename, int superSize) { ScreenCapture.CaptureScreenshot(filename, superSize); }
     }
 
     public static partial class ScreenCapture
     {
         static partial void Capture(string filename, int superSize);
-        public static void CaptureScreenshot(string filename) { CaptureScreenshot(filename, 1); }
         public static void CaptureScreenshot(string filename, int superSize)
         {
             Debug.Log("CaptureScreenshot: " + filename);
@@ -246,16 +205,9 @@ namespace UnityEngine
         static void Set(string key, string value) { Values[key] = value; Save(); }
         public static void SetString(string key, string value) { Set(key, value); }
         public static void SetInt(string key, int value) { Set(key, value.ToString()); }
-        public static void SetFloat(string key, float value) { Set(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
         public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out string v) ? v : defaultValue; }
         public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            return Values.TryGetValue(key, out string v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : defaultValue;
-        }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
     }
 
     public static class SystemInfo
@@ -263,7 +215,6 @@ namespace UnityEngine
         public static int systemMemorySize = 8192;
         public static bool supportsGyroscope;
         public static string deviceModel = "Player";
-        public static string deviceName = "Player";
         public static string operatingSystem = Environment.OSVersion.ToString();
         public static OperatingSystemFamily operatingSystemFamily = OperatingSystemFamily.Windows;
         public static string deviceUniqueIdentifier = "player-device";
