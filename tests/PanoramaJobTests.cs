@@ -169,11 +169,11 @@ namespace Tests
             Assert.False(Shown(Tile(id) + "/Forground"));
             Assert.Equal(new[] { "Back.jpg", "Down.jpg", "Front.jpg", "Left.jpg", "Right.jpg", "Thumbnail.jpg", "Up.jpg" },
                 Directory.GetFiles(AppConfig.PanoramaDirectory + id).Select(Path.GetFileName).OrderBy(f => f, StringComparer.Ordinal));
-            Assert.False(SceneManager.GetSceneByName("Pano").isLoaded);
+            Assert.False(SceneManager.GetSceneByName("Pano").IsValid());
 
             Player.Do("click " + Tile(id));
             Player.Do("wait");
-            Assert.True(SceneManager.GetSceneByName("Pano").isLoaded);
+            Assert.True(SceneManager.GetSceneByName("Pano").IsValid());
             string[] faces = { "_FrontTex", "_BackTex", "_LeftTex", "_RightTex", "_UpTex", "_DownTex" };
             for (int i = 0; i < 6; i++)
             {
@@ -190,7 +190,7 @@ namespace Tests
             Player.Do("wait");
             Assert.False(Shown("Window_Panorama"));
             Assert.True(Shown(Tile(id) + "/Border"));
-            Assert.False(SceneManager.GetSceneByName("Pano").isLoaded);
+            Assert.False(SceneManager.GetSceneByName("Pano").IsValid());
             Assert.Null(Global.CurrentPanorama);
         }
 
@@ -321,12 +321,12 @@ namespace Tests
 
             Player.Do("click " + Tile(id));
             Player.Do("wait");
-            Assert.False(SceneManager.GetSceneByName("Pano").isLoaded);
+            Assert.False(SceneManager.GetSceneByName("Pano").IsValid());
             WaitForDownload(id);
             Assert.True(File.Exists(AppConfig.PanoramaDirectory + id + "/Up.jpg"));
             Player.Do("click " + Tile(id));
             Player.Do("wait");
-            Assert.True(SceneManager.GetSceneByName("Pano").isLoaded);
+            Assert.True(SceneManager.GetSceneByName("Pano").IsValid());
         }
     }
 

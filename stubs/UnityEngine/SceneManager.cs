@@ -13,9 +13,7 @@ namespace UnityEngine.SceneManagement
         internal int handle;
         public string name { get; internal set; }
         public int buildIndex { get; internal set; }
-        public bool isLoaded { get { int h = handle; return SceneManager.loaded.Any(s => s.handle == h); } }
         public bool IsValid() { return handle != 0; }
-        public int rootCount { get { return GetRootGameObjects().Length; } }
         public GameObject[] GetRootGameObjects()
         {
             int h = handle;
@@ -39,11 +37,6 @@ namespace UnityEngine.SceneManagement
         internal static Scene DontDestroyScene { get { return new Scene { handle = -1, name = "DontDestroyOnLoad", buildIndex = -1 }; } }
         internal static Scene SceneForNewObjects { get { return IsBuilding ? building : active; } }
 
-        public static int sceneCount { get { return loaded.Count; } }
-        public static int sceneCountInBuildSettings { get { return BuildList.Count; } }
-        public static Scene GetActiveScene() { return active; }
-        public static bool SetActiveScene(Scene s) { active = s; return true; }
-        public static Scene GetSceneAt(int index) { return loaded[index]; }
         public static Scene GetSceneByName(string name) { return loaded.FirstOrDefault(s => s.name == name); }
         public static Scene GetSceneByBuildIndex(int index) { return loaded.FirstOrDefault(s => s.buildIndex == index); }
 
@@ -55,11 +48,7 @@ namespace UnityEngine.SceneManagement
         }
 
         public static void LoadScene(int index) { LoadSceneAsync(index, LoadSceneMode.Single); }
-        public static void LoadScene(string name) { LoadSceneAsync(IndexOf(name), LoadSceneMode.Single); }
-        public static void LoadScene(int index, LoadSceneMode mode) { LoadSceneAsync(index, mode); }
-        public static void LoadScene(string name, LoadSceneMode mode) { LoadSceneAsync(IndexOf(name), mode); }
         public static AsyncOperation LoadSceneAsync(int index) { return LoadSceneAsync(index, LoadSceneMode.Single); }
-        public static AsyncOperation LoadSceneAsync(string name) { return LoadSceneAsync(IndexOf(name), LoadSceneMode.Single); }
         public static AsyncOperation LoadSceneAsync(string name, LoadSceneMode mode) { return LoadSceneAsync(IndexOf(name), mode); }
         public static AsyncOperation LoadSceneAsync(int index, LoadSceneMode mode)
         {
@@ -70,7 +59,6 @@ namespace UnityEngine.SceneManagement
 
         public static AsyncOperation UnloadSceneAsync(int index) { return Unload(() => GetSceneByBuildIndex(index)); }
         public static AsyncOperation UnloadSceneAsync(string name) { return Unload(() => GetSceneByName(name)); }
-        public static AsyncOperation UnloadSceneAsync(Scene scene) { return Unload(() => scene); }
         static AsyncOperation Unload(Func<Scene> which)
         {
             var op = new AsyncOperation();
