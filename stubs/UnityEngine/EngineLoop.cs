@@ -174,20 +174,17 @@ namespace UnityEngine
                 if (!c.done && c.AtEndOfFrame == endOfFrameOnes && c.Ready && (endOfFrameOnes || c.lastFrame != Time.frameCount)) c.Step();
         }
 
-        // Ends everything: every object is destroyed and the engine's state starts again (used between tests).
+        // Ends everything: every object is destroyed, pending calls are dropped and PlayerPrefs are read again from
+        // APP_DATA (used between tests).
         public static void Reset()
         {
             foreach (GameObject go in GameObject.Live()) if (go.transform.parent == null) go.DestroyNow();
-            GameObject.ForgetAll();
             toStart.Clear();
             toDestroy.Clear();
             timers.Clear();
             invokes.Clear();
-            Time.Reset();
             Input.EndFrame();
-            Resources.ClearCache();
             PlayerPrefs.Reload();
-            SceneManagement.SceneManager.Reset();
         }
     }
 }

@@ -30,7 +30,6 @@ namespace UnityEngine
         }
 
         internal static IEnumerable<GameObject> Live() { return all.Where(g => !g.destroyed).ToList(); }
-        internal static void ForgetAll() { all.Clear(); }
 
         public Transform transform { get { return (Transform)components[0]; } }
         public GameObject gameObject { get { return this; } }

@@ -59,6 +59,5 @@ namespace UnityEngine
             return op;
         }
         public static void UnloadAsset(Object asset) { }
-        internal static void ClearCache() { cache.Clear(); }
     }
 }

@@ -23,7 +23,6 @@ namespace UnityEngine
             time += deltaTime;
             unscaledTime += Step;
         }
-        internal static void Reset() { time = unscaledTime = 0f; frameCount = 0; timeScale = 1f; }
     }
 
     public enum LogType { Error, Assert, Warning, Log, Exception }

@@ -103,12 +103,5 @@ namespace UnityEngine.SceneManagement
                 next();
             }
         }
-
-        internal static void Reset()
-        {
-            loaded.Clear();
-            queue.Clear();
-            active = building = default(Scene);
-        }
     }
 }
