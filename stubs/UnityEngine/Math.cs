@@ -243,8 +243,8 @@ namespace UnityEngine
 
     public struct Bounds
     {
-        public Vector3 center, extents;
-        public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
+        public Vector3 center;
+        public Bounds(Vector3 center, Vector3 size) { this.center = center; }
     }
 
     public static class Mathf

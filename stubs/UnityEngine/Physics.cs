@@ -5,8 +5,8 @@ namespace UnityEngine
 {
     public struct Ray
     {
-        public Vector3 origin, direction;
-        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+        public Vector3 origin;
+        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; }
     }
 
     public struct RaycastHit
@@ -15,7 +15,6 @@ namespace UnityEngine
         public Transform transform { get { return collider != null ? collider.transform : null; } }
         public Vector3 point { get; internal set; }
         public Vector2 textureCoord { get; internal set; }
-        public float distance { get; internal set; }
     }
 
     // Unity's built-in layers, then the project's "360 Background" and "Light".
@@ -43,7 +42,7 @@ namespace UnityEngine
             if (c == null || !c.enabled || !c.gameObject.activeInHierarchy || (layerMask & (1 << c.gameObject.layer)) == 0) return false;
             float distance = Vector3.Distance(ray.origin, c.transform.position);
             if (distance > maxDistance) return false;
-            hitInfo = new RaycastHit { collider = c, point = c.transform.position, textureCoord = targetUV, distance = distance };
+            hitInfo = new RaycastHit { collider = c, point = c.transform.position, textureCoord = targetUV };
             return true;
         }
     }

@@ -88,14 +88,14 @@ namespace UnityEngine
 
     public struct Resolution
     {
-        public int width, height, refreshRate;
+        public int width, height;
     }
 
     // The host sets the screen's size (width, height): the display's, and the window's that fills it. SetResolution
     // sizes the window, and in full screen the display with it; currentResolution stays the display's.
     public static class Screen
     {
-        static Resolution display = new Resolution { width = 1920, height = 1080, refreshRate = 60 };
+        static Resolution display = new Resolution { width = 1920, height = 1080 };
         static int windowWidth = 1920, windowHeight = 1080;
         public static int width { get { return windowWidth; } set { windowWidth = display.width = value; } }
         public static int height { get { return windowHeight; } set { windowHeight = display.height = value; } }
@@ -103,7 +103,7 @@ namespace UnityEngine
         public static Resolution currentResolution { get { return display; } }
         public static void SetResolution(int w, int h, bool full)
         {
-            if (full) display = new Resolution { width = w, height = h, refreshRate = 60 };
+            if (full) display = new Resolution { width = w, height = h };
             windowWidth = w;
             windowHeight = h;
             fullScreen = full;
@@ -129,7 +129,6 @@ namespace UnityEngine
         public static string productName = "Showroom";
         public static string version = "1.0.0";
         public static int targetFrameRate = -1;
-        public static bool isQuitting { get; private set; }
         public static SystemLanguage systemLanguage = SystemLanguage.ChineseSimplified;
         public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
@@ -157,7 +156,6 @@ namespace UnityEngine
         public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
         public static void Quit()
         {
-            isQuitting = true;
             Debug.Log("Application.Quit");
         }
         public static void CaptureScreenshot(string filename, int superSize) { ScreenCapture.CaptureScreenshot(filename, superSize); }

@@ -10,14 +10,12 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         public TextureFormat format = TextureFormat.RGBA32;
-        public bool mipmap;
         Color32[] pixels;
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false) { }
         public Texture2D(int width, int height, TextureFormat format, bool mipmap)
         {
             this.format = format;
-            this.mipmap = mipmap;
             Resize(width, height);
         }
 
