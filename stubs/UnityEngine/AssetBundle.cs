@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine.dll): an asset bundle file holds one prefab in the text form of
-// shared/DESIGN.md ("Prefabs in text"). Asked for a TextAsset, it gives the whole file; asked for the prefab by its
+// Stand-in for the Unity engine (UnityEngine.dll): an asset bundle file holds one prefab in the text prefab form of
+// stubs/UnityEngine/PrefabText.cs. Asked for a TextAsset, it gives the whole file; asked for the prefab by its
 // root's name (any case), the parsed object tree.
 using System;
 using System.Collections.Generic;

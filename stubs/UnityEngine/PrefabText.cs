@@ -1,5 +1,24 @@
-// Stand-in for Unity's prefab assets: reads the text form of shared/DESIGN.md ("Prefabs in text") into an object
-// tree that lives outside every scene, to be copied with Instantiate.
+// Stand-in for Unity's prefab assets: reads a prefab in the text form below (src/Resources/**/*.prefab, and asset
+// bundle files) into an object tree that lives outside every scene, to be copied with Instantiate.
+//
+// One object a line, then member lines; blank lines and lines starting with '#' are skipped:
+//   Window_Login WindowLogin                 the object's name, then its components' types (Transform is implied)
+//     Login_Button WindowWidget BoxCollider  two spaces a level; its parent is the nearest line above indented less
+//       Label UILabel                        a token starting with '#' ends an object line
+//     -Reminder UISprite                     a leading '-' makes the object inactive
+//     "Scroll View" UIScrollView UIPanel     a name with spaces is quoted
+//   = WindowLogin._accountInput Account_Input      Component.member value: on the root
+//   = Login_Button/Label:UILabel.text "登录"        path:Component.member value: on the object at path
+//   = UIGrid@Grid.maxPerLine 3                     Component@path.member value: the same
+// There is one root. A member is a field or a settable property, of any access; the component GameObject is the
+// object itself. A path is A/B below the root (it may start with the root's name) or a lone name, the first object
+// of that name anywhere below; a path with spaces is quoted. A value is read as the member's type needs: null; a
+// number; true or false; "text" (with \" and \n; unquoted text is taken as it is); an enum name (any case; A|B joins
+// flags); #RRGGBBAA or #RRGGBB; (x,y), (x,y,z) or (x,y,z,w) for a vector, (x,y,width,height) for a Rect, Euler
+// angles (x,y,z) for a Quaternion, a missing number reading 0; [a b c] for an array or a list; "Shader/Name" for a
+// Shader, or for a Material a new one with that shader; for a GameObject or a component, a path inside the prefab or
+// res:Path, another prefab (the member's type picks the object or its component); for another asset, res:Path.
+// A file whose first line is "use Path" (use Windows/16-9/Window_X) is the resource at Path.
 using System;
 using System.Collections;
 using System.Collections.Generic;

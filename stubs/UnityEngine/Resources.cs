@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine.dll): Resources reads the game's src/Resources folder, copied beside
-// the program; a .prefab there is the text form of shared/DESIGN.md (see PrefabText).
+// the program; a .prefab there is the text prefab form of stubs/UnityEngine/PrefabText.cs.
 using System;
 using System.Collections.Generic;
 using System.IO;
