@@ -1,5 +1,6 @@
-// Stand-in for the Unity player's input and frame loop: runs the commands of shared/DESIGN.md ("The player")
-// against the game's objects and prints what they show. The tests drive the game through the same class.
+// Stand-in for the Unity player's input and frame loop: runs the player's commands (click, type, submit, key, drag,
+// scroll, tap3d, wait, show, quit; see the README) against the game's objects and prints what they show. The tests
+// drive the game through the same class.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,4 +1,4 @@
-// Stand-in for the showroom's JSON-over-HTTP backend (shared/DESIGN.md, "The backend stand-in"): the HTTP side.
+// Stand-in for the showroom's JSON-over-HTTP backend, answering every endpoint the client knows: the HTTP side.
 // POST /jsonapi/v1/<key> takes the request model's JSON as the raw body, whatever the content type, and answers
 // what Backend computes; GET /files/<path> serves data/files/ and the uploaded panorama images.
 // Options: --urls (loopback only; default http://127.0.0.1:5080), --state DIR, --token-ttl SECONDS (default 7200).
