@@ -174,8 +174,8 @@ namespace UnityEngine
                 if (!c.done && c.AtEndOfFrame == endOfFrameOnes && c.Ready && (endOfFrameOnes || c.lastFrame != Time.frameCount)) c.Step();
         }
 
-        // Ends everything: every object is destroyed, pending calls are dropped and PlayerPrefs are read again from
-        // APP_DATA (used between tests).
+        // Ends everything: every object is destroyed, pending calls and scene loads are dropped and PlayerPrefs are
+        // read again from APP_DATA (used between tests).
         public static void Reset()
         {
             foreach (GameObject go in GameObject.Live()) if (go.transform.parent == null) go.DestroyNow();
@@ -185,6 +185,7 @@ namespace UnityEngine
             invokes.Clear();
             Input.EndFrame();
             PlayerPrefs.Reload();
+            SceneManagement.SceneManager.Reset();
         }
     }
 }

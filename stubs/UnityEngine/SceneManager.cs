@@ -103,5 +103,13 @@ namespace UnityEngine.SceneManagement
                 next();
             }
         }
+
+        // A new run of the game starts with no scene loaded and no load waiting.
+        internal static void Reset()
+        {
+            loaded.Clear();
+            queue.Clear();
+            active = building = default(Scene);
+        }
     }
 }
