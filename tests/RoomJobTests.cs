@@ -320,7 +320,7 @@ namespace Tests
         }
 
         // The job: in seam mode a tap on a paved area dims the room and opens the seam window for it; the slider sets
-        // the seam width, a swatch its colour, and closing brings the light back.
+        // the seam width, a swatch its colour, and closing brings the light back; reopening the room brings them back.
         [Fact]
         public void SeamModeSetsTheWidthAndColourOfTheTappedArea()
         {
@@ -346,25 +346,10 @@ namespace Tests
             Assert.False(Shown("Window_Joint"));
             Assert.False(Shown("Transparent_Button"));
             Assert.Equal(0.5f, ShaderUtility.GlobalLightIntensity);
-        }
 
-        // The seam width and colour come back with the scheme when the room is opened again.
-        [Fact]
-        public void ASeamComesBackOnReopeningTheRoom()
-        {
-            OpenRoom();
-            Player.Do("click Preview_Toggle");
-            Player.Do("tap3d DM_01");
-            Player.Do("wait");
-            Player.Do("click ToolBox_Button");
-            Player.Do("click Joint_Toggle");
-            Player.Do("tap3d DM_01");
-            Player.Do("drag Joint_Slider 200 0");
-            Player.Do("click Grey_Color");
-            Player.Do("click Window_Joint/Close_Button");
+            // They are kept with the scheme and come back when the room is opened again.
             Player.Do("click Home_Button");
             Player.Do("wait");
-
             TapTile("现代客厅");
             Assert.Equal(0.4f, Floor.GetFloat("_GapWidth"), 3);
             Assert.Equal(Grey, (Color32)ShaderUtility.GetGapColor(Floor));
