@@ -51,6 +51,17 @@ namespace Tests
                 .name;
         }
 
+        // The house's floor plan, from its Home tile in the floor-plan category.
+        protected void OpenHousePlan()
+        {
+            OpenHome();
+            Player.Do("click Filtrate_Button");
+            Player.Do("click HouseType_Toggle");
+            Player.Do("wait");
+            DownloadTile("碧桂园 A户型");
+            TapTile("碧桂园 A户型");
+        }
+
         protected void OpenRoom()
         {
             OpenHome();
@@ -509,16 +520,6 @@ namespace Tests
     // the room's home button comes back to.
     public class HouseTypeJobTests : RoomTest
     {
-        void OpenHousePlan()
-        {
-            OpenHome();
-            Player.Do("click Filtrate_Button");
-            Player.Do("click HouseType_Toggle");
-            Player.Do("wait");
-            DownloadTile("碧桂园 A户型");
-            TapTile("碧桂园 A户型");
-        }
-
         // The job: a hotspot opens its room in Window_Main, and the plan and Home hide.
         [Fact]
         public void AHotspotOfTheHousePlanOpensItsRoom()

@@ -366,12 +366,7 @@ namespace Tests
         public void ARoomWithoutPanoramaShareGoesStraightToTheScheme()
         {
             SystemInfo.supportsGyroscope = true;
-            OpenHome();
-            Player.Do("click Filtrate_Button");
-            Player.Do("click HouseType_Toggle");
-            Player.Do("wait");
-            DownloadTile("碧桂园 A户型");
-            TapTile("碧桂园 A户型");
+            OpenHousePlan();
             Player.Do("click Hotspot_WS01");
             Player.Do("wait");
             Assert.False(Showing("VR_Button"));
