@@ -127,6 +127,21 @@ namespace Tests
             Assert.Equal(new[] { "全部", "客厅", "卧室" }, Options("AParent_Toggle"));
         }
 
+        // A download status with no house left after the search gives the empty list.
+        [Fact]
+        public void NotCachedWithASearchThatLeavesNoHouseEmptiesTheList()
+        {
+            OpenHome();
+            Player.Do("click Filtrate_Button");
+            Player.Do("click HouseType_Toggle");
+            Player.Do("click NotCached_Button");
+            Player.Do("wait");
+            Assert.Equal(new[] { "碧桂园 A户型" }, Tiles());
+            Player.Do("type Search_Input 别墅");
+            Player.Do("wait");
+            Assert.Empty(Tiles());
+        }
+
         // Development clears a search first, then lists the cities and the first one's house scenes.
         [Fact]
         public void DevelopmentAfterASearchClearsItAndListsTheCities()

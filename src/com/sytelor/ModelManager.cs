@@ -597,7 +597,8 @@ namespace com.sytelor
                 }
                 List<HouseSceneItemModel> downloaded = new List<HouseSceneItemModel>();
                 int index = tempList.Count;
-                switch (cacheType)
+                // With no house left there is nothing to check: the empty list is given as for All.
+                switch (index == 0 ? CacheType.All : cacheType)
                 {
                     case CacheType.All:
                         callback(_SortHouse(tempList, sortType));
