@@ -130,7 +130,7 @@ public class WindowAd : BaseWindow
             string path = WindowResourceDefine.ItemDir + WindowResourceDefine.itemPath[ItemID.ItemID_Point];
             this._pointPrefab = Resources.Load<GameObject>(path);
         }
-        int count = store.posters.Count;
+        int count = Mathf.Min(store.posters.Count, this._posterParent.transform.childCount);
         // Dots are spaced at twice their width and centred on zero. With width 10, four dots sit
         // at -30, -10, 10, 30 and three at -20, 0, 20.
         int num = this._pointPrefab.GetComponent<UISprite>().width * 2;
