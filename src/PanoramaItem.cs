@@ -103,10 +103,7 @@ public class PanoramaItem : MonoBehaviour
 		_panoramaLabel.text = 	_panorama.name;
 		_dataLabel.text		=	_panorama.GetCreationTime ();
 
-		if(WindowPanoramas.Instance.isDeleteStatus)
-		{
-			_deleteButton.SetActive (true);	
-		}
+		_deleteButton.SetActive (WindowPanoramas.Instance.isDeleteStatus);
 		
 		// When the list is rebuilt, a tile for the current panorama whose previous toggle is off
 		// starts with its border hidden.

@@ -238,6 +238,20 @@ namespace Tests
             Assert.True(Tiles().All(t => !Shown(Tile(t.Panorama.id) + "/Delete_Button")));
         }
 
+        // A search with no match leaves delete mode; cleared, the tiles come back without their delete buttons.
+        [Fact]
+        public void TilesAfterASearchThatLeftDeleteModeShowNoDeleteButton()
+        {
+            LogIn();
+            OpenAlbum();
+            Player.Do("click DeletePanorama_Button");
+            Player.Do("type Search_Input xyz");
+            Assert.False(Shown("CancelDelete_Button"));
+            Player.Do("click Cancel_Button");
+            Assert.True(Shown("DeletePanorama_Button"));
+            Assert.True(Tiles().All(t => !Shown(Tile(t.Panorama.id) + "/Delete_Button")));
+        }
+
         // Space, style and name narrow the list together; the used count stays the account's; nothing found says so.
         [Fact]
         public void SpaceStyleAndSearchNarrowTheListButNotTheUsedCount()
