@@ -262,8 +262,8 @@ public class WindowPanoramas : UIFrameWork.BaseWindow
     }
 
     /// <summary>
-    /// refrsh controls whether the capacity label is updated; searches pass false so a filtered
-    /// count never replaces the saved total.
+    /// refrsh controls whether the capacity label is updated; it counts all the account's
+    /// panoramas, so a filtered count never replaces the saved total.
     /// </summary>
     public void InitPanoramas(bool refrsh, Action callback = null)
     {
@@ -282,7 +282,7 @@ public class WindowPanoramas : UIFrameWork.BaseWindow
             }
             if (refrsh)
             {
-                _capacityLabel.text = _curPanoramaList.Count + " / " + _totalCapacity;
+                ModelManager.GetPanoramas((all) => _capacityLabel.text = all.Count + " / " + _totalCapacity, "1", "1");
             }
             InsPanoramas(panoramas, callback);
         }, _curRoomTypeId, _curStyleId, _curString);
