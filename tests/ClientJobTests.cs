@@ -301,12 +301,13 @@ namespace Tests
             Assert.False(Marked(row));
             Assert.Equal("0", ServerTrial(id).tryout_status);
 
-            // Inviting again turns the same code back on.
+            // Inviting again within 24 hours is refused, and the refusal is shown.
+            Player.Do("wait 2");
             Player.Do("click ClientItem/Invite_Button");
             Player.Do("wait");
-            Assert.True(Marked(row));
-            Assert.Equal(code, Label(row, "ExperienceCode_Label"));
-            Assert.Equal("1", ServerTrial(id).tryout_status);
+            Assert.Equal("关闭体验权后，24小时之内不得再次向该客户发出体验邀请！", Popup("ToastWithoutImage/Content"));
+            Assert.False(Marked(row));
+            Assert.Equal("0", ServerTrial(id).tryout_status);
         }
 
         [Fact]

@@ -244,7 +244,7 @@ sealed class Backend
             string id = AddTrial(seller, S(guest, "guest_id"), S(guest, "guest_mobile"), S(AccountOf(seller), "store_id"));
             tryout = Arr("tryouts").First(t => S(t, "tryout_id") == id);
         }
-        tryout["tryout_status"] = "1";
+        SetStatus(tryout, "1");
         return Saved(Pick(tryout, TryoutFields));
     }
 
@@ -253,8 +253,19 @@ sealed class Backend
         JsonNode tryout = Owned("tryouts", "tryout_id", S(b, "tryout_id"), "seller_id", User(b));
         string status = S(b, "status");
         if (status != "0" && status != "1") throw new Fail(BadRequest, "状态只能是0或1");
-        tryout["tryout_status"] = status;
+        SetStatus(tryout, status);
         return Saved(new JsonObject { ["tryoutItem"] = Pick(tryout, TryoutFields), ["errcode"] = 0, ["errmsg"] = status == "0" ? "关闭体验成功！" : "开启体验成功！" });
+    }
+
+    // Closing a code ends its account's sessions; it cannot be opened again within 24 hours of its closing.
+    void SetStatus(JsonNode tryout, string status)
+    {
+        if (status == "1" && Now - ((long?)tryout["closed_at"] ?? 0) < 86400) throw new Fail(BadRequest, "关闭体验权后，24小时之内不得再次向该客户发出体验邀请！");
+        tryout["tryout_status"] = status;
+        if (status == "1") return;
+        tryout["closed_at"] = Now;
+        string user = S(Accounts.First(a => S(a, "tryout_id") == S(tryout, "tryout_id")), "user_id");
+        Arr("sessions").RemoveAll(s => S(s, "user_id") == user);
     }
 
     // The official trial form signs its request with md5(time + "official")[10..18] of a server time at most ten
