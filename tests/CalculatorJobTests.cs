@@ -34,13 +34,18 @@ namespace Tests
             Assert.Equal("1900", Text("TotalPrice_Label"));
         }
 
-        // A typed size is corrected from the keyboard: Backspace takes its last digit.
+        // A typed size is corrected from the keyboard: Backspace takes its last digit and the count follows.
         [Fact]
         public void BackspaceCorrectsATypedField()
         {
+            Type("RoomWidth_Input", "3");
+            Type("TileLength_Input", "1000");
+            Type("TileWidth_Input", "1000");
+            Type("Wastage_Input", "0");
             Type("RoomLength_Input", "45");
             Player.Do("key Backspace");
-            Assert.Equal("4", Value("RoomLength_Input"));
+            // 4 m x 3 m of 1 m² tiles.
+            Assert.Equal("12", Text("BrickAmount_Label"));
         }
 
         [Fact]
