@@ -442,7 +442,7 @@ namespace Tests
         }
 
         // The job: the home button saves the room's scheme and goes back to Home; the room opened again from its tile
-        // is paved as it was left.
+        // is paved, turned and hidden as it was left.
         [Fact]
         public void HomeButtonSavesTheSchemeAndGoesBackHome()
         {
@@ -450,6 +450,12 @@ namespace Tests
             Player.Do("click Preview_Toggle");
             Player.Do("tap3d DM_01");
             Player.Do("wait");
+            Player.Do("click ToolBox_Button");
+            Player.Do("click Rotate_Toggle");
+            Player.Do("tap3d DM_01");
+            Player.Do("click Options_Button");
+            Player.Do("click HideAreaItem");
+            Player.Do("click Window_Options/Top_Container/Close_Button");
 
             Player.Do("click Home_Button");
             Player.Do("wait");
@@ -461,6 +467,8 @@ namespace Tests
             TapTile("现代客厅");
             Assert.True(Shown("Window_Main"));
             Assert.Equal("101", PavedWith("DM_01")[0]);
+            Assert.Equal(45f, ShaderUtility.GetGlobalRotation(Floor));
+            Assert.False(Area("QHP_01").gameObject.activeInHierarchy);
         }
     }
 
