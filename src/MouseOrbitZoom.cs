@@ -3,7 +3,8 @@ using com.sytelor;
 
 /// <summary>
 /// Turns a room camera where it stands: a drag that starts off the UI turns it with the pointer, the wheel or a pinch
-/// off the UI zooms it, and while AppConfig.IsAutoRotateCamera is set it turns slowly by itself between drags.
+/// off the UI zooms it, and while AppConfig.IsAutoRotateCamera is set it turns slowly by itself between drags. In the
+/// tile move and rotate modes the drag and the zoom are the tiles' (PavingAreaController), not the camera's.
 /// </summary>
 public class MouseOrbitZoom : MonoBehaviour
 {
@@ -18,7 +19,7 @@ public class MouseOrbitZoom : MonoBehaviour
     {
         if (TouchManager.IsSingleTouchBegan)
         {
-            _isDragging = !TouchManager.IsOverUI;
+            _isDragging = !TouchManager.IsOverUI && !AppConfig.IsEnableTileOffset && !AppConfig.IsEnableTileRotation;
         }
         else if (TouchManager.IsSingleTouchMoved && _isDragging)
         {
@@ -33,7 +34,8 @@ public class MouseOrbitZoom : MonoBehaviour
             _isDragging = false;
             IsRotating = false;
         }
-        else if (TouchManager.HasScale && !TouchManager.IsOverUI)
+        else if (TouchManager.HasScale && !TouchManager.IsOverUI && !AppConfig.IsEnableTileOffset &&
+                 !AppConfig.IsEnableTileRotation)
         {
             // A wheel notch of 0.1 narrows the view by 3 degrees.
             Camera cam = GetComponent<Camera>();
