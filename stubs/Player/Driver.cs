@@ -136,7 +136,8 @@ namespace Player
                     if (a.Count > 1) Wait(Number(a[1]));
                     else WaitIdle();
                     return true;
-                case "show": output.Write(Show(a.Count > 1 ? Find(a[1]) : null)); return true;
+                // The rest of the line is T, so a name with spaces needs no quotes (show Main Camera).
+                case "show": output.Write(Show(a.Count > 1 ? Find(string.Join(" ", a.Skip(1))) : null)); return true;
                 case "quit": return false;
                 default: throw new ArgumentException("unknown command " + a[0]);
             }
