@@ -99,7 +99,7 @@ public class UICamera : MonoBehaviour
     // One drag by delta: OnDragStart, OnDrag and OnDragEnd go to the touch's dragged object, which a
     // handler may change. A drag offUI moves the pointer off the UI: no UI object is under it after
     // OnDragStart.
-    public static void Drag(GameObject go, Vector2 delta, bool offUI = false)
+    public static void Drag(GameObject go, Vector2 delta, bool offUI = false, System.Action held = null)
     {
         MouseOrTouch touch = Press(go);
         if (touch == null)
@@ -115,6 +115,11 @@ public class UICamera : MonoBehaviour
         }
         currentTouch = touch;
         Notify(touch.dragged, "OnDrag", delta);
+        // held runs the frames that the item is held there before its release, as a real drag lasts.
+        if (held != null)
+        {
+            held();
+        }
         currentTouch = touch;
         Notify(touch.dragged, "OnDragEnd", null);
         currentTouch = touch;

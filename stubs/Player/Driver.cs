@@ -119,9 +119,12 @@ namespace Player
                         Pointer(dragged.GetComponent<Collider>(), new Vector2(0.5f, 0.5f), by);
                         break;
                     }
-                    // A UI item dragged onto an object of the room (AREA) is released over that object's collider.
-                    if (a.Count > 4) Physics.SetTarget(Find(a[4]).GetComponent<Collider>(), new Vector2(0.5f, 0.5f));
-                    UICamera.Drag(dragged, by, a.Count > 4);
+                    // A UI item dragged onto an object of the room (AREA) is held there until the game is idle, as a drag
+                    // lasts, and released over that object's collider; AREA may be hidden (a floor mosaic that the drag
+                    // shows), and the ray hits it once it shows.
+                    if (a.Count > 4) Physics.SetTarget(Roots().SelectMany(r => r.GetComponentsInChildren<Collider>(true))
+                        .FirstOrDefault(c => c.name == a[4]) ?? throw new ArgumentException("no object " + a[4]), new Vector2(0.5f, 0.5f));
+                    UICamera.Drag(dragged, by, a.Count > 4, a.Count > 4 ? WaitIdle : (Action)null);
                     Physics.SetTarget(null, Vector2.zero);
                     break;
                 case "tap3d":

@@ -25,7 +25,8 @@ namespace com.sytelor
         public SeamItemModel LastSeam { get; set; }
 
         /// <summary>
-        /// A copy of the room's own material, for Reset.
+        /// A copy of the room's own material, for Reset; null while the area has never been shown (InitScene adds the
+        /// script to the hidden DPH, QBJQ and TPH groups, so Awake waits until the group is shown).
         /// </summary>
         private Material _original;
 
@@ -46,11 +47,13 @@ namespace com.sytelor
         }
 
         /// <summary>
-        /// Puts the room's own material back and forgets the paving and the seam.
+        /// Puts the room's own material back and forgets the paving and the seam. An area never shown was never
+        /// paved, so it keeps its material.
         /// </summary>
         public void Reset()
         {
-            GetComponent<Renderer>().sharedMaterial = new Material(_original);
+            if (_original != null)
+                GetComponent<Renderer>().sharedMaterial = new Material(_original);
             PavingType = null;
             ProductList = null;
             LastSeam = null;
