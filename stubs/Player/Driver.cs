@@ -119,11 +119,13 @@ namespace Player
                         Pointer(dragged.GetComponent<Collider>(), new Vector2(0.5f, 0.5f), by);
                         break;
                     }
-                    // A UI item dragged onto an object of the room (AREA) is held there until the game is idle, as a drag
-                    // lasts, and released over that object's collider; AREA may be hidden (a floor mosaic that the drag
-                    // shows), and the ray hits it once it shows.
-                    if (a.Count > 4) Physics.SetTarget(Roots().SelectMany(r => r.GetComponentsInChildren<Collider>(true))
-                        .FirstOrDefault(c => c.name == a[4]) ?? throw new ArgumentException("no object " + a[4]), new Vector2(0.5f, 0.5f));
+                    // A UI item dragged onto an object of the room (AREA) is held there until the game is idle, as a
+                    // drag lasts, and released over that object's collider; AREA may be hidden (a floor mosaic that the
+                    // drag shows), and the ray hits it once it shows.
+                    if (a.Count > 4)
+                        Physics.SetTarget(Roots().SelectMany(r => r.GetComponentsInChildren<Collider>(true))
+                            .FirstOrDefault(c => c.name == a[4]) ?? throw new ArgumentException("no object " + a[4]),
+                            new Vector2(0.5f, 0.5f));
                     UICamera.Drag(dragged, by, a.Count > 4, a.Count > 4 ? WaitIdle : (Action)null);
                     Physics.SetTarget(null, Vector2.zero);
                     break;
@@ -132,9 +134,13 @@ namespace Player
                     Pointer(Find(a[1]).GetComponent<Collider>(), uv, Vector2.zero);
                     break;
                 case "scroll":
+                    // Over a room object T, with the pointer on its collider.
+                    if (a.Count > 2) Physics.SetTarget(Find(a[2]).GetComponent<Collider>(), new Vector2(0.5f, 0.5f));
                     Input.SetAxis("Mouse ScrollWheel", Number(a[1]));
                     if (UICamera.hoveredObject != null) UICamera.Scroll(UICamera.hoveredObject, Number(a[1]));
-                    break;
+                    EngineLoop.Frame();
+                    Physics.SetTarget(null, Vector2.zero);
+                    return true;
                 case "wait":
                     if (a.Count > 1) Wait(Number(a[1]));
                     else WaitIdle();
@@ -250,6 +256,11 @@ namespace Player
                 sb.Append(" texture=").Append(tex.mainTexture.width).Append('x').Append(tex.mainTexture.height);
             if (go.GetComponent<Renderer>() is Renderer renderer && renderer.material != null)
                 sb.Append(" shader=").Append(renderer.material.shader == null ? "none" : renderer.material.shader.name);
+            // An area that takes tiles: their picture's size, and the scale and offset that the move mode changes.
+            if (go.GetComponent<Renderer>()?.material is Material m && m.HasProperty("_GlobalScale"))
+                sb.Append(" tiles=").Append(m.mainTexture == null ? "none" : m.mainTexture.width + "x" + m.mainTexture.height)
+                    .Append(string.Format(CultureInfo.InvariantCulture, " scale={0:0.###} offset=({1:0.###}, {2:0.###})",
+                        m.GetFloat("_GlobalScale"), m.GetVector("_GlobalOffset").x, m.GetVector("_GlobalOffset").y));
             if (go.GetComponent<Camera>() is Camera camera)
                 sb.Append(" angles=").Append(t.localEulerAngles).Append(" fov=").Append(camera.fieldOfView.ToString("F1", CultureInfo.InvariantCulture));
             sb.Append('\n');

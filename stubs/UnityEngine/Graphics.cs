@@ -1,9 +1,11 @@
 // Stand-in for the Unity engine (UnityEngine.dll): textures, materials, shaders, renderers, colliders and cameras.
 // Nothing is drawn. A material is a property bag; a shader is a name with the property names that
-// Resources/Shaders.txt lists for it ("Shader/Name: _Prop1 _Prop2").
+// Resources/Shaders.txt lists for it ("Shader/Name: _Prop1 _Prop2=1", a float's default after '=').
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -24,6 +26,7 @@ namespace UnityEngine
     {
         static Dictionary<string, Shader> shaders;
         internal HashSet<string> properties;
+        internal Dictionary<string, float> defaults;
 
         // Null for a name the list does not hold, as Unity gives for a shader that is not in the build.
         public static Shader Find(string name)
@@ -36,7 +39,9 @@ namespace UnityEngine
                     int colon = line.IndexOf(':');
                     if (colon < 0 || line.StartsWith("#")) continue;
                     string n = line.Substring(0, colon).Trim();
-                    shaders[n] = new Shader { name = n, properties = new HashSet<string>(line.Substring(colon + 1).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)) };
+                    string[] props = line.Substring(colon + 1).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                    shaders[n] = new Shader { name = n, properties = new HashSet<string>(props.Select(p => p.Split('=')[0])),
+                        defaults = props.Where(p => p.Contains('=')).ToDictionary(p => p.Split('=')[0], p => float.Parse(p.Split('=')[1], CultureInfo.InvariantCulture)) };
                 }
             }
             return shaders.TryGetValue(name, out Shader s) ? s : null;
@@ -45,7 +50,8 @@ namespace UnityEngine
     }
 
     // Values are kept whether or not the shader declares them; HasProperty answers from the shader. An unset
-    // colour reads white, a texture's unset scale one and its offset zero, anything else zero.
+    // colour reads white, a texture's unset scale one and its offset zero, a float its shader's default, anything
+    // else zero.
     public class Material : Object
     {
         public Shader shader;
@@ -74,7 +80,7 @@ namespace UnityEngine
         public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
 
         public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) { return floats.TryGetValue(name, out float v) ? v : 0f; }
+        public float GetFloat(string name) { return floats.TryGetValue(name, out float v) || shader != null && shader.defaults.TryGetValue(name, out v) ? v : 0f; }
         public void SetColor(string name, Color value) { vectors[name] = value; }
         public Color GetColor(string name) { return vectors.TryGetValue(name, out Vector4 v) ? (Color)v : Color.white; }
         public void SetVector(string name, Vector4 value) { vectors[name] = value; }
