@@ -316,7 +316,8 @@ namespace Tests
             Assert.False(AppConfig.IsEnableTileGap);
         }
 
-        // The job: in move mode a drag over a paved area moves its tiles with the pointer.
+        // The job: in move mode a drag over a paved area moves its tiles with the pointer; the drag and the wheel are
+        // the tiles', and the camera keeps its angles and field of view.
         [Fact]
         public void MoveModeShiftsAPavedAreaByADrag()
         {
@@ -326,8 +327,70 @@ namespace Tests
             Player.Do("wait");
             Player.Do("click ToolBox_Button");
             Player.Do("click Move_Toggle");
+            Camera camera = Player.Find("Main Camera").GetComponent<Camera>();
+            Vector3 angles = camera.transform.localEulerAngles;
+            float fov = camera.fieldOfView;
             Player.Do("drag DM_01 192 0");
             Assert.Equal(-0.1f, ShaderUtility.GetGlobalOffset(Floor).x, 3);
+            Player.Do("scroll 0.1 DM_01");
+            Assert.Equal(angles, camera.transform.localEulerAngles);
+            Assert.Equal(fov, camera.fieldOfView);
+        }
+
+        // The store's mosaic paving (拼花) picked, the first tile dragged onto the floor mosaic, which the drag shows.
+        void PaveMosaic()
+        {
+            Player.Do("click PaveTitle_Button");
+            Player.Do("click Category1");
+            Player.Do("wait");
+            Player.Do("click Pave2");
+            Player.Do("wait");
+            Player.Do("drag Product0 400 0 DPH_01");
+            Player.Do("wait");
+        }
+
+        // In move mode the wheel over the paved mosaic scales its tiles, and their offset by the same factor.
+        [Fact]
+        public void MoveModeScalesThePavedMosaicByTheWheel()
+        {
+            OpenRoom();
+            Player.Do("click Preview_Toggle");
+            PaveMosaic();
+            Player.Do("click ToolBox_Button");
+            Player.Do("click Move_Toggle");
+            Player.Do("drag DPH_01 192 0");
+            Player.Do("scroll 1 DPH_01");
+            Material mosaic = Area("DPH_01").GetComponent<Renderer>().sharedMaterial;
+            Assert.Equal(0.9f, ShaderUtility.GetGlobalScaleWithoutLerp(mosaic), 3);
+            Assert.Equal(-0.09f, ShaderUtility.GetGlobalOffset(mosaic).x, 3);
+        }
+
+        // Reset in a room with a floor mosaic: with the mosaic never shown the floor gets its own material back, and
+        // so does the mosaic once it was shown and paved.
+        [Fact]
+        public void ResetGivesTheFloorAndThePavedMosaicTheirOwnMaterial()
+        {
+            OpenRoom();
+            Texture roomTexture = Floor.mainTexture;
+            Player.Do("click Preview_Toggle");
+            Player.Do("tap3d DM_01");
+            Player.Do("wait");
+            Player.Do("click Options_Button");
+            Player.Do("click Reset_Button");
+            Player.Do("click Yes_Button");
+            Assert.Same(roomTexture, Floor.mainTexture);
+            Assert.Equal(Grey, SpriteColour("Undo_Button"));
+
+            PaveMosaic();
+            Material mosaic = Area("DPH_01").GetComponent<Renderer>().sharedMaterial;
+            Assert.Equal("101", PavedWith("DPH_01")[0]);
+            Assert.NotNull(mosaic.mainTexture);
+            Thread.Sleep(600);
+            Player.Do("click Options_Button");
+            Player.Do("click Reset_Button");
+            Player.Do("click Yes_Button");
+            Assert.Null(PavedWith("DPH_01"));
+            Assert.Null(Area("DPH_01").GetComponent<Renderer>().sharedMaterial.mainTexture);
         }
 
         // The job: in seam mode a tap on a paved area dims the room and opens the seam window for it; the slider sets
