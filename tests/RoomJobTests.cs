@@ -366,7 +366,7 @@ namespace Tests
         }
 
         // Reset in a room with a floor mosaic: with the mosaic never shown the floor gets its own material back, and
-        // so does the mosaic once it was shown and paved.
+        // so does the mosaic once it was shown and paved, though the reopened room paves it again while it is hidden.
         [Fact]
         public void ResetGivesTheFloorAndThePavedMosaicTheirOwnMaterial()
         {
@@ -386,6 +386,14 @@ namespace Tests
             Assert.Equal("101", PavedWith("DPH_01")[0]);
             Assert.NotNull(mosaic.mainTexture);
             Thread.Sleep(600);
+            Player.Do("click Options_Button");
+            Player.Do("click HideAreaItem#2");
+            Player.Do("click Window_Options/Top_Container/Close_Button");
+            Player.Do("click Home_Button");
+            Player.Do("wait");
+            TapTile("现代客厅");
+            Assert.Equal("101", PavedWith("DPH_01")[0]);
+            Assert.False(Area("DPH_01").gameObject.activeInHierarchy);
             Player.Do("click Options_Button");
             Player.Do("click Reset_Button");
             Player.Do("click Yes_Button");

@@ -10,9 +10,11 @@ namespace com.sytelor
     public class PavingAreaScheme : MonoBehaviour
     {
         /// <summary>
-        /// 铺贴方案项, null while the area shows the room's own material.
+        /// 铺贴方案项, null while the area shows the room's own material. Set before the area is paved (Record, or
+        /// RoomSceneInfo.RestoreAreaScheme), so the room's own material is kept first.
         /// </summary>
-        public PavingTypeItemModel PavingType { get; set; }
+        public PavingTypeItemModel PavingType { get { return _pavingType; } set { _Keep(); _pavingType = value; } }
+        private PavingTypeItemModel _pavingType;
 
         /// <summary>
         /// 产品项列表 in main, red, green, blue order.
@@ -25,14 +27,20 @@ namespace com.sytelor
         public SeamItemModel LastSeam { get; set; }
 
         /// <summary>
-        /// A copy of the room's own material, for Reset; null while the area has never been shown (InitScene adds the
-        /// script to the hidden DPH, QBJQ and TPH groups, so Awake waits until the group is shown).
+        /// A copy of the room's own material, for Reset; null while the area has been neither shown nor paved
+        /// (InitScene adds the script to the hidden DPH, QBJQ and TPH groups, so Awake waits until the group is shown).
         /// </summary>
         private Material _original;
 
         void Awake()
         {
-            _original = new Material(GetComponent<Renderer>().sharedMaterial);
+            _Keep();
+        }
+
+        private void _Keep()
+        {
+            if (_original == null)
+                _original = new Material(GetComponent<Renderer>().sharedMaterial);
         }
 
         /// <summary>
@@ -47,8 +55,8 @@ namespace com.sytelor
         }
 
         /// <summary>
-        /// Puts the room's own material back and forgets the paving and the seam. An area never shown was never
-        /// paved, so it keeps its material.
+        /// Puts the room's own material back and forgets the paving and the seam. An area neither shown nor paved
+        /// keeps its material.
         /// </summary>
         public void Reset()
         {
