@@ -365,27 +365,17 @@ namespace Tests
             Assert.Equal(-0.09f, ShaderUtility.GetGlobalOffset(mosaic).x, 3);
         }
 
-        // Reset in a room with a floor mosaic: with the mosaic never shown the floor gets its own material back, and
-        // so does the mosaic once it was shown and paved, though the reopened room paves it again while it is hidden.
+        // Reset gives the paved mosaic its own material back, though the reopened room paves it again while it is
+        // hidden. (With the mosaic never shown, ResetPutsTheRoomBackAfterConfirming puts the floor back.)
         [Fact]
-        public void ResetGivesTheFloorAndThePavedMosaicTheirOwnMaterial()
+        public void ResetGivesThePavedMosaicItsOwnMaterial()
         {
             OpenRoom();
-            Texture roomTexture = Floor.mainTexture;
             Player.Do("click Preview_Toggle");
-            Player.Do("tap3d DM_01");
-            Player.Do("wait");
-            Player.Do("click Options_Button");
-            Player.Do("click Reset_Button");
-            Player.Do("click Yes_Button");
-            Assert.Same(roomTexture, Floor.mainTexture);
-            Assert.Equal(Grey, SpriteColour("Undo_Button"));
-
             PaveMosaic();
             Material mosaic = Area("DPH_01").GetComponent<Renderer>().sharedMaterial;
             Assert.Equal("101", PavedWith("DPH_01")[0]);
             Assert.NotNull(mosaic.mainTexture);
-            Thread.Sleep(600);
             Player.Do("click Options_Button");
             Player.Do("click HideAreaItem#2");
             Player.Do("click Window_Options/Top_Container/Close_Button");
@@ -394,6 +384,7 @@ namespace Tests
             TapTile("现代客厅");
             Assert.Equal("101", PavedWith("DPH_01")[0]);
             Assert.False(Area("DPH_01").gameObject.activeInHierarchy);
+            Thread.Sleep(600);
             Player.Do("click Options_Button");
             Player.Do("click Reset_Button");
             Player.Do("click Yes_Button");
