@@ -17,9 +17,10 @@ public class MouseOrbitZoom : MonoBehaviour
 
     void Update()
     {
+        bool isTileMode = AppConfig.IsEnableTileOffset || AppConfig.IsEnableTileRotation;
         if (TouchManager.IsSingleTouchBegan)
         {
-            _isDragging = !TouchManager.IsOverUI && !AppConfig.IsEnableTileOffset && !AppConfig.IsEnableTileRotation;
+            _isDragging = !TouchManager.IsOverUI && !isTileMode;
         }
         else if (TouchManager.IsSingleTouchMoved && _isDragging)
         {
@@ -34,8 +35,7 @@ public class MouseOrbitZoom : MonoBehaviour
             _isDragging = false;
             IsRotating = false;
         }
-        else if (TouchManager.HasScale && !TouchManager.IsOverUI && !AppConfig.IsEnableTileOffset &&
-                 !AppConfig.IsEnableTileRotation)
+        else if (TouchManager.HasScale && !TouchManager.IsOverUI && !isTileMode)
         {
             // A wheel notch of 0.1 narrows the view by 3 degrees.
             Camera cam = GetComponent<Camera>();
