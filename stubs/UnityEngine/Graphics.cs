@@ -39,9 +39,9 @@ namespace UnityEngine
                     int colon = line.IndexOf(':');
                     if (colon < 0 || line.StartsWith("#")) continue;
                     string n = line.Substring(0, colon).Trim();
-                    string[] props = line.Substring(colon + 1).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-                    shaders[n] = new Shader { name = n, properties = new HashSet<string>(props.Select(p => p.Split('=')[0])),
-                        defaults = props.Where(p => p.Contains('=')).ToDictionary(p => p.Split('=')[0], p => float.Parse(p.Split('=')[1], CultureInfo.InvariantCulture)) };
+                    string[][] props = line.Substring(colon + 1).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(p => p.Split('=')).ToArray();
+                    shaders[n] = new Shader { name = n, properties = new HashSet<string>(props.Select(p => p[0])),
+                        defaults = props.Where(p => p.Length > 1).ToDictionary(p => p[0], p => float.Parse(p[1], CultureInfo.InvariantCulture)) };
                 }
             }
             return shaders.TryGetValue(name, out Shader s) ? s : null;
