@@ -280,9 +280,8 @@ public class SceneItem : MonoBehaviour {
                 _open.SetActive(false);
                 _updateIcon.SetActive(false);
                 _loadingSprite.gameObject.SetActive(true);
-                // The Caching state always reads progress from _roomScene. A house tile reaching
-                // this state has no room set unless one was set earlier.
-                progress = _roomScene.GetDownloadProgress();
+                // The Caching state reads progress from the room or the house that this tile shows.
+                progress = _isRoom ? _roomScene.GetDownloadProgress() : _houseScene.GetDownloadProgress();
                 break;
             case CachedStatus.Cached:
                 _open.SetActive(true);
@@ -428,9 +427,9 @@ public class SceneItem : MonoBehaviour {
         {
             if (_isLoading)
             {
-            	// Downloads that were found already running read progress directly from the room;
-            	// downloads started on this tile use the progress value stored from the callback.
-            	_loadingSprite.fillAmount = _roomScene.GetDownloadProgress();
+            	// Downloads that were found already running read progress directly from the room or
+            	// house; downloads started on this tile use the progress value stored from the callback.
+            	_loadingSprite.fillAmount = _isRoom ? _roomScene.GetDownloadProgress() : _houseScene.GetDownloadProgress();
             }
             else 
             {

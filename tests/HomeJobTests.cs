@@ -106,6 +106,26 @@ namespace Tests
             Assert.Equal(Enumerable.Range(10, 9).Select(i => "房间" + i), Tiles());
         }
 
+        // After a sync, a house tile tapped to download and dragged at once (which sets the tiles up again while the
+        // download runs) follows the house's download: its ring goes and Open shows once the house is in.
+        [Fact]
+        public void AHouseTileSetUpAgainDuringItsDownloadEndsItsRingWhenTheHouseIsIn()
+        {
+            OpenHome();
+            Player.Do("click Filtrate_Button");
+            Player.Do("click HouseType_Toggle");
+            Player.Do("wait");
+            Player.Do("click Sync_Button");
+            Player.Do("wait");
+            Player.Do("click Scene_0");
+            Player.Do("drag Scene_0 0 10");
+            for (int i = 0; i < 50 && WindowHome.Instance.CurHouse.IsDownloading(); i++)
+                Player.Do("wait 0.1");
+            Player.Do("wait 0.5");
+            Assert.Null(GameObject.Find("Loading_Sprite"));
+            Assert.NotNull(Player.Find("Scene_0/Open"));
+        }
+
         [Fact]
         public void FiltrateOpensTheCategoriesWhereHouseTypesListTheHouseScenes()
         {
