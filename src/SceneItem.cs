@@ -155,8 +155,9 @@ public class SceneItem : MonoBehaviour {
                 _sceneTexture.mainTexture = tex;
                 return;
             }
-            // When there is no thumbnail, the display name is only logged, and the placeholder
-            // stays in place.
+            // When there is no thumbnail, the placeholder replaces a reused tile's previous picture,
+            // and the display name is logged.
+            _sceneTexture.mainTexture = Global.Thumbnail;
             _roomScene.GetDisplayName(st => 
             {
                 Debug.Log(st);

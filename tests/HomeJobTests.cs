@@ -106,6 +106,25 @@ namespace Tests
             Assert.Equal(Enumerable.Range(10, 9).Select(i => "房间" + i), Tiles());
         }
 
+        // A room with no thumbnail that a search brings onto a tile which showed another room's picture shows the
+        // placeholder.
+        [Fact]
+        public void ARoomWithoutAThumbnailShowsThePlaceholderOnAReusedTile()
+        {
+            LogIn();
+            string rooms = string.Join(",", new[] { "none.jpg", "KT01.jpg" }.Select((image, i) => "{\"id\":\"" + i + "\",\"name\":\"房间" + i +
+                "\",\"room_type_id\":\"2\",\"style_type_id\":\"2\",\"update_time\":\"0\",\"small_image_name\":\"" + image + "\",\"asset_name\":\"KT01.unity3d\",\"version\":\"1\"}"));
+            File.WriteAllText(AppConfig.ServerDataDirectory + "RoomSceneResponseModel.json", "{\"list\":[{\"room_list\":[" + rooms + "]}]}");
+            WindowManager.Instance.CreatWindow(WindowID.WindowID_Home);
+            Player.Do("wait");
+            UITexture picture = Player.Find("Scene_0/Scene_Texture").GetComponent<UITexture>();
+            Assert.NotEqual(Global.Thumbnail, picture.mainTexture);
+            Player.Do("type Search_Input 房间0");
+            Player.Do("wait");
+            Assert.Equal(new[] { "房间0" }, Tiles());
+            Assert.Equal(Global.Thumbnail, picture.mainTexture);
+        }
+
         // After a sync, a house tile tapped to download and dragged at once (which sets the tiles up again while the
         // download runs) follows the house's download: its ring goes and Open shows once the house is in.
         [Fact]
