@@ -123,7 +123,7 @@ public class WindowHouseType : BaseWindow
             {
                 WindowManager.Instance.CreatWindow(WindowID.WindowID_Main);
                 // The two hides are chained so that the loading popup closes only after both
-                // windows are hidden. If the room scene fails to open, the popup is left showing.
+                // windows are hidden. If the room scene fails to open, the popup closes at once.
                 WindowManager.Instance.HideWindow(WindowID.WindowID_HouseType, () =>
                 {
                     WindowManager.Instance.HideWindow(WindowID.WindowID_Home, () =>
@@ -131,6 +131,10 @@ public class WindowHouseType : BaseWindow
                         PopupsManager.Close();
                     });
                 });
+            }
+            else
+            {
+                PopupsManager.Close();
             }
         });
 

@@ -618,5 +618,18 @@ namespace Tests
             Assert.False(Shown("Window_Main"));
             Assert.False(Shown("Window_Home"));
         }
+
+        // A hotspot whose room fails to open (its cached bundle is broken): the loading closes and the plan stays.
+        [Fact]
+        public void AHotspotWhoseRoomFailsToOpenClosesTheLoading()
+        {
+            OpenHousePlan();
+            File.WriteAllText(AppConfig.RoomAssetDirectory + "ws01_v1.unity3d", "Broken\n");
+            Player.Do("click Hotspot_WS01");
+            Player.Do("wait");
+            Assert.Null(GameUtility.FindChild(Global.UIRoot, "Loading"));
+            Assert.True(Shown("Window_HouseType"));
+            Assert.False(Shown("Window_Main"));
+        }
     }
 }
