@@ -61,7 +61,7 @@ public class WindowRoot : MonoBehaviour
     /// <summary>
     /// 自动登录.
     /// </summary>
-    static void AutoLogin()
+    void AutoLogin()
     {
         // Stored account, password and keep flag are read back for the login request.
         ModelManager.OnLogin(LoginInfo.Read().Account, LoginInfo.Read().Password, LoginInfo.Read().KeepPassword, tokenKV =>
@@ -88,17 +88,19 @@ public class WindowRoot : MonoBehaviour
                     else
                     {
                         // A failed store request shows errmsg only when a response object exists;
-                        // otherwise nothing is shown.
+                        // either way the login screen is loaded in place of the splash.
                         if (storeKV.Value != null)
                         {
                             PopupsManager.ShowToastShortTime(storeKV.Value.errmsg);
                         }
+                        Global.AutoLogin = false;
+                        CoroutineManager.Excute(LoadLogin());
                     }
                 }, false);
             } else
             {
                 // Server message takes priority; a generic failure prompt is used when it is
-                // empty.
+                // empty. The login screen is loaded in place of the splash.
                 if (!string.IsNullOrEmpty(tokenKV.Value.errmsg))
                 {
                     PopupsManager.ShowAlert(tokenKV.Value.errmsg, "知道了", null);
@@ -106,6 +108,8 @@ public class WindowRoot : MonoBehaviour
                 {
                     PopupsManager.ShowAlert(Configuration.Prompts[PromptID.FailureLogin], "知道了", null);
                 }
+                Global.AutoLogin = false;
+                CoroutineManager.Excute(LoadLogin());
             }
         });
     }

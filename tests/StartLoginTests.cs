@@ -180,6 +180,27 @@ namespace Tests
             Assert.False(Shown("Window_Home"));
         }
 
+        // A kept password that the server no longer takes, with no cached answers left (as a sync clears them): the
+        // next start says so and shows the login screen in place of the splash, and logging in there goes on as usual.
+        [Fact]
+        public void RejectedAutoLoginShowsTheLoginScreenWhereLoggingInGoesOn()
+        {
+            Player.Start();
+            Player.Do("wait");
+            LogIn("demo", "demo1234", true);
+            LoginInfo.Save(new LoginInfo("demo", "changed", true));
+            Directory.Delete(AppConfig.ServerDataDirectory, true);
+            Restart();
+            Assert.Equal("账号或密码不正确", AlertText());
+            Assert.True(Shown("Window_Login"));
+            Assert.False(Shown("Loading"));
+
+            Player.Do("click Yes_Button");
+            LogIn("", "demo1234");
+            Assert.False(Shown("Window_Login"));
+            Assert.Equal(1f, Player.Find("Window_Ad").GetComponent<UIPanel>().alpha);
+        }
+
         // The sample store has one poster, so this store is made by hand: one slot and one dot per poster, the
         // first dot lit; a poster that fails to load shows the thumbnail; swiping to the next poster lights its dot.
         [Fact]
