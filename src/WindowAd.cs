@@ -54,7 +54,7 @@ public class WindowAd : BaseWindow
         {
             this._timerButton.OnMouseClick = new WindowWidget.onMouseClick(this.OnTimerButtonClick);
         }
-        this._timerLabel.text = Configuration.Prompts[PromptID.Skip] + 5;
+        this._timerLabel.text = Configuration.Prompts[PromptID.Skip] + this._advertisingTime;
         this.InsAds(Global.Store);
     }
     private void InsAds(StoreInfoResponseModel store)

@@ -373,7 +373,7 @@ public class WindowHome : BaseWindow
             int leftWidth = -_mixTexture.width + _mixLabel.width;
             if (leftWidth < 0)
             {
-                _mixTitle.transform.localPosition = new Vector3(leftWidth / 2, 0, 0);
+                _mixTitle.transform.localPosition = new Vector3(-leftWidth / 2, 0, 0);
             }
             else if (leftWidth > 0)
             {
