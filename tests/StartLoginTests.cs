@@ -221,5 +221,19 @@ namespace Tests
             Player.Do("drag Poster_Grid/1 -150 0");
             Assert.Equal(new[] { grey, lit, grey }, System.Array.ConvertAll(dots, d => d.color));
         }
+
+        // More posters than the window's five slots: five fill the slots, with a dot each, and the window shows.
+        [Fact]
+        public void MorePostersThanSlotsFillTheSlotsAndTheWindowShows()
+        {
+            Player.Start();
+            Player.Do("wait");
+            string files = System.Environment.GetEnvironmentVariable("APP_SERVER") + "/files/store/";
+            Global.Store = new StoreInfoResponseModel { posters = new List<string> { "logo.png", "title.png", "a.png", "b.png", "c.png", "d.png" }.ConvertAll(f => files + f) };
+            WindowManager.Instance.CreatWindow(WindowID.WindowID_Ad);
+            Player.Do("wait");
+            Assert.Equal(1f, Player.Find("Window_Ad").GetComponent<UIPanel>().alpha);
+            Assert.Equal(5, Player.Find("Points").GetComponentsInChildren<UISprite>().Length);
+        }
     }
 }
