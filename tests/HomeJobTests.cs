@@ -125,6 +125,24 @@ namespace Tests
             Assert.Equal(Global.Thumbnail, picture.mainTexture);
         }
 
+        // Twelve houses in the development's city list: the tiles that a drag brings into view take their houses.
+        [Fact]
+        public void CityListTilesThatADragBringsIntoViewTakeTheirHouses()
+        {
+            LogIn();
+            string houses = string.Join(",", Enumerable.Range(10, 12).Select(i => "{\"id\":\"" + i + "\",\"name\":\"户型" + i + "\",\"real_estate_id\":\"1\"," +
+                "\"house_type_id\":\"2\",\"style_type_id\":\"2\",\"update_time\":\"0\",\"small_image_name\":\"HX01_small.jpg\",\"asset_name\":\"HX01.unity3d\",\"version\":\"1\"}"));
+            File.WriteAllText(AppConfig.ServerDataDirectory + "HouseSceneResponseModel.json", "{\"list\":[{\"real_estate_id\":\"1\",\"list\":[" + houses + "]}]}");
+            WindowManager.Instance.CreatWindow(WindowID.WindowID_Home);
+            Player.Do("wait");
+            Player.Do("click Filtrate_Button");
+            Player.Do("click Realestate_Toggle");
+            Player.Do("wait");
+            Player.Do("drag Scene_0 0 720");
+            Player.Do("wait");
+            Assert.Equal(Enumerable.Range(10, 9).Select(i => "户型" + i), Tiles());
+        }
+
         // After a sync, a house tile tapped to download and dragged at once (which sets the tiles up again while the
         // download runs) follows the house's download: its ring goes and Open shows once the house is in.
         [Fact]
