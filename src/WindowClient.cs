@@ -228,7 +228,7 @@ public class WindowClient : BaseWindow
                 Regex intRegex = new Regex("^\\d+$");
                 if (intRegex.IsMatch(_searchInput.value))
                 {
-                    for (int i = 0, count = guestsKV.Value.list.Count; i < count; i++)
+                    for (int i = 0, count = guestsKV.Value.list == null ? 0 : guestsKV.Value.list.Count; i < count; i++)
                     {
                         if (guestsKV.Value.list[i].guest_mobile.Contains(_searchInput.value))
                         {
@@ -238,7 +238,7 @@ public class WindowClient : BaseWindow
                 }
                 else
                 {
-                    for (int i = 0, count = guestsKV.Value.list.Count; i < count; i++)
+                    for (int i = 0, count = guestsKV.Value.list == null ? 0 : guestsKV.Value.list.Count; i < count; i++)
                     {
                         if (guestsKV.Value.list[i].guest_name.ToLower().Contains(_searchInput.value.ToLower()))
                         {
@@ -359,8 +359,8 @@ public class WindowClient : BaseWindow
     private void InitSearchResultPage()
     {
         // The add button is hidden while a filtered list is shown, judged by count only. A filter
-        // that matches every guest counts as unfiltered.
-        if (!_currentGuests.Count.Equals(_allGuests.Count))
+        // that matches every guest counts as unfiltered, and so does a list not loaded yet.
+        if (_currentGuests != null && _allGuests != null && !_currentGuests.Count.Equals(_allGuests.Count))
         {
             _addButton.gameObject.SetActive(false);
         }

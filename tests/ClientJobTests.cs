@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using com.sytelor;
@@ -114,6 +115,30 @@ namespace Tests
             Assert.Empty(Names());
             Assert.Equal("没有找到符合条件的客户", Popup("ToastWithoutImage/Content"));
             Assert.False(Shown("Reminder"));
+        }
+
+        // Enter closes the search even before a list has loaded; a load kept with no list finds no one.
+        [Fact]
+        public void EnterAndSearchWithNoListLoadedRaiseNothingAndFindNoOne()
+        {
+            var errors = new List<string>();
+            Application.LogCallback keep = (text, stack, type) => { if (type == LogType.Exception) errors.Add(text); };
+            Application.logMessageReceived += keep;
+            try
+            {
+                LogIn();
+                File.WriteAllText(AppConfig.ServerDataDirectory + "GuestResponseModel.json", "{}");
+                WindowManager.Instance.CreatWindow(WindowID.WindowID_Client);
+                Player.Do("key Return");
+                Player.Do("click Search_Button");
+                Player.Do("type Search_Input 李");
+                Assert.Equal("没有找到符合条件的客户", Popup("ToastWithoutImage/Content"));
+                Assert.Empty(errors);
+            }
+            finally
+            {
+                Application.logMessageReceived -= keep;
+            }
         }
 
         [Fact]
