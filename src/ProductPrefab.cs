@@ -91,15 +91,15 @@ public class ProductPrefab : MonoBehaviour
         }
         Singleton<WindowManager>.Instance.CreatWindow(WindowID.WindowID_Product);
         WindowProduct.Instance.Product = _product;
-        // Favourite mode sends no return window; otherwise the product page is told it came from
-        // favourites.
+        // Favourite mode tells the product page it came from favourites; otherwise no return
+        // window is sent.
         if (WindowProductCenter.Instance.IsFavorite)
         {
-            WindowProduct.Instance.FromWindowID = WindowID.WindowID_Invaild;
+            WindowProduct.Instance.FromWindowID = WindowID.WindowID_Favorite;
         } 
         else
         {
-            WindowProduct.Instance.FromWindowID = WindowID.WindowID_Favorite;
+            WindowProduct.Instance.FromWindowID = WindowID.WindowID_Invaild;
         }
     }
 }

@@ -260,9 +260,9 @@ public class WindowProduct : BaseWindow
 			} else {
 				_collectLabel.text = Configuration.Prompts [PromptID.ToCollect];
 			}
-			// The list is refreshed only when opened from a favourites list (WindowID_Invaild); isMain
-			// chooses between the main window's list and the favourite window's list.
-			if (_fromWindowID == WindowID.WindowID_Invaild) {
+			// The list is refreshed only when opened from a favourites list: the main window's in
+			// favourites mode (isMain, WindowID_Invaild) or the favourite window (WindowID_Favorite).
+			if (_fromWindowID == (isMain ? WindowID.WindowID_Invaild : WindowID.WindowID_Favorite)) {
 				if (isMain) {
 					WindowMain.Instance.RefreshFavorite ();
 				} else {

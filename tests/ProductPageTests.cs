@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using com.sytelor;
+using UIFrameWork;
 using UnityEngine;
 using Xunit;
 
@@ -111,6 +112,32 @@ namespace Tests
             Assert.Empty(ServerFavourites());
             // Opened from the centre's own list, which stays as it was.
             Assert.Equal(new[] { "101", "102", "201", "202", "301" }, Tiles());
+        }
+
+        // Opened as a panorama's product list opens it (PanoramaProductItem.OnTextureClick), with no favourites list behind.
+        [Fact]
+        public void APageWithNoListBehindItTogglesTheFavouriteWithoutError()
+        {
+            var errors = new List<string>();
+            Application.LogCallback keep = (text, stack, type) => { if (type == LogType.Exception) errors.Add(text); };
+            Application.logMessageReceived += keep;
+            try
+            {
+                LogIn();
+                SetFavourites();
+                Open();
+                WindowManager.Instance.CreatWindow(WindowID.WindowID_Product);
+                WindowProduct.Instance.Product = Player.Find("Product2").GetComponent<ProductPrefab>().Produt;
+                Player.Do("wait");
+                Player.Do("click Collect_Toggle");
+                Player.Do("wait");
+                Assert.Equal(Configuration.Prompts[PromptID.Collected], Text("Collect_Toggle/Label"));
+                Assert.Empty(errors);
+            }
+            finally
+            {
+                Application.logMessageReceived -= keep;
+            }
         }
 
         List<string> ServerFavourites()
