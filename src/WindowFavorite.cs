@@ -81,6 +81,11 @@ public class WindowFavorite : BaseWindow
     /// <param name="callback">空集合情况的回调.</param>
     public void InsProducts(List<GoodsCommonItemModel> goodList, Action callback = null)
     {
+        // A failed load (null) leaves the list as it was.
+        if (goodList == null)
+        {
+            return;
+        }
         _curGoodList = goodList;
         // Indices run from -Count up to 0; for 5 goods the range is -5..0.
         _goodsContent.minIndex = -goodList.Count;
