@@ -235,6 +235,9 @@ public class WindowProduct : BaseWindow
 					ModelInfo.GetGoodsFavorite ((KeyValuePair<bool, GoodsFavoriteResponseModel> newGoodFavoriteListKV)=>{
 						RefreshUI (newGoodFavoriteListKV, true);
 					}, true);
+				} else {
+					_favoriteToggle.value = false;
+					PopupsManager.ShowToastShortTime (Configuration.Prompts [PromptID.FailureOperation]);
 				}
 			});
 		} else {
@@ -243,6 +246,9 @@ public class WindowProduct : BaseWindow
 					ModelInfo.GetGoodsFavorite ((KeyValuePair<bool, GoodsFavoriteResponseModel> newGoodFavoriteListKV)=>{
 						RefreshUI (newGoodFavoriteListKV, false);
 					}, true);
+				} else {
+					_favoriteToggle.value = true;
+					PopupsManager.ShowToastShortTime (Configuration.Prompts [PromptID.FailureOperation]);
 				}
 			});
 		}
