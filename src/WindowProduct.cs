@@ -235,6 +235,9 @@ public class WindowProduct : BaseWindow
 					ModelInfo.GetGoodsFavorite ((KeyValuePair<bool, GoodsFavoriteResponseModel> newGoodFavoriteListKV)=>{
 						RefreshUI (newGoodFavoriteListKV, true);
 					}, true);
+				} else {
+					_favoriteToggle.value = false;
+					PopupsManager.ShowToastShortTime (Configuration.Prompts [PromptID.FailureOperation]);
 				}
 			});
 		} else {
@@ -243,6 +246,9 @@ public class WindowProduct : BaseWindow
 					ModelInfo.GetGoodsFavorite ((KeyValuePair<bool, GoodsFavoriteResponseModel> newGoodFavoriteListKV)=>{
 						RefreshUI (newGoodFavoriteListKV, false);
 					}, true);
+				} else {
+					_favoriteToggle.value = true;
+					PopupsManager.ShowToastShortTime (Configuration.Prompts [PromptID.FailureOperation]);
 				}
 			});
 		}
@@ -260,9 +266,9 @@ public class WindowProduct : BaseWindow
 			} else {
 				_collectLabel.text = Configuration.Prompts [PromptID.ToCollect];
 			}
-			// The list is refreshed only when opened from a favourites list (WindowID_Invaild); isMain
-			// chooses between the main window's list and the favourite window's list.
-			if (_fromWindowID == WindowID.WindowID_Invaild) {
+			// The list is refreshed only when opened from a favourites list: the main window's in
+			// favourites mode (isMain, WindowID_Invaild) or the favourite window (WindowID_Favorite).
+			if (_fromWindowID == (isMain ? WindowID.WindowID_Invaild : WindowID.WindowID_Favorite)) {
 				if (isMain) {
 					WindowMain.Instance.RefreshFavorite ();
 				} else {
