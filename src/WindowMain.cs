@@ -1169,16 +1169,16 @@ public class WindowMain : BaseWindow {
     }
 
     /// <summary>
-    /// goodList must not be null, because Count is read here. OnProductsSearch can pass a null
-    /// result. With N items the wrap content runs from index -(N-1) to 0, so an empty list gives
-    /// minIndex 1 and maxIndex 0.
+    /// A null goodList, which a failed load or search delivers, is shown as an empty list. With N
+    /// items the wrap content runs from index -(N-1) to 0, so an empty list gives minIndex 1 and
+    /// maxIndex 0.
     /// </summary>
     public void InitProductList(List<GoodsCommonItemModel> goodList,Action callback=null)
     {
-        _curGoodList = goodList;
-        _productsContent.minIndex = -goodList.Count + 1;
+        _curGoodList = goodList ?? new List<GoodsCommonItemModel>();
+        _productsContent.minIndex = -_curGoodList.Count + 1;
         _productsContent.maxIndex = 0;
-        _productsContent.InitializeProduct(goodList,callback);
+        _productsContent.InitializeProduct(_curGoodList,callback);
         // The item callback is attached after InitializeProduct, so any item that the initialise
         // call fills may still use the previous handler. It indexes the _curGoodList set above.
         _productsContent.onInitializeItem = InitializeItem;

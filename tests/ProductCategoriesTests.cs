@@ -33,4 +33,31 @@ namespace Tests
             Assert.Equal(Vector3.zero, panel.localPosition);
         }
     }
+
+    // Window_Main over an open room: what reaches its product list and its undo button.
+    public class MainProductListTests : RoomTest
+    {
+        // Offline with nothing kept yet, the room opens with its guide, and a search empties the list and offers the way back.
+        [Fact]
+        public void OfflineASearchEmptiesTheListAndOffersTheWayBack()
+        {
+            OpenHome();
+            DownloadTile("现代客厅");
+            Application.internetReachability = NetworkReachability.NotReachable;
+            try
+            {
+                TapTile("现代客厅");
+                Player.Do("click Window_Tutorial/Window_Button");
+                Player.Do("click Search_Button");
+                Player.Do("type Search_Input 橡木");
+                Player.Do("wait");
+            }
+            finally
+            {
+                Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            }
+            Assert.Empty(TileNames());
+            Assert.True(Shown("SearchBack_Button"));
+        }
+    }
 }
