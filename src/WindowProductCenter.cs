@@ -619,10 +619,10 @@ public class WindowProductCenter : BaseWindow
     /// <param name="callback">空集合情况的回调.</param>
     public void InsProducts(List<GoodsCommonItemModel> goodList, Action callback = null)
     {
-        _curGoodList = goodList;
+        _curGoodList = goodList ?? new List<GoodsCommonItemModel>();
         _goodsContent.minIndex = -_curGoodList.Count;
         _goodsContent.maxIndex = 0;
-        _goodsContent.InitializeProducts(goodList, callback);
+        _goodsContent.InitializeProducts(_curGoodList, callback);
         _goodsContent.onInitializeItem = InitializeItem;
     }
 

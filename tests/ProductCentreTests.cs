@@ -200,5 +200,22 @@ namespace Tests
             Assert.False(Shown("Download_Label"));
             Assert.Equal(0f, AssetManager.Instance.Progress);
         }
+
+        // Offline with nothing kept yet, the centre opens on an empty list.
+        [Fact]
+        public void OfflineTheCentreOpensOnAnEmptyList()
+        {
+            LogIn();
+            Application.internetReachability = NetworkReachability.NotReachable;
+            try
+            {
+                Open();
+            }
+            finally
+            {
+                Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            }
+            Assert.Empty(Tiles());
+        }
     }
 }
