@@ -163,9 +163,10 @@ public class WindowProductCategories : BaseWindow
 				}
 			}
 		}, false);
-		// Passes null to the main window, which stands for no category being selected; this call
-		// ignores IsMain.
-		WindowMain.Instance.CategoryButtonAction(null);
+		// Passes null to the main window, which stands for no category being selected.
+		if (IsMain) {
+			WindowMain.Instance.CategoryButtonAction(null);
+		}
 	}
 
 	/// <summary>

@@ -59,5 +59,22 @@ namespace Tests
             Assert.Empty(TileNames());
             Assert.True(Shown("SearchBack_Button"));
         }
+
+        // Opened by another window, the picker's first breadcrumb leaves Window_Main's list as it is.
+        [Fact]
+        public void APickerOfAnotherWindowLeavesTheMainList()
+        {
+            OpenRoom();
+            Player.Do("click Window_Tutorial/Window_Button");
+            SetFavourites("201");
+            Player.Do("click Collect_Toggle");
+            Player.Do("wait");
+            WindowManager.Instance.CreatWindow(WindowID.WindowID_ProductCategories);
+            Player.Do("wait 1.5");
+            Player.Do("click ProductSeriesItem");
+            Player.Do("click FirstCategories_Button");
+            Player.Do("wait");
+            Assert.Equal(new[] { "白色亮光墙砖 300x600" }, TileNames());
+        }
     }
 }
