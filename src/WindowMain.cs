@@ -150,8 +150,7 @@ public class WindowMain : BaseWindow {
     // Use this for initialization
     void Start ()
     {
-        // Logging out closes this window, and OnDestroy removes this handler. The undo
-        // subscription is never removed.
+        // Logging out closes this window; OnDestroy removes this handler and the undo one.
         ModelManager.onLogoutEvent += OnCloseWindow;
         UndoCommandManager.Instance.onUndoStateChanged += OnSetUndoButtonStatue;
         ModelManager.GetFilterProducts(_curSearchStr, _curGoodsClass, delegate (List<GoodsCommonItemModel> allproducts)
@@ -1381,5 +1380,6 @@ public class WindowMain : BaseWindow {
     }
     void OnDestroy(){
         ModelManager.onLogoutEvent -= OnCloseWindow;
+        UndoCommandManager.Instance.onUndoStateChanged -= OnSetUndoButtonStatue;
     }
 }

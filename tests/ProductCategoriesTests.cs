@@ -76,5 +76,22 @@ namespace Tests
             Player.Do("wait");
             Assert.Equal(new[] { "白色亮光墙砖 300x600" }, TileNames());
         }
+
+        // A closed Window_Main is left alone: paving the room opened again reaches only the new window's undo button.
+        [Fact]
+        public void PavingAfterReopeningLeavesTheClosedWindowAlone()
+        {
+            OpenRoom();
+            Player.Do("click Window_Tutorial/Window_Button");
+            UISprite closed = Player.Find("Undo_Button").GetComponent<UISprite>();
+            Player.Do("click Home_Button");
+            Player.Do("wait");
+            TapTile("现代客厅");
+            Player.Do("click Preview_Toggle");
+            Player.Do("tap3d DM_01");
+            Player.Do("wait");
+            Assert.Equal(new Color32(255, 255, 255, 255), SpriteColour("Undo_Button"));
+            Assert.Equal(Grey, (Color32)closed.color);
+        }
     }
 }
