@@ -37,6 +37,7 @@ public class WindowMain : BaseWindow {
     public bool IsJoint;
     private bool isFirstShowProductCategories = true;
     private bool isFirstShowPaveCategories = true;
+    private Action<Renderer> _onAreaSetting;
 
     #endregion
 
@@ -459,8 +460,8 @@ public class WindowMain : BaseWindow {
             _jointToggle.OnMouseClick = OnJointToggleClick;
         }
         // A paving area request records that area's shared material before the joint window opens,
-        // so the joint window can read it through CurMaterial.
-        PavingManager.Instance.onAreaSettingEvent += render =>
+        // so the joint window can read it through CurMaterial. OnDestroy removes this handler.
+        PavingManager.Instance.onAreaSettingEvent += _onAreaSetting = render =>
         {
             _curMaterial = render.sharedMaterial;
             WindowManager.Instance.CreatWindow(WindowID.WindowID_Joint);
@@ -1381,5 +1382,6 @@ public class WindowMain : BaseWindow {
     void OnDestroy(){
         ModelManager.onLogoutEvent -= OnCloseWindow;
         UndoCommandManager.Instance.onUndoStateChanged -= OnSetUndoButtonStatue;
+        PavingManager.Instance.onAreaSettingEvent -= _onAreaSetting;
     }
 }
