@@ -282,10 +282,10 @@ public class WindowProductCenter : BaseWindow
         }
         _currentFirstToggle = eventObj;
         // Filtered products keep the current search text; _curGoodsClass is updated only when the
-        // result arrives.
+        // result arrives, from the clicked toggle, as closing the menu meanwhile forgets it.
         ModelManager.GetFilterProducts(_curSearchStr, _currentFirstToggle.Categories, products =>
         {
-            _curGoodsClass = _currentFirstToggle.Categories;
+            _curGoodsClass = eventObj.Categories;
             InsProducts(products, () =>
             {
                 PopupsManager.ShowToastShortTime(Configuration.Prompts[PromptID.SearchProductNone]);
@@ -336,7 +336,7 @@ public class WindowProductCenter : BaseWindow
         _currentSecondToggle = eventObj;
         ModelManager.GetFilterProducts(_curSearchStr, _currentSecondToggle.Categories, products =>
         {
-            _curGoodsClass = _currentSecondToggle.Categories;
+            _curGoodsClass = eventObj.Categories;
             InsProducts(products, () =>
             {
                 PopupsManager.ShowToastShortTime(Configuration.Prompts[PromptID.SearchProductNone]);
@@ -358,7 +358,7 @@ public class WindowProductCenter : BaseWindow
         _currentThirdToggle = eventObj;
         ModelManager.GetFilterProducts(_curSearchStr, _currentThirdToggle.Categories, products =>
         {
-            _curGoodsClass = _currentThirdToggle.Categories;
+            _curGoodsClass = eventObj.Categories;
             InsProducts(products, () =>
             {
                 PopupsManager.ShowToastShortTime(Configuration.Prompts[PromptID.SearchProductNone]);
@@ -453,9 +453,10 @@ public class WindowProductCenter : BaseWindow
         // Assumes a second-level toggle is selected while the third menu is open.
         _currentSecondToggle.Value = false;
         _currentSecondToggle = null;
-        ModelManager.GetFilterProducts(_curSearchStr, _currentFirstToggle.Categories, products =>
+        GoodsClassItemModel firstClass = _currentFirstToggle.Categories;
+        ModelManager.GetFilterProducts(_curSearchStr, firstClass, products =>
         {
-            _curGoodsClass = _currentFirstToggle.Categories;
+            _curGoodsClass = firstClass;
             InsProducts(products, () =>
             {
                 PopupsManager.ShowToastShortTime(Configuration.Prompts[PromptID.SearchProductNone]);
