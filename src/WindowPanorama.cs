@@ -155,9 +155,16 @@ public class WindowPanorama : BaseWindow
 		_panorama.GetProductList ((List<GoodsCommonItemModel> products)=> 
 		                      {
 									// Only hides the list button when the callback runs; a late
-									// callback happens after the height below is worked out.
+									// callback happens after the height below is worked out, so
+									// it takes the button's cell off that height; below, the
+									// height is worked out anew after an early one.
 									if(null == products || products.Count < 1)
+									{
 										_listButton.gameObject.SetActive (false);
+										_bgBorderSprite.height				-=	(int)_buttonsGrid.cellHeight;
+										_bgSprite.height					=	_bgBorderSprite.height;
+										_buttonsGrid.repositionNow			=	true;
+									}
 		                      });
 		// Sharing and VR are kept only on mobile; there VR also needs panorama support.
 		if(Application.isMobilePlatform)
