@@ -64,5 +64,6 @@ public class CubemapGenerator : MonoBehaviour
         }
 
         File.WriteAllBytes(Path.Combine(path, _imageNames[orientation] + ".png"), virtualPhoto.EncodeToPNG());
+        DestroyImmediate(virtualPhoto);
     }
 }
