@@ -258,6 +258,8 @@ public class WidowSave : BaseWindow
 	{
 		_reminderContainer.SetActive(false);
 		_selectContainer.SetActive(true);
+		// Restores the background click handler that was cleared when the reminder panel opened.
+		_backgroundButton.OnMouseClick = OnBackgroundButtonClick;
 	}
 
 	private void OnReminderSureButtonClick(UIFrameWork.WindowWidget eventObj)
