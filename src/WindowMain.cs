@@ -37,6 +37,7 @@ public class WindowMain : BaseWindow {
     public bool IsJoint;
     private bool isFirstShowProductCategories = true;
     private bool isFirstShowPaveCategories = true;
+    private Action<Renderer> _onAreaSetting;
 
     #endregion
 
@@ -150,8 +151,7 @@ public class WindowMain : BaseWindow {
     // Use this for initialization
     void Start ()
     {
-        // Logging out closes this window, and OnDestroy removes this handler. The undo
-        // subscription is never removed.
+        // Logging out closes this window; OnDestroy removes this handler and the undo one.
         ModelManager.onLogoutEvent += OnCloseWindow;
         UndoCommandManager.Instance.onUndoStateChanged += OnSetUndoButtonStatue;
         ModelManager.GetFilterProducts(_curSearchStr, _curGoodsClass, delegate (List<GoodsCommonItemModel> allproducts)
@@ -460,8 +460,8 @@ public class WindowMain : BaseWindow {
             _jointToggle.OnMouseClick = OnJointToggleClick;
         }
         // A paving area request records that area's shared material before the joint window opens,
-        // so the joint window can read it through CurMaterial.
-        PavingManager.Instance.onAreaSettingEvent += render =>
+        // so the joint window can read it through CurMaterial. OnDestroy removes this handler.
+        PavingManager.Instance.onAreaSettingEvent += _onAreaSetting = render =>
         {
             _curMaterial = render.sharedMaterial;
             WindowManager.Instance.CreatWindow(WindowID.WindowID_Joint);
@@ -1169,16 +1169,16 @@ public class WindowMain : BaseWindow {
     }
 
     /// <summary>
-    /// goodList must not be null, because Count is read here. OnProductsSearch can pass a null
-    /// result. With N items the wrap content runs from index -(N-1) to 0, so an empty list gives
-    /// minIndex 1 and maxIndex 0.
+    /// A null goodList, which a failed load or search delivers, is shown as an empty list. With N
+    /// items the wrap content runs from index -(N-1) to 0, so an empty list gives minIndex 1 and
+    /// maxIndex 0.
     /// </summary>
     public void InitProductList(List<GoodsCommonItemModel> goodList,Action callback=null)
     {
-        _curGoodList = goodList;
-        _productsContent.minIndex = -goodList.Count + 1;
+        _curGoodList = goodList ?? new List<GoodsCommonItemModel>();
+        _productsContent.minIndex = -_curGoodList.Count + 1;
         _productsContent.maxIndex = 0;
-        _productsContent.InitializeProduct(goodList,callback);
+        _productsContent.InitializeProduct(_curGoodList,callback);
         // The item callback is attached after InitializeProduct, so any item that the initialise
         // call fills may still use the previous handler. It indexes the _curGoodList set above.
         _productsContent.onInitializeItem = InitializeItem;
@@ -1381,5 +1381,7 @@ public class WindowMain : BaseWindow {
     }
     void OnDestroy(){
         ModelManager.onLogoutEvent -= OnCloseWindow;
+        UndoCommandManager.Instance.onUndoStateChanged -= OnSetUndoButtonStatue;
+        PavingManager.Instance.onAreaSettingEvent -= _onAreaSetting;
     }
 }
