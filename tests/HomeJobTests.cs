@@ -156,5 +156,37 @@ namespace Tests
             Assert.Equal(Configuration.Prompts[PromptID.City], Player.Find("AParent_Toggle/Name_Label").GetComponent<UILabel>().text);
             Assert.Equal(new[] { "碧桂园 A户型" }, Tiles());
         }
-    }
+
+        // An answer that is not JSON, or is empty, fails only its own request, so the sync still ends. The endpoint
+        // list comes from a second backend that sends `key` to itself, where it answers `body`.
+        [Theory]
+        [InlineData("company_info", "<html>")]
+        [InlineData("company_info", "")]
+        [InlineData("faq", "<html>")]  // a list that maps itself
+        public void SyncEndsWhenAnAnswerIsNotJson(string key, string body)
+        {
+            OpenHome();
+            string server = Environment.GetEnvironmentVariable("APP_SERVER"), list = null;
+            ModelInfo.GetInterfaces(kvp => list = LitJson.JsonMapper.ToJson(kvp.Value));
+            var relay = Microsoft.AspNetCore.Builder.WebApplication.Create(new[] { "--urls", "http://127.0.0.1:0" });
+            relay.Use(next => context =>
+            {
+                string answer = context.Request.Path.Value.EndsWith("/interfaces") ? list.Replace(server + "/jsonapi/v1/" + key + "\"", relay.Urls.First() + "/jsonapi/v1/" + key + "\"") : body;
+                return context.Response.Body.WriteAsync(System.Text.Encoding.UTF8.GetBytes(answer)).AsTask();
+            });
+            relay.StartAsync().Wait();
+            try
+            {
+                Environment.SetEnvironmentVariable("APP_SERVER", relay.Urls.First());
+                Player.Do("click Sync_Button");
+                Player.Do("wait 1");
+                Player.Do("wait");
+                Assert.False(AppConfig.IsSyncing);
+                Assert.Null(GameObject.Find("Window_Button"));  // the blocker the sync showed
+            }
+            finally
+            {
+                relay.DisposeAsync().AsTask().Wait();
+            }
+        }    }
 }

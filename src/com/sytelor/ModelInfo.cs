@@ -81,16 +81,26 @@ namespace com.sytelor
                     R responseModel = new R();
 
                     // A response type may supply its own JsonToObject(string) that fills the
-                    // instance; otherwise LitJson maps the text directly.
+                    // instance; otherwise LitJson maps the text directly. Text that cannot be
+                    // mapped, or maps to nothing, is an error and hands on an empty model.
                     MethodInfo method = typeof(R).GetMethod("JsonToObject");
 
-                    if (method != null)
-                        method.Invoke(responseModel, new object[] { response });
-                    else
-                        responseModel = JsonMapper.ToObject<R>(response);
+                    try
+                    {
+                        if (method != null)
+                            method.Invoke(responseModel, new object[] { response });
+                        else
+                            responseModel = JsonMapper.ToObject<R>(response);
+                    }
+                    catch
+                    {
+                        responseModel = null;
+                    }
 
                     //判断是否有报错
-                    bool isNothingError = !_IsExitError(response, typeof(R));
+                    bool isNothingError = !_IsExitError(response, typeof(R)) && responseModel != null;
+                    if (responseModel == null)
+                        responseModel = new R();
                     // The callback runs before caching, so the cache file is written after the
                     // caller has already seen the result.
                     if (callback != null)
