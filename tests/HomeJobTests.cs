@@ -188,5 +188,18 @@ namespace Tests
             {
                 relay.DisposeAsync().AsTask().Wait();
             }
+        }
+
+        // With the server out of reach the sync does not start: it says so, and what is cached stays.
+        [Fact]
+        public void SyncWithTheServerOutOfReachSaysSoAndKeepsTheCache()
+        {
+            OpenHome();
+            Environment.SetEnvironmentVariable("APP_SERVER", "http://127.0.0.1:1");
+            Player.Do("click Sync_Button");
+            Player.Do("wait 1");
+            Player.Do("wait");
+            Assert.Equal("无法更新数据，请检查网络连接是否正常...", Player.Find("AlertWithoutTitle/Content").GetComponent<UILabel>().text);
+            Assert.True(File.Exists(AppConfig.ServerDataDirectory + "RoomSceneResponseModel.json"));
         }    }
 }

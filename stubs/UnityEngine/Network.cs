@@ -103,15 +103,18 @@ namespace UnityEngine
     }
 
     // Reachable means a TCP connect within two seconds: to APP_SERVER's port when the address is APP_SERVER's host,
-    // else to port 80. Unreachable leaves isDone false, as Unity's Ping that gets no reply.
+    // else to port 80; time is then the milliseconds it took. A refused connect completes with time -1, as Unity's
+    // Ping that fails; no answer at all leaves isDone false, as Unity's Ping that gets no reply.
     public sealed class Ping
     {
         volatile bool done;
+        int ms = -1;
         public Ping(string address)
         {
             int port = 80;
             if (Uri.TryCreate(Environment.GetEnvironmentVariable("APP_SERVER") ?? "", UriKind.Absolute, out Uri server) && server.Host == address) port = server.Port;
             Interlocked.Increment(ref EngineLoop.Pending);
+            int start = Environment.TickCount;
             Task.Run(() =>
             {
                 try
@@ -119,14 +122,16 @@ namespace UnityEngine
                     using (var tcp = new TcpClient())
                         if (tcp.ConnectAsync(address, port).Wait(2000))
                         {
+                            ms = Environment.TickCount - start;
                             done = true;
                         }
                 }
-                catch (Exception) { }
+                catch (Exception) { done = true; }
                 finally { Interlocked.Decrement(ref EngineLoop.Pending); }
             });
         }
 
         public bool isDone { get { return done; } }
+        public int time { get { return done ? ms : -1; } }
     }
 }

@@ -63,7 +63,8 @@ namespace com.sytelor
                 yield return new WaitForSeconds(0.1f);
             }
 
-            if (pingMasterServer.isDone)
+            // A ping that fails also completes, with a negative time.
+            if (pingMasterServer.isDone && pingMasterServer.time >= 0)
             {
                 if (callback != null)
                 {
