@@ -201,5 +201,15 @@ namespace Tests
             Player.Do("wait");
             Assert.Equal("无法更新数据，请检查网络连接是否正常...", Player.Find("AlertWithoutTitle/Content").GetComponent<UILabel>().text);
             Assert.True(File.Exists(AppConfig.ServerDataDirectory + "RoomSceneResponseModel.json"));
+        }
+
+        [Fact]
+        public void SyncWithNoSavedPasswordEndsTheSync()
+        {
+            OpenHome();
+            LoginInfo.Save(new LoginInfo("demo", "", false));
+            Player.Do("click Sync_Button");
+            Player.Do("wait 1");
+            Assert.False(AppConfig.IsSyncing);
         }    }
 }

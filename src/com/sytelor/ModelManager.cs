@@ -110,6 +110,7 @@ namespace com.sytelor
                         {
                             onSyncFinished();
                         }
+                        AppConfig.IsSyncing = false;
                         return;
                     }
                     int count = 34;
