@@ -853,6 +853,10 @@ namespace com.sytelor
                             List<GoodsClassItemModel> categorys = kvpCategory.Value.list;
                             List<GoodsCommonItemModel> list = new List<GoodsCommonItemModel>();
                             int index = 0;
+                            if (categorys.Count == 0)
+                            {
+                                callback(list);
+                            }
                             for (int i = 0; i < categorys.Count; i++)
                             {
                                 GetCategoryProducts(categorys[i], (result) =>
