@@ -97,7 +97,7 @@ namespace com.sytelor {
 
 		/// <summary>
 		/// Starts true so the first expired token may trigger a refresh. It is set back to true
-		/// only when the refresh request answers.
+		/// when the refresh request answers or the endpoint list for it fails.
 		/// </summary>
 		private static bool _isRefreshingToken = true;
 
@@ -147,9 +147,11 @@ namespace com.sytelor {
 							_isRefreshingToken = true;
 						}, true);
 					} else {
-						// When the endpoint list fails, neither the callback runs nor
-						// _isRefreshingToken is restored.
-						return;
+						// When the endpoint list fails, the refresh fails with it.
+						_isRefreshingToken = true;
+						if (callback != null) {
+							callback(new KeyValuePair<bool, TokenResponseModel>(false, new TokenResponseModel()));
+						}
 					}
 				}, false);
 				return;
