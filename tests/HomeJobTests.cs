@@ -211,5 +211,20 @@ namespace Tests
             Player.Do("click Sync_Button");
             Player.Do("wait 1");
             Assert.False(AppConfig.IsSyncing);
-        }    }
+        }
+
+        // A room type the store hides is not offered.
+        [Fact]
+        public void HiddenRoomTypesAreNotOffered()
+        {
+            LogIn();
+            File.WriteAllText(AppConfig.ServerDataDirectory + "RoomTypeResponseModel.json", "{\"list\":[" +
+                "{\"id\":\"1\",\"name\":\"全部\",\"code\":\"ALL\",\"order\":\"0\",\"visible\":\"1\"}," +
+                "{\"id\":\"4\",\"name\":\"书房\",\"code\":\"SF\",\"order\":\"1\",\"visible\":\"0\"}]}");
+            WindowManager.Instance.CreatWindow(WindowID.WindowID_Home);
+            Player.Do("wait");
+            Player.Do("click Filtrate_Button");
+            Assert.Equal(new[] { "全部" }, Options("AParent_Toggle"));
+        }
+    }
 }

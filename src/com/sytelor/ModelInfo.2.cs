@@ -989,8 +989,8 @@ namespace com.sytelor {
 					new HouseTypeRequestModel(),
 					(kvp) => {
 						if (kvp.Key) {
-							// FindAll returns a new list and the list itself is left as it was.
-							kvp.Value.list.FindAll((item) => {
+							// Only the visible house types are kept.
+							kvp.Value.list = kvp.Value.list.FindAll((item) => {
 								return (item.visible == "1");
 							});
 							// order must parse as an int for every item.
@@ -1022,7 +1022,7 @@ namespace com.sytelor {
 					new StyleTypeRequestModel(),
 					(kvp) => {
 						if (kvp.Key) {
-							kvp.Value.list.FindAll((item) => {
+							kvp.Value.list = kvp.Value.list.FindAll((item) => {
 								return (item.visible == "1");
 							});
 							kvp.Value.list.Sort((leftItem, rightItem) => {
@@ -1137,7 +1137,7 @@ namespace com.sytelor {
 					new RoomTypeRequestModel(),
 					(kvp) => {
 						if (kvp.Key) {
-							kvp.Value.list.FindAll((item) => {
+							kvp.Value.list = kvp.Value.list.FindAll((item) => {
 								return (item.visible == "1");
 							});
 							kvp.Value.list.Sort((leftItem, rightItem) => {
