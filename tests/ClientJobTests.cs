@@ -327,5 +327,29 @@ namespace Tests
             Assert.Equal("——", Label(row, "ExperienceCode_Label"));
             Assert.False(Marked(row));
         }
+
+        // A trial sent while the client list cannot be had leaves the saved list alone, so the list is asked for
+        // again rather than read back from the failed answer.
+        [Fact]
+        public void ATrialSentWhileTheListFailsLeavesTheSavedListAlone()
+        {
+            OpenClients();
+            AddClient("郑十", "15012344404");
+            InterfacesResponseModel interfaces = null;
+            ModelInfo.GetInterfaces(kvp => interfaces = kvp.Value);
+            string xguest = interfaces.xguest;
+            interfaces.xguest = xguest.Replace("xguest", "none");  // answered with an error
+            ModelInfo.GetGuest(null, true);
+            Player.Do("wait");
+            System.IO.File.Delete(AppConfig.ServerDataDirectory + "GuestResponseModel.json");
+
+            Player.Do("click ClientItem/Invite_Button");
+            Player.Do("wait");
+            interfaces.xguest = xguest;
+            List<GuestItemModel> list = null;
+            ModelInfo.GetGuest(kvp => list = kvp.Value.list);
+            Player.Do("wait");
+            Assert.Contains(list, g => g.guest_name == "郑十");
+        }
     }
 }

@@ -543,8 +543,8 @@ namespace com.sytelor {
 
 		/// <summary>
 		/// After a successful application the new trial record is appended to the trial cache and
-		/// also linked to the matching customer. Both JSON files are rewritten. The callback runs
-		/// in every branch.
+		/// also linked to the matching customer. Both JSON files are rewritten, the customer file
+		/// only when the customer list was loaded. The callback runs in every branch.
 		/// </summary>
 		public static void OnApplyTryout(string guestID, Action<KeyValuePair<bool, TryoutApplyResponseModel>> callback) {
 			_Get((interfaces, token) => {
@@ -576,13 +576,15 @@ namespace com.sytelor {
 											}
 										}
 
-										// The customer file is written even when the customer list
-										// was unavailable.
-										var guestFilePath = AppConfig.ServerDataDirectory + typeof(GuestResponseModel).Name + ".json";
-										FileUtility.SaveObjectToJsonFile<GuestResponseModel>(
-											guestFilePath,
-											kvpGuest.Value
-										);
+										// The customer file is written only when the customer list
+										// was loaded.
+										if (kvpGuest.Key) {
+											var guestFilePath = AppConfig.ServerDataDirectory + typeof(GuestResponseModel).Name + ".json";
+											FileUtility.SaveObjectToJsonFile<GuestResponseModel>(
+												guestFilePath,
+												kvpGuest.Value
+											);
+										}
 
 										if (callback != null) {
 											callback(kvp);
