@@ -640,21 +640,22 @@ namespace com.sytelor {
 							interfaces.set_xtryout_status,
 							new TryoutStatusSetRequestModel(token, tryoutItem.tryout_id, ((int)status).ToString()),
 							(kvp) => {
-								// With no callback, the status change is sent but the local record
-								// and files are not updated.
-								if (callback != null) {
-									if (kvp.Key) {
-										// tryoutItem is the same object held in the trial cache,
-										// and may be the one linked to a customer. Changing it
-										// here changes both, and both files are then saved.
-										tryoutItem.tryout_status = ((int)status).ToString();
+								if (kvp.Key) {
+									// tryoutItem is the same object held in the trial cache,
+									// and may be the one linked to a customer. Changing it
+									// here changes both, and both files are then saved, the
+									// customer file only when the customer list was loaded.
+									tryoutItem.tryout_status = ((int)status).ToString();
 
-										var tryoutFilePath = AppConfig.ServerDataDirectory + typeof(TryoutResponseModel).Name + ".json";
-										FileUtility.SaveObjectToJsonFile<TryoutResponseModel>(tryoutFilePath, kvpTryout.Value);
+									var tryoutFilePath = AppConfig.ServerDataDirectory + typeof(TryoutResponseModel).Name + ".json";
+									FileUtility.SaveObjectToJsonFile<TryoutResponseModel>(tryoutFilePath, kvpTryout.Value);
 
+									if (_guest.Key) {
 										var guestFilePath = AppConfig.ServerDataDirectory + typeof(GuestResponseModel).Name + ".json";
 										FileUtility.SaveObjectToJsonFile<GuestResponseModel>(guestFilePath, _guest.Value);
 									}
+								}
+								if (callback != null) {
 									kvp.Value.tryoutItem = tryoutItem;
 									callback(kvp);
 								}
