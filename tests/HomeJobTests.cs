@@ -213,5 +213,75 @@ namespace Tests
             Assert.Equal(Configuration.Prompts[PromptID.City], Player.Find("AParent_Toggle/Name_Label").GetComponent<UILabel>().text);
             Assert.Equal(new[] { "碧桂园 A户型" }, Tiles());
         }
+
+        // An answer that is not JSON, or is empty, fails only its own request, so the sync still ends. The endpoint
+        // list comes from a second backend that sends `key` to itself, where it answers `body`.
+        [Theory]
+        [InlineData("company_info", "<html>")]
+        [InlineData("company_info", "")]
+        [InlineData("faq", "<html>")]  // a list that maps itself
+        public void SyncEndsWhenAnAnswerIsNotJson(string key, string body)
+        {
+            OpenHome();
+            string server = Environment.GetEnvironmentVariable("APP_SERVER"), list = null;
+            ModelInfo.GetInterfaces(kvp => list = LitJson.JsonMapper.ToJson(kvp.Value));
+            var relay = Microsoft.AspNetCore.Builder.WebApplication.Create(new[] { "--urls", "http://127.0.0.1:0" });
+            relay.Use(next => context =>
+            {
+                string answer = context.Request.Path.Value.EndsWith("/interfaces") ? list.Replace(server + "/jsonapi/v1/" + key + "\"", relay.Urls.First() + "/jsonapi/v1/" + key + "\"") : body;
+                return context.Response.Body.WriteAsync(System.Text.Encoding.UTF8.GetBytes(answer)).AsTask();
+            });
+            relay.StartAsync().Wait();
+            try
+            {
+                Environment.SetEnvironmentVariable("APP_SERVER", relay.Urls.First());
+                Player.Do("click Sync_Button");
+                Player.Do("wait 1");
+                Player.Do("wait");
+                Assert.False(AppConfig.IsSyncing);
+                Assert.Null(GameObject.Find("Window_Button"));  // the blocker the sync showed
+            }
+            finally
+            {
+                relay.DisposeAsync().AsTask().Wait();
+            }
+        }
+
+        // With the server out of reach the sync does not start: it says so, and what is cached stays.
+        [Fact]
+        public void SyncWithTheServerOutOfReachSaysSoAndKeepsTheCache()
+        {
+            OpenHome();
+            Environment.SetEnvironmentVariable("APP_SERVER", "http://127.0.0.1:1");
+            Player.Do("click Sync_Button");
+            Player.Do("wait 1");
+            Player.Do("wait");
+            Assert.Equal("无法更新数据，请检查网络连接是否正常...", Player.Find("AlertWithoutTitle/Content").GetComponent<UILabel>().text);
+            Assert.True(File.Exists(AppConfig.ServerDataDirectory + "RoomSceneResponseModel.json"));
+        }
+
+        [Fact]
+        public void SyncWithNoSavedPasswordEndsTheSync()
+        {
+            OpenHome();
+            LoginInfo.Save(new LoginInfo("demo", "", false));
+            Player.Do("click Sync_Button");
+            Player.Do("wait 1");
+            Assert.False(AppConfig.IsSyncing);
+        }
+
+        // A room type the store hides is not offered.
+        [Fact]
+        public void HiddenRoomTypesAreNotOffered()
+        {
+            LogIn();
+            File.WriteAllText(AppConfig.ServerDataDirectory + "RoomTypeResponseModel.json", "{\"list\":[" +
+                "{\"id\":\"1\",\"name\":\"全部\",\"code\":\"ALL\",\"order\":\"0\",\"visible\":\"1\"}," +
+                "{\"id\":\"4\",\"name\":\"书房\",\"code\":\"SF\",\"order\":\"1\",\"visible\":\"0\"}]}");
+            WindowManager.Instance.CreatWindow(WindowID.WindowID_Home);
+            Player.Do("wait");
+            Player.Do("click Filtrate_Button");
+            Assert.Equal(new[] { "全部" }, Options("AParent_Toggle"));
+        }
     }
 }

@@ -97,7 +97,7 @@ namespace com.sytelor {
 
 		/// <summary>
 		/// Starts true so the first expired token may trigger a refresh. It is set back to true
-		/// only when the refresh request answers.
+		/// when the refresh request answers or the endpoint list for it fails.
 		/// </summary>
 		private static bool _isRefreshingToken = true;
 
@@ -147,9 +147,11 @@ namespace com.sytelor {
 							_isRefreshingToken = true;
 						}, true);
 					} else {
-						// When the endpoint list fails, neither the callback runs nor
-						// _isRefreshingToken is restored.
-						return;
+						// When the endpoint list fails, the refresh fails with it.
+						_isRefreshingToken = true;
+						if (callback != null) {
+							callback(new KeyValuePair<bool, TokenResponseModel>(false, new TokenResponseModel()));
+						}
 					}
 				}, false);
 				return;
@@ -541,8 +543,8 @@ namespace com.sytelor {
 
 		/// <summary>
 		/// After a successful application the new trial record is appended to the trial cache and
-		/// also linked to the matching customer. Both JSON files are rewritten. The callback runs
-		/// in every branch.
+		/// also linked to the matching customer. Both JSON files are rewritten, the customer file
+		/// only when the customer list was loaded. The callback runs in every branch.
 		/// </summary>
 		public static void OnApplyTryout(string guestID, Action<KeyValuePair<bool, TryoutApplyResponseModel>> callback) {
 			_Get((interfaces, token) => {
@@ -574,13 +576,15 @@ namespace com.sytelor {
 											}
 										}
 
-										// The customer file is written even when the customer list
-										// was unavailable.
-										var guestFilePath = AppConfig.ServerDataDirectory + typeof(GuestResponseModel).Name + ".json";
-										FileUtility.SaveObjectToJsonFile<GuestResponseModel>(
-											guestFilePath,
-											kvpGuest.Value
-										);
+										// The customer file is written only when the customer list
+										// was loaded.
+										if (kvpGuest.Key) {
+											var guestFilePath = AppConfig.ServerDataDirectory + typeof(GuestResponseModel).Name + ".json";
+											FileUtility.SaveObjectToJsonFile<GuestResponseModel>(
+												guestFilePath,
+												kvpGuest.Value
+											);
+										}
 
 										if (callback != null) {
 											callback(kvp);
@@ -636,21 +640,22 @@ namespace com.sytelor {
 							interfaces.set_xtryout_status,
 							new TryoutStatusSetRequestModel(token, tryoutItem.tryout_id, ((int)status).ToString()),
 							(kvp) => {
-								// With no callback, the status change is sent but the local record
-								// and files are not updated.
-								if (callback != null) {
-									if (kvp.Key) {
-										// tryoutItem is the same object held in the trial cache,
-										// and may be the one linked to a customer. Changing it
-										// here changes both, and both files are then saved.
-										tryoutItem.tryout_status = ((int)status).ToString();
+								if (kvp.Key) {
+									// tryoutItem is the same object held in the trial cache,
+									// and may be the one linked to a customer. Changing it
+									// here changes both, and both files are then saved, the
+									// customer file only when the customer list was loaded.
+									tryoutItem.tryout_status = ((int)status).ToString();
 
-										var tryoutFilePath = AppConfig.ServerDataDirectory + typeof(TryoutResponseModel).Name + ".json";
-										FileUtility.SaveObjectToJsonFile<TryoutResponseModel>(tryoutFilePath, kvpTryout.Value);
+									var tryoutFilePath = AppConfig.ServerDataDirectory + typeof(TryoutResponseModel).Name + ".json";
+									FileUtility.SaveObjectToJsonFile<TryoutResponseModel>(tryoutFilePath, kvpTryout.Value);
 
+									if (_guest.Key) {
 										var guestFilePath = AppConfig.ServerDataDirectory + typeof(GuestResponseModel).Name + ".json";
 										FileUtility.SaveObjectToJsonFile<GuestResponseModel>(guestFilePath, _guest.Value);
 									}
+								}
+								if (callback != null) {
 									kvp.Value.tryoutItem = tryoutItem;
 									callback(kvp);
 								}
@@ -987,8 +992,8 @@ namespace com.sytelor {
 					new HouseTypeRequestModel(),
 					(kvp) => {
 						if (kvp.Key) {
-							// FindAll returns a new list and the list itself is left as it was.
-							kvp.Value.list.FindAll((item) => {
+							// Only the visible house types are kept.
+							kvp.Value.list = kvp.Value.list.FindAll((item) => {
 								return (item.visible == "1");
 							});
 							// order must parse as an int for every item.
@@ -1020,7 +1025,7 @@ namespace com.sytelor {
 					new StyleTypeRequestModel(),
 					(kvp) => {
 						if (kvp.Key) {
-							kvp.Value.list.FindAll((item) => {
+							kvp.Value.list = kvp.Value.list.FindAll((item) => {
 								return (item.visible == "1");
 							});
 							kvp.Value.list.Sort((leftItem, rightItem) => {
@@ -1135,7 +1140,7 @@ namespace com.sytelor {
 					new RoomTypeRequestModel(),
 					(kvp) => {
 						if (kvp.Key) {
-							kvp.Value.list.FindAll((item) => {
+							kvp.Value.list = kvp.Value.list.FindAll((item) => {
 								return (item.visible == "1");
 							});
 							kvp.Value.list.Sort((leftItem, rightItem) => {
