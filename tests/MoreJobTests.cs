@@ -78,6 +78,27 @@ namespace Tests
             Assert.False(Shown("Window_More"));
         }
 
+        // A toast closed early and an update download's progress bar, refused while the log-out confirm is open,
+        // leave the confirm as it is: its text stays, it stays open past the toast's time, and its Yes logs out.
+        [Fact]
+        public void WideLogOutConfirmOutlivesAnEarlierToastAndADownloadsProgress()
+        {
+            OpenMore();
+            PopupsManager.ShowToastShortTime("已保存");
+            PopupsManager.Close();
+            Player.Do("click Exit_Button");
+            bool done = false;
+            PopupsManager.ShowProgerssBar("正在下载", "请稍候...", 0.5f);
+            PopupsManager.ShowProgerssBar("正在下载", "请稍候...", 1f, () => done = true);
+            PopupsManager.ShowProgerssBarWithoutText(1f);
+            Player.Do("wait 2.5");
+            Assert.False(done);
+            Assert.Equal("退出后将不能使用离线登录功能。", Text("ConfirmWithoutTitle/Content"));
+            Player.Do("click Yes_Button");
+            Player.Do("wait");
+            Assert.False(AppConfig.IsLogined);
+        }
+
         [Fact]
         public void WideQuitQuitsOnADesktopAndAPhoneHasNoQuitOrFullScreen()
         {

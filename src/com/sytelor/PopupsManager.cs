@@ -75,7 +75,7 @@ namespace com.sytelor
             // The close timer starts only when this toast was actually created, so a toast never
             // closes some other popup that was already showing.
             if (Show(PopupsType.ToastWithoutImage, string.Empty, text))
-                CoroutineManager.Excute(_DelayClose(duration));
+                CoroutineManager.Excute(_DelayClose(_lastShowObject, duration));
         }
 
         /// <summary>
@@ -96,10 +96,12 @@ namespace com.sytelor
         public static void ShowProgerssBar(string title, string text, float value, Action onDone = null)
         {
             // Show is refused while the bar is already open, so repeated calls fall through to the
-            // field updates below that refresh the existing bar in place.
+            // field updates below that refresh the existing bar in place; a popup other than the
+            // bar is left untouched.
             Show(PopupsType.ProgressBar, title, text, value);
+            bool isBar = _lastMessageBox != null && _lastShowObject.name == PopupsType.ProgressBar.ToString();
 
-            if (_lastMessageBox != null)
+            if (isBar)
             {
                 _lastMessageBox.Title = title;
                 _lastMessageBox.Content = text;
@@ -108,10 +110,10 @@ namespace com.sytelor
 
             // Progress above 0.97 counts as finished, so a caller that stops at 0.98 or 0.99 still
             // closes the bar and gets onDone.
-            if (value > 0.97f)
+            if (isBar && value > 0.97f)
             {
-                // Close destroys whatever popup is current, so if another popup blocked this bar,
-                // that popup is the one closed.
+                // Only the bar itself is closed; if another popup blocked it, nothing is closed and
+                // onDone does not fire.
                 Close();
 
                 if (onDone != null)
@@ -127,12 +129,13 @@ namespace com.sytelor
         public static void ShowProgerssBarWithoutText(float value, Action onDone = null)
         {
             // Same rule as the titled bar: later calls only move the slider, and values above 0.97
-            // close it and fire onDone.
+            // close it and fire onDone; a popup other than the bar is left untouched.
             Show(PopupsType.ProgressBarWithoutText, string.Empty, string.Empty, value);
-            if (_lastMessageBox != null)
+            bool isBar = _lastMessageBox != null && _lastShowObject.name == PopupsType.ProgressBarWithoutText.ToString();
+            if (isBar)
                 _lastMessageBox.SliderValue = value;
 
-            if (value > 0.97f)
+            if (isBar && value > 0.97f)
             {
                 Close();
 
@@ -305,13 +308,15 @@ namespace com.sytelor
         /// <summary>
         /// 延迟关闭
         /// </summary>
+        /// <param name="toast">要关闭的Toast</param>
         /// <param name="duration">持续延迟时间</param>
-        private static IEnumerator _DelayClose(float duration)
+        private static IEnumerator _DelayClose(GameObject toast, float duration)
         {
-            // The toast is closed through Close, which destroys whatever popup is current after
-            // the delay, not necessarily the toast.
+            // Only the toast is closed; if it was closed early and another popup took its place,
+            // that popup stays.
             yield return new WaitForSeconds(duration);
-            Close();
+            if (ReferenceEquals(_lastShowObject, toast))
+                Close();
         }
 
         #endregion
