@@ -416,5 +416,16 @@ namespace Tests
             Assert.True(Shown("Window_Panorama"));
             Assert.Equal(new Rect(0f, 0f, 1f, 1f), eye.rect);
         }
+
+        // The QR code's white border around the store's logo leaves the engine's shared 4x4 white as it was.
+        [Fact]
+        public void TheViewersQRCodeLeavesTheSharedWhiteTextureAsItWas()
+        {
+            LogIn();
+            OpenViewer("1");
+            Player.Do("click QR_Button");
+            Player.Do("wait");
+            Assert.Equal(4, Texture2D.whiteTexture.width);
+        }
     }
 }

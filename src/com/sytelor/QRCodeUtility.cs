@@ -114,22 +114,24 @@ namespace com.sytelor
             //生成二维码
             var qrcode = Encode(text, width, height);
             //加白色间隔边框
-            var temp = Texture2D.whiteTexture;
-            // This resizes the shared Texture2D.whiteTexture in place, which every other user of
-            // that texture will see.
+            var temp = Object.Instantiate(Texture2D.whiteTexture);
+            // A copy of the shared Texture2D.whiteTexture is resized, so other users of that
+            // texture keep it as it was.
             TextureScale.Bilinear(temp, w + 6, h + 6);
             // The white block is 3 pixels wider than the logo on every side, giving a border
             // between the logo and the modules.
             qrcode.SetPixels32(after_x - 3, after_y - 3, w + 6, h + 6, temp.GetPixels32());
             
             //伸缩Logo
+            logo = Object.Instantiate(logo);
             TextureScale.Bilinear(logo, w, h);
-            // The caller's logo texture is rescaled in place and keeps the new size after this
-            // call.
+            // A copy of the logo is rescaled, so the caller's logo texture keeps its size.
             qrcode.SetPixels32(after_x, after_y, w, h, logo.GetPixels32());
 
             //应用
             qrcode.Apply(false);
+            Object.Destroy(temp);
+            Object.Destroy(logo);
 
             return qrcode;
         }
