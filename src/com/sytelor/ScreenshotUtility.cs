@@ -20,9 +20,14 @@ namespace com.sytelor
         {
             // Waits for the frame to finish rendering so the whole frame is captured.
             yield return new WaitForEndOfFrame();
+            if (File.Exists(path))
+                File.Delete(path);
             Application.CaptureScreenshot(path, superSize); //伸缩倍数：屏幕X伸缩倍数，superSize=0/1则放大倍数为1
             if (callback != null)
             {
+                //截图文件稍后才写入，等文件写好再读取
+                while (!File.Exists(path))
+                    yield return null;
                 //load screen shot
                 byte[] datas = File.ReadAllBytes(path);
                 int width = Screen.width;
@@ -54,15 +59,15 @@ namespace com.sytelor
         public static IEnumerator CaptureArea(string path, Rect rect, bool isSave = false, Action<Texture2D> callback = null, int superSize = 0, ImageFormatType imageFormat = ImageFormatType.JPG)
         {
             yield return new WaitForEndOfFrame();
-            if (superSize > 1)
-            {
-                // Only the size is multiplied; the origin stays where it was.
-                rect = new Rect(rect.x, rect.y, rect.width * superSize, rect.height * superSize);
-            }
             Texture2D tex2D = new Texture2D(Mathf.FloorToInt(rect.width), Mathf.FloorToInt(rect.height), TextureFormat.RGB24, false);
             // ReadPixels needs the end of frame wait above so it reads the finished back buffer.
             tex2D.ReadPixels(rect, 0, 0);
             tex2D.Apply();
+            if (superSize > 1)
+            {
+                // The back buffer holds only the screen, so the area read is enlarged afterwards.
+                TextureScale.Bilinear(tex2D, tex2D.width * superSize, tex2D.height * superSize);
+            }
             if (isSave)
             {
                 switch (imageFormat)
@@ -79,6 +84,10 @@ namespace com.sytelor
             if (callback != null)
             {
                 callback(tex2D);
+            }
+            else
+            {
+                GameObject.Destroy(tex2D);
             }
         }
 
@@ -203,6 +212,10 @@ namespace com.sytelor
             {
                 callback(tex2D);
             }
+            else
+            {
+                GameObject.Destroy(tex2D);
+            }
         }
 
         /// <summary>
@@ -324,6 +337,10 @@ namespace com.sytelor
             {
                 callback(tex2D);
             }
+            else
+            {
+                GameObject.Destroy(tex2D);
+            }
 
             // The temporary camera is destroyed only after the callback has run.
             GameObject.Destroy(cam.gameObject);
@@ -440,6 +457,10 @@ namespace com.sytelor
             if (callback != null)
             {
                 callback(panoramaList);
+            }
+            else
+            {
+                panoramaList.ForEach(kvp => GameObject.Destroy(kvp.Value));
             }
             #endregion
         }
