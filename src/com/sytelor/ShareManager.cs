@@ -38,9 +38,10 @@ namespace com.sytelor
         public void ShareLocalImageToWeChatFriend(string imagePath)
         {
             ShareLocalImage(PlatformType.WeChat, imagePath);
-            // The share is recorded as soon as it is requested, even if ShareContent returned
+            // The share is recorded as soon as it is requested, unless ShareContent returned
             // early because the client is not installed.
-            _ShareRecord(SharePlatformType.WechatFriend);
+            if (_shareSDK.IsClientValid(PlatformType.WeChat))
+                _ShareRecord(SharePlatformType.WechatFriend);
         }
 
         /// <summary>
@@ -73,7 +74,8 @@ namespace com.sytelor
         public void ShareLocalImageToWeChatMoment(string imagePath)
         {
             ShareLocalImage(PlatformType.WeChatMoments, imagePath);
-            _ShareRecord(SharePlatformType.WechatMoment);
+            if (_shareSDK.IsClientValid(PlatformType.WeChatMoments))
+                _ShareRecord(SharePlatformType.WechatMoment);
         }
 
         /// <summary>
@@ -104,7 +106,8 @@ namespace com.sytelor
         public void ShareLocalImageToQQ(string imagePath)
         {
             ShareLocalImage(PlatformType.QQ, imagePath);
-            _ShareRecord(SharePlatformType.QQFriend);
+            if (_shareSDK.IsClientValid(PlatformType.QQ))
+                _ShareRecord(SharePlatformType.QQFriend);
         }
 
         /// <summary>
