@@ -103,9 +103,8 @@ namespace com.sytelor
 
             cmd.Undo();
 
-            // Remove deletes the first equal item; if the same command was recorded twice, an
-            // earlier copy is taken out rather than this last one.
-            _undoList.Remove(cmd);
+            // The last entry itself is taken out, even if the same command was recorded twice.
+            _undoList.RemoveAt(_undoList.Count - 1);
             _redoList.Add(cmd);
 
             if (onRedoStateChanged != null)
@@ -134,7 +133,7 @@ namespace com.sytelor
 
             cmd.Excute();
 
-            _redoList.Remove(cmd);
+            _redoList.RemoveAt(_redoList.Count - 1);
             _undoList.Add(cmd);
 
             if (onRedoStateChanged != null)
