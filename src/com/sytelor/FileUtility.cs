@@ -19,15 +19,17 @@ namespace com.sytelor
         /// <param name="text"></param>
         public static void SaveToFile(string path, string text)
         {
-            TextWriter tw = new StreamWriter(path);
-            if (tw == null)
+            using (TextWriter tw = new StreamWriter(path))
             {
-                Debug.LogError("Cannot write to: " + path);
-                return;
+                if (tw == null)
+                {
+                    Debug.LogError("Cannot write to: " + path);
+                    return;
+                }
+                tw.Write(text);
+                tw.Flush();
+                tw.Close();
             }
-            tw.Write(text);
-            tw.Flush();
-            tw.Close();
         }
 
         /// <summary>
@@ -76,13 +78,15 @@ namespace com.sytelor
                 return default(T);
             }
 
-            T data = JsonMapper.ToObject<T>(tr.ReadToEnd());
+            //先关闭文件再反序列化，内容有误时文件也已关闭
+            string json = tr.ReadToEnd();
+            tr.Close();
+            T data = JsonMapper.ToObject<T>(json);
 
             if (data == null)
             {
                 Debug.LogError("Cannot read data from: " + path);
             }
-            tr.Close();
 
             return data;
         }
@@ -100,16 +104,19 @@ namespace com.sytelor
                 return;
             }
 
-            TextWriter tw = new StreamWriter(path);
-            if (tw == null)
-            {
-                Debug.LogError("Cannot write to: " + path);
-                return;
-            }
+            //先序列化再打开文件，序列化失败时原文件保持不变
             string str = JsonFormatter.PrettyPrint(JsonMapper.ToJson(obj));
-            tw.Write(str);
-            tw.Flush();
-            tw.Close();
+            using (TextWriter tw = new StreamWriter(path))
+            {
+                if (tw == null)
+                {
+                    Debug.LogError("Cannot write to: " + path);
+                    return;
+                }
+                tw.Write(str);
+                tw.Flush();
+                tw.Close();
+            }
         }
         #endregion
 
