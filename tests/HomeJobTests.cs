@@ -158,3 +158,62 @@ namespace Tests
         }
     }
 }
+
+namespace Tests
+{
+    using System.Collections;
+    using Microsoft.AspNetCore.Builder;
+    using Microsoft.AspNetCore.Http;
+
+    // The downloads behind Home's tiles: the queue of DownloadManager and AssetUtility's loads.
+    public class HomeDownloadTests : ServerTest
+    {
+        // Two loads of one picture asked for together, as two tiles of rooms sharing it ask: both get it.
+        [Fact]
+        public void TwoLoadsOfOnePictureBothGetIt()
+        {
+            LogIn();
+            Texture2D first = null, second = null;
+            ModelInfo.GetOfficialResourceDir(kvp =>
+            {
+                string url = kvp.Value.room_small_image + "/KT01.jpg";
+                AssetUtility.LoadImageImmediate(AppConfig.RoomSmallImageDirectory, url, tex => first = tex);
+                AssetUtility.LoadImageImmediate(AppConfig.RoomSmallImageDirectory, url, tex => second = tex);
+            });
+            Player.Do("wait");
+            Assert.NotNull(first);
+            Assert.NotNull(second);
+        }
+
+        // Six downloads run at once: one queued while an earlier one still runs starts without waiting for it.
+        [Fact]
+        public void AQueuedDownloadStartsWhileAnEarlierOneRuns()
+        {
+            Player.Start();
+            bool done = false, started = false;
+            IEnumerator Hold() { while (!done) yield return null; }
+            IEnumerator Mark() { started = true; yield break; }
+            DownloadManager.Instance.Download(new Task(Hold(), false));
+            Player.Do("wait 0.5");
+            DownloadManager.Instance.Download(new Task(Mark(), false));
+            Player.Do("wait 0.1");
+            done = true;
+            Assert.True(started);
+        }
+
+        // A file the server does not find is asked for once, and the download ends.
+        [Fact]
+        public void AFileTheServerDoesNotFindIsAskedForOnce()
+        {
+            WebApplication files = WebApplication.Create(new[] { "--urls", "http://127.0.0.1:0" });
+            int asked = 0;
+            files.MapGet("/{name}", () => { asked++; return Results.NotFound(); });
+            files.StartAsync().Wait();
+            Player.Start();
+            EngineLoop.OnMainThread(() => AssetUtility.DownloadDataAsync(DataDir, files.Urls.First() + "/KT01.jpg", null, () => { }));
+            Player.Do("wait");
+            files.StopAsync().Wait();
+            Assert.Equal(1, asked);
+        }
+    }
+}

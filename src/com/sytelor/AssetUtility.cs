@@ -131,18 +131,22 @@ namespace com.sytelor
                             tmpWebClient.CancelAsync();
                             _webClientList.Remove(tmpWebClient);
                         }
+                        webClient.Dispose();
                     }
                     else
                     {
+                        // 下载失败（或被取消）：报错并释放，不再重新下载
                         dataBytesReceived = 0;
-                        webClient.CancelAsync();
-                        webClient.DownloadDataAsync(new Uri(url));
+                        Debug.LogError(e.Error != null ? e.Error.Message : url);
+                        _webClientList.Remove(webClient);
+                        webClient.Dispose();
                     }
                 };
             webClient.DownloadProgressChanged += (sender, e) =>
                 {
                     dataBytesReceived = e.BytesReceived;
-                    if (onProgress != null)
+                    // 服务器未给出长度时（-1）不报告进度
+                    if (onProgress != null && e.TotalBytesToReceive > 0)
                     {
                         onProgress(dataBytesReceived / (float)e.TotalBytesToReceive);
                     }
@@ -467,7 +471,13 @@ namespace com.sytelor
 
                 if (_urlList.Contains(url))
                 {
-                    yield break;
+                    // 同一地址正在下载：等它结束后从缓存加载
+                    while (_urlList.Contains(url))
+                    {
+                        yield return null;
+                    }
+                    path = FileUtility.AddFileProtocoPrefixTo(localPath);
+                    isWrite = false;
                 }
                 _urlList.Add(url);
             }

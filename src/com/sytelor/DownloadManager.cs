@@ -50,13 +50,18 @@ namespace com.sytelor
 			
 			var index = 0;
 			
-			// A task stays in the waiting list while it runs, so index skips ahead and no task is
-			// started twice in the same frame.
+			// A task stays in the waiting list while it runs, so index skips ahead and a task that
+			// is already running is passed over, neither started nor counted twice.
 			while (ProcessingTask.Count < DownloadThreadsCount && index < WaitingTask.Count)
 			{
 				var curTask = WaitingTask[index];
 				
 				index++;
+
+				if (ProcessingTask.Contains(curTask))
+				{
+					continue;
+				}
 
 				// When a task finishes it is removed from both lists, which frees a slot for the
 				// next frame.
