@@ -309,10 +309,12 @@ namespace com.sytelor
 										var count = updates.Count;
 										foreach (var item in updates) {
 											item.Download (value => {
-												if (onProgress != null && value >= 1f) {
+												if (value >= 1f) {
 													downloaded += value;
 													_downloadProgress = downloaded / count;
-													onProgress (_downloadProgress);
+													if (onProgress != null) {
+														onProgress (_downloadProgress);
+													}
 													
 													if (_downloadProgress > 0.99f) {
 														_isDownloading = false;
@@ -343,10 +345,12 @@ namespace com.sytelor
 								var count = updates.Count;
 								foreach (var item in updates) {
 									item.Download (value => {
-										if (onProgress != null && value >= 1f) {
+										if (value >= 1f) {
 											downloaded += value;
 											_downloadProgress = downloaded / count;
-											onProgress (_downloadProgress);
+											if (onProgress != null) {
+												onProgress (_downloadProgress);
+											}
 											
 											if (_downloadProgress > 0.99f) {
 												_isDownloading = false;
@@ -393,7 +397,13 @@ namespace com.sytelor
 				}
 					
 				var dict = kvp.Value.list.Find (item => item.house_scene_id == id);
-				var instance = dict.room_list.Find (item => item.code == roomSceneCode);
+				var instance = dict != null && dict.room_list != null ? dict.room_list.Find (item => item.code == roomSceneCode) : null;
+				if (instance == null) {
+					if (callback != null) {
+						callback (null);
+					}
+					return;
+				}
 				AppConfig.CurrentRoomSceneInstance = instance;
 				instance.Open (callback);
 			}, false);

@@ -539,7 +539,7 @@ namespace com.sytelor
             }
 
             // Parented under RoomRoot, which Close relies on when it destroys RoomRoot's first
-            // child.
+            // child; a scene without its mesh root below is destroyed again, so it never stays there.
             go.transform.SetParent(AppConfig.RoomRoot);
 
             // The mesh root must be a direct child named exactly as the room code, and every
@@ -548,6 +548,7 @@ namespace com.sytelor
             if(mesh == null)
             {
                 Debug.LogError(code + "(Mesh) is not found！！");
+                GameObject.Destroy(go);
                 return false;
             }
 
@@ -754,6 +755,7 @@ namespace com.sytelor
                     {
                         Debug.LogError(string.Format("{0}场景的{1}材质已丢失！", name, child.name));
                         material = new Material(Shader.Find("Legacy Shaders/Diffuse"));
+                        child.GetComponent<Renderer>().sharedMaterial = material;
                     }
 
                     // 确保每个模型都有必要的MeshCollider组件
