@@ -620,3 +620,71 @@ namespace Tests
         }
     }
 }
+
+namespace Tests
+{
+    // A room, or a room of a house, that cannot open; and seam mode, which dims the room while an area's seams are set.
+    public class RoomOpenAndSeamTests : RoomTest
+    {
+        // A hotspot's code that names no room of the house answers with no room.
+        [Fact]
+        public void AHouseRoomCodeThatNamesNoRoomAnswersNoRoom()
+        {
+            OpenHome();
+            HouseSceneItemModel house = null;
+            ModelManager.GetAllHouseScenes(list => house = list[0]);
+            Player.Do("wait");
+            bool answered = false;
+            house.OpenRoomScene("KT99", room => answered = room == null);
+            Player.Do("wait");
+            Assert.True(answered);
+        }
+
+        // A room whose bundle has no part named as its code does not open, and leaves nothing under the room root.
+        [Fact]
+        public void ARoomWhoseBundleLacksItsCodeLeavesTheRoomRootEmpty()
+        {
+            OpenHome();
+            RoomSceneItemModel room = null;
+            ModelManager.GetAllRoomScenes(list => room = list.First(r => r.code == "KT01"));
+            Player.Do("wait");
+            room.code = "KT99";
+            bool answered = false;
+            room.Open(go => answered = go == null);
+            Player.Do("wait");
+            Assert.True(answered);
+            Assert.Equal(0, AppConfig.RoomRoot.childCount);
+        }
+
+        // A second area tapped before the first one's seam window is closed: closing it brings the light back.
+        [Fact]
+        public void ClosingTheSeamsOfASecondTappedAreaBringsTheLightBack()
+        {
+            OpenRoom();
+            Player.Do("click Preview_Toggle");
+            Player.Do("click ToolBox_Button");
+            Player.Do("click Joint_Toggle");
+            Player.Do("tap3d DM_01");
+            Player.Do("tap3d QM_01");
+            Player.Do("click Window_Joint/Close_Button");
+            Assert.Equal(0.5f, ShaderUtility.GlobalLightIntensity);
+        }
+
+        // With a pave whose product type is not in the store's list, a tap paves nothing, and a tap in seam mode still
+        // opens the seam window.
+        [Fact]
+        public void SeamModeOpensWithAPaveOfAnUnlistedProductType()
+        {
+            OpenRoom();
+            Player.Do("click Preview_Toggle");
+            PavingManager.PavingTypeItem.product_type_id = "99";
+            Player.Do("tap3d DM_01");
+            Player.Do("wait");
+            Assert.Null(PavedWith("DM_01"));
+            Player.Do("click ToolBox_Button");
+            Player.Do("click Joint_Toggle");
+            Player.Do("tap3d DM_01");
+            Assert.True(Shown("Window_Joint"));
+        }
+    }
+}

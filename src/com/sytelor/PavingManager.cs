@@ -215,12 +215,14 @@ namespace com.sytelor
                             } else {
                                 // Dim the scene to 0.1 while one area is being adjusted.
                                 // OnAdjustEnded restores the saved intensity and clears the
-                                // per-material default-light flag.
-                                _lastGlobalLightIntensity = ShaderUtility.GlobalLightIntensity;
-                                ShaderUtility.GlobalLightIntensity = 0.1f;
-
+                                // per-material default-light flag; an adjustment still open ends
+                                // first, so the saved intensity is never the dimmed one.
                                 Renderer render = raycastHit.Value.transform.GetComponent<Renderer>();
                                 if (render != null) {
+                                    OnAdjustEnded();
+                                    _lastGlobalLightIntensity = ShaderUtility.GlobalLightIntensity;
+                                    ShaderUtility.GlobalLightIntensity = 0.1f;
+
                                     _lastMat = render.sharedMaterial;
                                     ShaderUtility.UseDefaultLightIntensity(_lastMat, true);
 
@@ -506,8 +508,8 @@ namespace com.sytelor
                 if (PavingTypeItem != null) {
                     pavingTypeItem = PavingTypeItem;
                 } else {
-                    // With no scheme given or selected, the callback is never invoked, and callers
-                    // waiting on it do nothing.
+                    // With no scheme given or selected, the callback gets null.
+                    callback(null);
                     return;
                 }
             }
@@ -555,7 +557,7 @@ namespace com.sytelor
                         if (PavingTypeItem == null)
                             item.enabled = true;
                         else
-                            item.enabled = enableAll ? true : pavingArea.Contains(type.ToString());
+                            item.enabled = enableAll ? true : pavingArea != null && pavingArea.Contains(type.ToString());
                     }
                 }, null);
             }
