@@ -39,8 +39,9 @@ namespace com.sytelor
             _index = 0;
 
             Progress = 0f;
-            // The product list is requested only after the paving response arrives, so the two
-            // counts are added in order.
+            // The product list is requested only after the paving response arrives, and the total
+            // is set only once both have answered, so Update does not start on the pavings alone.
+            int count = 0;
             ModelInfo.GetPavingType((KeyValuePair<bool, PavingTypeResponseModel> kvpPavingType) =>
             {
                 if (kvpPavingType.Key && null != kvpPavingType.Value && null != kvpPavingType.Value.list)
@@ -51,7 +52,7 @@ namespace com.sytelor
                         {
                             // Each item contributes three downloads, matching the three steps in
                             // Update.
-                            _count += type.type_list.Count * 3;
+                            count += type.type_list.Count * 3;
 
                             _allPavingTypes.AddRange(type.type_list);
                         }
@@ -65,12 +66,13 @@ namespace com.sytelor
                         {
                             if (null != type && null != type.goods_list)
                             {
-                                _count += type.goods_list.Count * 3;
+                                count += type.goods_list.Count * 3;
 
                                 _allProducts.AddRange(type.goods_list);
                             }
                         }
                     }
+                    _count = count;
                 }, false);
             }, false);
 		}

@@ -530,13 +530,10 @@ namespace com.sytelor
             float globalRotation = ShaderUtility.GetGlobalRotation(mat);
             float totalRotation = globalRotation + channelRotation;
             float multiple = UnityEngine.Mathf.Abs(totalRotation / 90f);
-            string[] multiples = multiple.ToString().Split('.');
-            // The fractional part is recovered from the float's string form. For example, a total
-            // of 135 degrees gives multiple 1.5, split "1"/"5", and the text "0.5" parses to
-            // progress 0.5. A whole multiple takes multiple % 2, so 90 degrees gives 1 (axes
-            // swapped) and 180 gives 0 (axes kept). Parsing depends on the current culture's
-            // decimal separator and on ToString not using exponent form.
-            float progress = multiples.Length > 1 ? float.Parse(multiple.ToString().Replace(multiples[0], "0")) : multiple % 2f;
+            // Progress runs from 0 to 1 over each even quarter turn and back to 0 over each odd
+            // one. For example, 90 degrees gives 1 (axes swapped), 180 gives 0 (axes kept), 135
+            // gives 0.5 and 99 gives 0.9.
+            float progress = 1f - UnityEngine.Mathf.Abs(multiple % 2f - 1f);
 
             // Progress 0 keeps (xTiling, yTiling) and progress 1 swaps them. Values in between
             // blend the two, so a 45 degree total gives the average of the two on both axes.
