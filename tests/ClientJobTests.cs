@@ -121,10 +121,7 @@ namespace Tests
         [Fact]
         public void EnterAndSearchWithNoListLoadedRaiseNothingAndFindNoOne()
         {
-            var errors = new List<string>();
-            Application.LogCallback keep = (text, stack, type) => { if (type == LogType.Exception) errors.Add(text); };
-            Application.logMessageReceived += keep;
-            try
+            Assert.Empty(ExceptionsDuring(() =>
             {
                 LogIn();
                 File.WriteAllText(AppConfig.ServerDataDirectory + "GuestResponseModel.json", "{}");
@@ -133,12 +130,7 @@ namespace Tests
                 Player.Do("click Search_Button");
                 Player.Do("type Search_Input 李");
                 Assert.Equal("没有找到符合条件的客户", Popup("ToastWithoutImage/Content"));
-                Assert.Empty(errors);
-            }
-            finally
-            {
-                Application.logMessageReceived -= keep;
-            }
+            }));
         }
 
         [Fact]

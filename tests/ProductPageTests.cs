@@ -118,10 +118,7 @@ namespace Tests
         [Fact]
         public void APageWithNoListBehindItTogglesTheFavouriteWithoutError()
         {
-            var errors = new List<string>();
-            Application.LogCallback keep = (text, stack, type) => { if (type == LogType.Exception) errors.Add(text); };
-            Application.logMessageReceived += keep;
-            try
+            Assert.Empty(ExceptionsDuring(() =>
             {
                 LogIn();
                 SetFavourites();
@@ -132,12 +129,7 @@ namespace Tests
                 Player.Do("click Collect_Toggle");
                 Player.Do("wait");
                 Assert.Equal(Configuration.Prompts[PromptID.Collected], Text("Collect_Toggle/Label"));
-                Assert.Empty(errors);
-            }
-            finally
-            {
-                Application.logMessageReceived -= keep;
-            }
+            }));
         }
 
         List<string> ServerFavourites()

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using com.sytelor;
@@ -34,6 +35,23 @@ namespace Tests
             ModelManager.OnLogin(account, password, true, token =>
                 ModelInfo.GetStoreInfo(store => Global.Store = store.Value, false));
             Player.Do("wait");
+        }
+
+        // The exceptions that the game logs while act runs.
+        protected static List<string> ExceptionsDuring(Action act)
+        {
+            var errors = new List<string>();
+            Application.LogCallback keep = (text, stack, type) => { if (type == LogType.Exception) errors.Add(text); };
+            Application.logMessageReceived += keep;
+            try
+            {
+                act();
+            }
+            finally
+            {
+                Application.logMessageReceived -= keep;
+            }
+            return errors;
         }
 
         // The text a QR code the game drew scans back to. Texture rows run from the bottom; the reader wants them from
