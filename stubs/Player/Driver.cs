@@ -66,12 +66,13 @@ namespace Player
             }
         }
 
-        // Runs until no request or download has been pending or started for three frames (at most two minutes).
+        // Runs until no request or download has been pending or started for six frames, longer than the game's 0.1 s
+        // polls of a ping or a download (at most two minutes).
         public void WaitIdle()
         {
             var clock = System.Diagnostics.Stopwatch.StartNew();
             int idleFrames = 0;
-            while (idleFrames < 3 && clock.Elapsed.TotalSeconds < 120)
+            while (idleFrames < 6 && clock.Elapsed.TotalSeconds < 120)
             {
                 int started = EngineLoop.Started;
                 EngineLoop.Frame();
