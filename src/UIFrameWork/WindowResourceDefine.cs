@@ -40,131 +40,131 @@ namespace UIFrameWork
             WindowResourceDefine.windowPath = new Dictionary<int, string>
             {
                 {
-                    1,
+                    (int)WindowID.WindowID_Login,
                     "Window_Login"
                 },
                 {
-                    2,
+                    (int)WindowID.WindowID_VR,
                     "Window_VR"
                 },
                 {
-                    3,
+                    (int)WindowID.WindowID_Ad,
                     "Window_Ad"
                 },
                 {
-                    4,
+                    (int)WindowID.WindowID_Home,
                     "Window_Home"
                 },
                 {
-                    5,
+                    (int)WindowID.WindowID_HouseType,
                     "Window_HouseType"
                 },
                 {
-                    6,
+                    (int)WindowID.WindowID_Main,
                     "Window_Main"
                 },
                 {
-                    7,
+                    (int)WindowID.WindowID_Options,
                     "Window_Options"
                 },
                 {
-                    8,
+                    (int)WindowID.WindowID_Joint,
                     "Window_Joint"
                 },
                 {
-                    9,
+                    (int)WindowID.WindowID_Merchant,
                     "Window_Merchant"
                 },
                 {
-                    10,
+                    (int)WindowID.WindowID_Client,
                     "Window_Client"
                 },
                 {
-                    11,
+                    (int)WindowID.WindowID_ProductCenter,
                     "Window_ProductCenter"
                 },
                 {
-                    12,
+                    (int)WindowID.WindowID_More,
                     "Window_More"
                 },
                 {
-                    13,
+                    (int)WindowID.WindowID_NewClient,
                     "Window_NewClient"
                 },
                 {
-                    14,
+                    (int)WindowID.WindowID_Calculator,
                     "Window_Calculator"
                 },
                 {
-                    15,
+                    (int)WindowID.WindowID_Help,
                     "Window_Help"
                 },
                 {
-                    16,
+                    (int)WindowID.WindowID_About,
                     "Window_About"
                 },
                 {
-                    17,
+                    (int)WindowID.WindowID_Language,
                     "Window_Language"
                 },
                 {
-                    18,
+                    (int)WindowID.WindowID_Faq,
                     "Window_Faq"
                 },
                 {
-                    19,
+                    (int)WindowID.WindowID_Product,
                     "Window_Product"
                 },
                 {
-                    20,
+                    (int)WindowID.WindowID_Save,
                     "Window_Save"
                 },
                 {
-                    21,
+                    (int)WindowID.WindowID_SchemePreview,
                     "Window_SchemePreview"
                 },
                 {
-                    22,
+                    (int)WindowID.WindowID_Share,
                     "Window_Share"
                 },
                 {
-                    23,
+                    (int)WindowID.WindowID_ShareToMall,
                     "Window_ShareToMall"
                 },
                 {
-                    24,
+                    (int)WindowID.WindowID_Display,
                     "Window_Display"
                 },
                 {
-                    25,
+                    (int)WindowID.WindowID_FullView,
                     "Window_FullView"
                 },
                 {
-                    26,
+                    (int)WindowID.WindowID_Tutorial,
                     "Window_Tutorial"
                 },
                 {
-                    27,
+                    (int)WindowID.WindowID_ProductCategories,
                     "Window_ProductCategories"
                 },
                 {
-                    28,
+                    (int)WindowID.WindowID_PaveCategories,
                     "Window_PaveCategories"
                 },
                 {
-                    29,
+                    (int)WindowID.WindowID_SceneCategories,
                     "Window_SceneCategories"
                 },
                 {
-                    30,
+                    (int)WindowID.WindowID_Panoramas,
                     "Window_Panoramas"
                 },
                 {
-                    31,
+                    (int)WindowID.WindowID_Panorama,
                     "Window_Panorama"
                 },
                 {
-                    32,
+                    (int)WindowID.WindowID_Favorite,
                     "Window_Favorite"
                 }
             };
