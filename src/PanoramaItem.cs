@@ -190,11 +190,11 @@ public class PanoramaItem : MonoBehaviour
 			_mValue												=	true;
 			SwitchToggle (true);
 			
-			_panorama.Open ((float space)=> 
+			_panorama.Open ((float progress)=> 
 			                {
 								// The viewer opens only when the open callback reports 1; other
 								// values are ignored.
-								if(space == 1)
+								if(progress == 1)
 								{
 									Global.CurrentPanorama					=	_panorama;
 									WindowManager.Instance.CreatWindow (WindowID.WindowID_Panorama);

@@ -30,12 +30,12 @@ public class PaveToggle : MonoBehaviour
         _border          = GameUtility.FindChild(transform, "Border_Sprite").GetComponent<UISprite>();
     }
 
-    void SetPave(PavingTypeItemModel _pave)
+    void SetPave(PavingTypeItemModel pave)
     {
         // A placeholder is shown until the asynchronous thumbnail loads; a null result falls back
         // to black.
         _paveTexture.mainTexture = Global.Thumbnail;
-        _pave.GetThumbnail((tex)=>{
+        pave.GetThumbnail((tex)=>{
             if (tex == null)
             {
                 _paveTexture.mainTexture = Texture2D.blackTexture;
@@ -44,7 +44,7 @@ public class PaveToggle : MonoBehaviour
             // The loaded image is fitted to 146 by AdjustImageSize.
             GameUtility.AdjustImageSize(146, tex, _paveTexture);
         });
-        _nameLabel.text = _pave.name;
+        _nameLabel.text = pave.name;
         GameUtility.LabelWarp(_nameLabel, _nameLabel.text);
     }
 

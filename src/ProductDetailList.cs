@@ -38,13 +38,13 @@ public class ProductDetailList : MonoBehaviour
 		
 		_itemParent				=	GameUtility.FindChild (transform, "Item_Grid");
 		
-		_panorama.GetProductList ((List<GoodsCommonItemModel> panoramas)=> 
+		_panorama.GetProductList ((List<GoodsCommonItemModel> products)=> 
 		                      {
 									// With a null or empty list no rows are made and only an error
 									// is logged.
-									if(null != panoramas && panoramas.Count > 0)
+									if(null != products && products.Count > 0)
 									{
-										InitItemList (panoramas);
+										InitItemList (products);
 									}
 									else
 									{

@@ -261,8 +261,8 @@ public class ProductItem : MonoBehaviour {
 				// The slope is dy/dx; sin 60° is about 0.866, so a steeper drag is left to the
 				// scroll view. A purely vertical drag gives an infinite or NaN slope, which also
 				// returns early here.
-				float angle = totalDelta.y / totalDelta.x;
-				if(angle > Mathf.Sin(Mathf.Deg2Rad * 60) || angle < Mathf.Sin(Mathf.Deg2Rad * (-60))) {
+				float slope = totalDelta.y / totalDelta.x;
+				if(slope > Mathf.Sin(Mathf.Deg2Rad * 60) || slope < Mathf.Sin(Mathf.Deg2Rad * (-60))) {
 					return;
 				}
 			} else if(restriction == Restriction.Vertical) {

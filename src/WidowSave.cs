@@ -327,10 +327,10 @@ public class WidowSave : BaseWindow
 	private void OnCheckButtonClick(UIFrameWork.WindowWidget eventObj)
 	{
 		if (Global.IsTryoutAccount) {//播放此全景图
-			// Once opening reports completion (space equals 1), the room is hidden and the main
+			// Once opening reports completion (progress equals 1), the room is hidden and the main
 			// window is swapped for the panorama viewer, with return set to main.
-			_panorama.Open((float space) => {
-				if (space == 1) {
+			_panorama.Open((float progress) => {
+				if (progress == 1) {
 					Singleton<WindowManager>.Instance.CreatWindow(WindowID.WindowID_Panorama);
 					Global.CurrentPanorama = _panorama;
 					WindowMain.Instance.CancelSave();

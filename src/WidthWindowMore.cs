@@ -197,9 +197,9 @@ public class WidthWindowMore : BaseWindow
     /// <summary>
     /// The target window is created before this one is closed.
     /// </summary>
-    static private void SwitchWindow(WindowID ID)
+    static private void SwitchWindow(WindowID id)
     {
-        Singleton<WindowManager>.Instance.CreatWindow(ID);
+        Singleton<WindowManager>.Instance.CreatWindow(id);
         Singleton<WindowManager>.Instance.CloseWindow(WindowID.WindowID_More);
     }
 

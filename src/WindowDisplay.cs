@@ -115,7 +115,7 @@ public class WindowDisplay : BaseWindow
         int count = _good.case_list.Count;
         // Dots are spaced at twice the sprite width, which leaves a gap one dot wide between
         // neighbours.
-        int pointWidth = pointPrefab.GetComponent<UISprite>().width*2;
+        int pointSpacing = pointPrefab.GetComponent<UISprite>().width*2;
 
         for (int i = 0; i < count; i++)
         {
@@ -123,13 +123,13 @@ public class WindowDisplay : BaseWindow
             {
                 // Centers the row on x = 0. Example: for 4 dots of spacing w, the offsets are
                 // -1.5w, -0.5w, 0.5w and 1.5w.
-                point = GameUtility.CreatItem(_pointParent, pointPrefab, new Vector3((i-(count*0.5f-0.5f)) * pointWidth, 0, 0), Vector3.one).GetComponent<UISprite>();
+                point = GameUtility.CreatItem(_pointParent, pointPrefab, new Vector3((i-(count*0.5f-0.5f)) * pointSpacing, 0, 0), Vector3.one).GetComponent<UISprite>();
             }
             else
             {
                 // For an odd count the middle dot sits at 0. Example: for 3 dots, the offsets are
                 // -w, 0 and w. Both formulas give the same result.
-                point = GameUtility.CreatItem(_pointParent, pointPrefab, new Vector3((i-(count-1)*0.5f) * pointWidth, 0, 0), Vector3.one).GetComponent<UISprite>();
+                point = GameUtility.CreatItem(_pointParent, pointPrefab, new Vector3((i-(count-1)*0.5f) * pointSpacing, 0, 0), Vector3.one).GetComponent<UISprite>();
             }
             _points.Add(point);
             if (i == 0) 

@@ -551,27 +551,27 @@ public class WindowHome : BaseWindow
     /// </summary>
     void ResetMorePageButtonsPosition(TokenResponseModel token = null)
     {
-        int startPosX;
+        int spacing;
         int buttonLength = _merchantButton.GetComponent<UIWidget>().height;
         if (token == null)
         {
             // The spacing for the three-button layout is a quarter of (panel height + button
             // height). For example, with a panel of 600 and a button of 120 this gives 180.
-            startPosX = (_moreTween.GetComponent<UIWidget>().height + buttonLength) / 4;
-            SetMoreButtonsPosition(startPosX, false);
+            spacing = (_moreTween.GetComponent<UIWidget>().height + buttonLength) / 4;
+            SetMoreButtonsPosition(spacing, false);
             return;
         }
         if (token.IsTryoutAccount())
         {
-            startPosX = (_moreTween.GetComponent<UIWidget>().height + buttonLength) / 4;
-            SetMoreButtonsPosition(startPosX, false);
+            spacing = (_moreTween.GetComponent<UIWidget>().height + buttonLength) / 4;
+            SetMoreButtonsPosition(spacing, false);
         }
         else
         {
             // Five buttons use a sixth of the same sum as their spacing. With 600 and 120 this
             // gives 120.
-            startPosX = (_moreTween.GetComponent<UIWidget>().height + buttonLength) / 6;
-            SetMoreButtonsPosition(startPosX, true);
+            spacing = (_moreTween.GetComponent<UIWidget>().height + buttonLength) / 6;
+            SetMoreButtonsPosition(spacing, true);
         }
 
         // This is set only when a token was returned; the no-token path above leaves
