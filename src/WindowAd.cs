@@ -52,7 +52,7 @@ public class WindowAd : BaseWindow
         this._timerButton = this.GetWidget("Timer_Button");
         if (this._timerButton != null)
         {
-            this._timerButton.OnMouseClick = new WindowWidget.onMouseClick(this.OnTimerButtonClick);
+            this._timerButton.OnMouseClick = this.OnTimerButtonClick;
         }
         this._timerLabel.text = Configuration.Prompts[PromptID.Skip] + this._advertisingTime;
         this.InsAds(Global.Store);
@@ -71,17 +71,17 @@ public class WindowAd : BaseWindow
                     // Slots are filled in callback completion order through _index, not i. Each
                     // slot is named with its number so that OnCenter can parse it back into a dot
                     // index.
-                    UITexture component = this._posterParent.transform.GetChild(this._index).GetComponent<UITexture>();
+                    UITexture posterTexture = this._posterParent.transform.GetChild(this._index).GetComponent<UITexture>();
                     if (poster == null)
                     {
                         // A poster that failed to load shows the shared thumbnail instead.
-                        component.mainTexture = Global.Thumbnail;
+                        posterTexture.mainTexture = Global.Thumbnail;
                     }
                     else
                     {
-                        component.mainTexture = poster;
+                        posterTexture.mainTexture = poster;
                     }
-                    component.name = this._index.ToString();
+                    posterTexture.name = this._index.ToString();
                     this._index++;
                     if (this._index == Mathf.Min(count, childCount))
                     {
@@ -133,16 +133,16 @@ public class WindowAd : BaseWindow
         int count = Mathf.Min(store.posters.Count, this._posterParent.transform.childCount);
         // Dots are spaced at twice their width and centred on zero. With width 10, four dots sit
         // at -30, -10, 10, 30 and three at -20, 0, 20.
-        int num = this._pointPrefab.GetComponent<UISprite>().width * 2;
+        int pointSpacing = this._pointPrefab.GetComponent<UISprite>().width * 2;
         for (int i = 0; i < count; i++)
         {
             if (count % 2 == 0)
             {
-                this._point = GameUtility.CreatItem(this._pointParent, this._pointPrefab, new Vector3(((float)(i - count / 2) + 0.5f) * (float)num, 0f, 0f), Vector3.one).GetComponent<UISprite>();
+                this._point = GameUtility.CreatItem(this._pointParent, this._pointPrefab, new Vector3(((i - count / 2) + 0.5f) * pointSpacing, 0f, 0f), Vector3.one).GetComponent<UISprite>();
             }
             else
             {
-                this._point = GameUtility.CreatItem(this._pointParent, this._pointPrefab, new Vector3((float)((i - (count - 1) / 2) * num), 0f, 0f), Vector3.one).GetComponent<UISprite>();
+                this._point = GameUtility.CreatItem(this._pointParent, this._pointPrefab, new Vector3((i - (count - 1) / 2) * pointSpacing, 0f, 0f), Vector3.one).GetComponent<UISprite>();
             }
             this._points.Add(this._point);
             if (i == 0)
@@ -183,8 +183,6 @@ public class WindowAd : BaseWindow
             this._advertisingTime--;
             this._timerLabel.text = Configuration.Prompts[PromptID.Skip] + this._advertisingTime.ToString();
         }
-
-        yield break;
     }
     private void GoToNextWindow()
     {
@@ -204,8 +202,6 @@ public class WindowAd : BaseWindow
             CoroutineManager.Excute(this.DoTimeDown());
             Global.DestorySplash();
         }
-
-        yield break;
     }
 
     private void OnCloseWindow()
