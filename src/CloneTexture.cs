@@ -44,8 +44,7 @@ public class CloneTexture : MonoBehaviour {
 	{
 		if (!TouchManager.HasScale)
 			return;
-		float scaleValue = 0;
-		scaleValue = TouchManager.PinchScale;
+		float scaleValue = TouchManager.PinchScale;
 		// Pinch scale is turned into a pixel change in width; with _constant 60 a PinchScale of
 		// 0.5 adds 30 pixels and -0.5 removes 30.
 		SetImageSize ((int)(scaleValue * _constant));

@@ -142,7 +142,6 @@ public class DragDropItem : MonoBehaviour
 
     private void OnDragEnd()
     {
-        Vector3 vect = transform.localPosition;
         if (!rightDrag)
         {
             // Open only past -200; for example, a release at x = -150 springs back to the start.

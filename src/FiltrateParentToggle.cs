@@ -146,7 +146,7 @@ public class FiltrateParentToggle : MonoBehaviour
 			{
 				List<HouseTypeItemModel> houseTypes = typesKV.Value.list;
 
-				GameUtility.InstantiatePrefabList(houseTypes.Count, _filtratesContainer.transform, _filtratePrefab, (obj, index) =>
+				GameUtility.InstantiatePrefabList(houseTypes.Count, _filtratesContainer, _filtratePrefab, (obj, index) =>
 				{
 					FiltrateToggle toggle = obj.GetComponent<FiltrateToggle>();
 					toggle.HouseType = houseTypes[index];
@@ -496,7 +496,7 @@ public class FiltrateParentToggle : MonoBehaviour
 			{
 				List<HouseTypeItemModel> houseTypes = typesKV.Value.list;
 
-				GameUtility.InstantiatePrefabList(houseTypes.Count, _filtratesContainer.transform, _filtratePrefab, (obj, index) =>
+				GameUtility.InstantiatePrefabList(houseTypes.Count, _filtratesContainer, _filtratePrefab, (obj, index) =>
 				{
 					FiltrateToggle toggle = obj.GetComponent<FiltrateToggle>();
 					toggle.HouseType = houseTypes[index];

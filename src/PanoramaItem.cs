@@ -210,7 +210,7 @@ public class PanoramaItem : MonoBehaviour
 		}
 		else
 		{
-			_downloadButton.gameObject.SetActive (false);
+			_downloadButton.SetActive (false);
 			_loadingSlider.gameObject.SetActive (true);
 			_isLoading				=	true;
 			_panorama.Download ((float f)=> 

@@ -69,10 +69,8 @@ public class SchemeDetailItem : MonoBehaviour
 			return;
 		}
 		
-		List<GoodsCommonItemModel> produceList = _scheme.ProductList;;
-		
 		//实例化产品列表
-		InsSchemeProductItems(produceList);
+		InsSchemeProductItems(_scheme.ProductList);
 	}
 
 	private void InsSchemeProductItems(List<GoodsCommonItemModel> productList)

@@ -6,8 +6,6 @@ using System.Collections.Generic;
 public class SingleWrapContent : WrapContentBase
 {
 
-    public SingleWrapContent() { }
-
 	protected override void Awake()
 	{
 		base.Awake ();

@@ -103,8 +103,7 @@ public class WindowCalculator : BaseWindow
         // A leading point becomes a decimal, for example ".5" turns into "0.5".
         if (_currentInput.value.StartsWith("."))
         {
-            string temp = _currentInput.value;
-            _currentInput.value = "0" + temp;
+            _currentInput.value = "0" + _currentInput.value;
         }
         // Wastage above _MaxWastageRate is clamped to it. Keeping it under 100 keeps 1 - wastage
         // above zero in the division below.

@@ -135,8 +135,7 @@ public class WindowFaq : BaseWindow
 
     private void InstantiateQuestList(List<FAQItemModel> questList)
     {
-        int _itemCount = questList.Count;
-        GameUtility.InstantiatePrefabList(_itemCount, _questParent, _faqPrefab, (go, index) =>
+        GameUtility.InstantiatePrefabList(questList.Count, _questParent, _faqPrefab, (go, index) =>
         {
             QuestItem quest = go.GetComponent<QuestItem>();
             quest.SetItem(questList[index], index);

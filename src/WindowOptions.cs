@@ -142,7 +142,7 @@ public class WindowOptions : BaseWindow
 	/// </summary>
 	private void SetBackground(int dataCount)
 	{
-		int rowNum = (int)(dataCount + _areaGrid.maxPerLine - 1) / _areaGrid.maxPerLine;
+		int rowNum = (dataCount + _areaGrid.maxPerLine - 1) / _areaGrid.maxPerLine;
 		_hideAreaContainer.height = (int)(rowNum * _areaGrid.cellHeight + 150);
 		
 		_background.height = _topContainer.height + _brightContainer.height + _hideAreaContainer.height + _resetContainer.height;

@@ -59,7 +59,7 @@ namespace UIFrameWork
                 // Unity measures this position from the top, so y is flipped: with screen height
                 // 768 and point y 100, it becomes 668.
                 Vector2 pos = (UICamera.current != null && UICamera.current.cachedCamera != null) ? UICamera.current.cachedCamera.WorldToScreenPoint(base.label.worldCorners[0]) : base.label.worldCorners[0];
-                pos.y = (float)Screen.height - pos.y;
+                pos.y = Screen.height - pos.y;
                 Input.imeCompositionMode = IMECompositionMode.On;
                 Input.compositionCursorPos = pos;
                 this.UpdateLabel();
