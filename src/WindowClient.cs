@@ -11,8 +11,8 @@ using UnityEngine;
 public class WindowClient : BaseWindow
 {
     /// <summary>
-    /// This is set in Awake so rows and the new-client window can reach the list; the shown code
-    /// never clears it.
+    /// This is set in Awake so rows and the new-client window can reach the list; nothing clears
+    /// it.
     /// </summary>
     public static WindowClient Instance;
 

@@ -91,7 +91,7 @@ public class WindowProductCenter : BaseWindow
     private bool _secondShow = false;
     private bool _thirdShow = false;
     /// <summary>
-    /// Never changed in the shown code, so the categories window is never closed from here.
+    /// Never changed, so the categories window is never closed from here.
     /// </summary>
     private bool isFirstShowCategories = true;
 
