@@ -47,35 +47,34 @@ namespace com.sytelor
         //make qrcode
         public static Texture2D Encode(string text, int width = 512, int height = 512)
         {
-            Dictionary<EncodeHintType, object> dictionary = new Dictionary<EncodeHintType, object>();
-            dictionary.Add(EncodeHintType.MARGIN, 1);
-            dictionary.Add(EncodeHintType.ERROR_CORRECTION, ErrorCorrectionLevel.H);
+            Dictionary<EncodeHintType, object> hints = new Dictionary<EncodeHintType, object>();
+            hints.Add(EncodeHintType.MARGIN, 1);
+            hints.Add(EncodeHintType.ERROR_CORRECTION, ErrorCorrectionLevel.H);
 
             // Width and height set both the matrix size and the pixel count, so data below holds
             // width × height entries.
-            BitMatrix matrix = new ZXing.MultiFormatWriter().encode(text, BarcodeFormat.QR_CODE, width, height, dictionary);
+            BitMatrix matrix = new ZXing.MultiFormatWriter().encode(text, BarcodeFormat.QR_CODE, width, height, hints);
 
             //从BitMatrix转换为Color32[]
             Color32[] data = new Color32[width * height];
             //黑色前景色，使用纯白色做底色是会导致部分条码阅读器无法读取！
-            Color32 back = new Color32(0, 0, 0, 255);
+            Color32 foreground = new Color32(0, 0, 0, 255);
             //白色底色
-            Color32 front = new Color32(255, 255, 255, 255);
+            Color32 background = new Color32(255, 255, 255, 255);
             for (int y = 0; y < height; y++)
             {
                 for (int x = 0; x < width; x++)
                 {
-                    // Set modules become black and clear ones white, so the names back and front
-                    // are swapped against their colours.
+                    // Set modules become black and clear ones white.
                     if (matrix[x, y])
                     {
                         // Row major index; with width 512, x = 3 and y = 2 give 2 × 512 + 3 =
                         // 1027.
-                        data[y * width + x] = back;
+                        data[y * width + x] = foreground;
                     }
                     else
                     {
-                        data[y * width + x] = front;
+                        data[y * width + x] = background;
                     }
                 }
             }

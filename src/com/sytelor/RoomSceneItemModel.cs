@@ -157,7 +157,7 @@ namespace com.sytelor
                 else
                 {
                     // Only Key is checked on success; a null Value or list would throw here.
-                    RoomTypeItemModel item = kvp.Value.list.Find((item0) => { return item0.id == room_type_id; });
+                    RoomTypeItemModel item = kvp.Value.list.Find((roomType) => { return roomType.id == room_type_id; });
                     callback(item == null ? null : item.name);
                 }
             });
@@ -174,7 +174,7 @@ namespace com.sytelor
                 }
                 else
                 {
-                    StyleTypeItemModel item = kvp.Value.list.Find((item0) => { return item0.id == style_type_id; });
+                    StyleTypeItemModel item = kvp.Value.list.Find((styleType) => { return styleType.id == style_type_id; });
                     callback(item == null ? null : item.name);
                 }
             });
@@ -198,8 +198,8 @@ namespace com.sytelor
                         return;
                     }
 
-                    RoomTypeItemModel roomItem = kvpRoom.Value.list.Find((item0) => { return item0.id == room_type_id; });
-                    StyleTypeItemModel styleItem = kvpStyle.Value.list.Find((item0) => { return item0.id == style_type_id; });
+                    RoomTypeItemModel roomItem = kvpRoom.Value.list.Find((roomType) => { return roomType.id == room_type_id; });
+                    StyleTypeItemModel styleItem = kvpStyle.Value.list.Find((styleType) => { return styleType.id == style_type_id; });
 
                     // If either type lookup fails, only the area is shown, for example "45m²".
                     if (styleItem != null && roomItem != null)
@@ -258,13 +258,13 @@ namespace com.sytelor
                     return;
                 }
 
-                string originDir = Path.Combine(kvp.Value.room_small_image, small_image_name);
+                string url = Path.Combine(kvp.Value.room_small_image, small_image_name);
                 // Path.Combine may insert backslashes on Windows, and a URL-style path needs
                 // forward slashes.
-                originDir = originDir.Replace("\\", "/");
+                url = url.Replace("\\", "/");
 
-                AssetUtility.LoadImageImmediate(AppConfig.RoomSmallImageDirectory, originDir, (tex2D0) => {
-                    Singleton<CacheManager>.Instance.AddRoomSceneThumbnailToCache(name, TextureUtility.Setting(tex2D0, false, TextureWrapMode.Clamp));
+                AssetUtility.LoadImageImmediate(AppConfig.RoomSmallImageDirectory, url, (thumbnail) => {
+                    Singleton<CacheManager>.Instance.AddRoomSceneThumbnailToCache(name, TextureUtility.Setting(thumbnail, false, TextureWrapMode.Clamp));
 
                     if (callback != null)
                     {
@@ -276,7 +276,7 @@ namespace com.sytelor
         
         public bool IsDownloaded()
         {
-            string name = asset_name.ToLower();
+            string assetName = asset_name.ToLower();
 
             // Scans from the current version down to 0, so an older cached bundle still counts as
             // downloaded; a non-numeric version makes int.Parse throw.
@@ -284,7 +284,7 @@ namespace com.sytelor
             {
                 // The version is spliced in before every dot of the lowercased asset name:
                 // "room.unity3d" at version 3 becomes "room_v3.unity3d".
-                string path = AppConfig.RoomAssetDirectory + name.Replace(".", string.Format("_v{0}.", i));
+                string path = AppConfig.RoomAssetDirectory + assetName.Replace(".", string.Format("_v{0}.", i));
                 FileInfo file = new FileInfo(path);
                 // A zero-length file left by a broken download is deleted here, so the File.Exists
                 // check below does not count it as cached.
@@ -315,10 +315,10 @@ namespace com.sytelor
             }
 
             // 如果新版本不存在，说明需要覆盖下载新资源
-            string name = asset_name.ToLower();
+            string assetName = asset_name.ToLower();
             // Only the exact current-version file counts as up to date; an older version found by
             // IsDownloaded makes this return true.
-            string path = AppConfig.RoomAssetDirectory + name.Replace(".", string.Format("_v{0}.", version));
+            string path = AppConfig.RoomAssetDirectory + assetName.Replace(".", string.Format("_v{0}.", version));
 
             return !File.Exists(path);
         }
@@ -364,10 +364,10 @@ namespace com.sytelor
 
         public void DeleteAssetFromCache()
         {
-            string name = asset_name.ToLower();
+            string assetName = asset_name.ToLower();
             // Deletes only the current-version file; older versioned files that IsDownloaded would
             // still find stay on disk.
-            string path = AppConfig.RoomAssetDirectory + name.Replace(".", string.Format("_v{0}.", version));
+            string path = AppConfig.RoomAssetDirectory + assetName.Replace(".", string.Format("_v{0}.", version));
             if (File.Exists(path))
             {
                 File.Delete(path);
@@ -865,32 +865,32 @@ namespace com.sytelor
 
         void _InitRenderSetting(GameObject go)
         {
-            RenderSetting obj = go.GetComponent<RenderSetting>();
+            RenderSetting renderSetting = go.GetComponent<RenderSetting>();
             // Scenes without a RenderSetting component keep the render settings already in effect.
-            if (obj == null) return;
+            if (renderSetting == null) return;
 
-            RenderSettings.ambientEquatorColor = obj.AmbientEquatorColor;
-            RenderSettings.ambientGroundColor = obj.AmbientGroundColor;
-            RenderSettings.ambientIntensity = obj.AmbientIntensity;
-            RenderSettings.ambientLight = obj.AmbientLight;
+            RenderSettings.ambientEquatorColor = renderSetting.AmbientEquatorColor;
+            RenderSettings.ambientGroundColor = renderSetting.AmbientGroundColor;
+            RenderSettings.ambientIntensity = renderSetting.AmbientIntensity;
+            RenderSettings.ambientLight = renderSetting.AmbientLight;
             // Ambient mode is always Flat, whatever the scene asset holds.
             RenderSettings.ambientMode = UnityEngine.Rendering.AmbientMode.Flat;
-            RenderSettings.ambientProbe = obj.AmbientProbe;
-            RenderSettings.ambientSkyColor = obj.AmbientSkyColor;
-            RenderSettings.customReflection = obj.CustomReflection;
-            RenderSettings.defaultReflectionMode = obj.DefaultReflectionMode;
-            RenderSettings.defaultReflectionResolution = obj.DefaultReflectionResolution;
-            RenderSettings.flareFadeSpeed = obj.FlareFadeSpeed;
-            RenderSettings.flareStrength = obj.FlareStrength;
-            RenderSettings.fog = obj.Fog;
-            RenderSettings.fogColor = obj.FogColor;
-            RenderSettings.fogDensity = obj.FogDensity;
-            RenderSettings.fogEndDistance = obj.FogEndDistance;
-            RenderSettings.fogMode = obj.FogMode;
-            RenderSettings.fogStartDistance = obj.FogStartDistance;
-            RenderSettings.haloStrength = obj.HaloStrength;
-            RenderSettings.reflectionBounces = obj.ReflectionBounces;
-            RenderSettings.reflectionIntensity = obj.ReflectionIntensity;
+            RenderSettings.ambientProbe = renderSetting.AmbientProbe;
+            RenderSettings.ambientSkyColor = renderSetting.AmbientSkyColor;
+            RenderSettings.customReflection = renderSetting.CustomReflection;
+            RenderSettings.defaultReflectionMode = renderSetting.DefaultReflectionMode;
+            RenderSettings.defaultReflectionResolution = renderSetting.DefaultReflectionResolution;
+            RenderSettings.flareFadeSpeed = renderSetting.FlareFadeSpeed;
+            RenderSettings.flareStrength = renderSetting.FlareStrength;
+            RenderSettings.fog = renderSetting.Fog;
+            RenderSettings.fogColor = renderSetting.FogColor;
+            RenderSettings.fogDensity = renderSetting.FogDensity;
+            RenderSettings.fogEndDistance = renderSetting.FogEndDistance;
+            RenderSettings.fogMode = renderSetting.FogMode;
+            RenderSettings.fogStartDistance = renderSetting.FogStartDistance;
+            RenderSettings.haloStrength = renderSetting.HaloStrength;
+            RenderSettings.reflectionBounces = renderSetting.ReflectionBounces;
+            RenderSettings.reflectionIntensity = renderSetting.ReflectionIntensity;
         }
     }
 

@@ -175,11 +175,11 @@ namespace com.sytelor
             //非宽屏，需要校正前面渲染截取的分辨率(2D设计采用2560 X 1600, 宽高比为8:5=1.6)
             if (!isWidescreen)
             {
-                // Crops a centred 4:3 area at screen height; on 1920 × 1080 the height is 1440
-                // wide and the offset is (1920 − 1440) / 2 = 240.
-                float height = Screen.height * 1.333333f;
-                float delt = (Screen.width - height) * 0.5f;//注意：不能因此而导致截取到白屏，因为非宽屏白屏区域恰好是被显示区的两倍
-                rect = new Rect(delt, 0, height, Screen.height);
+                // Crops a centred 4:3 area at screen height; on 1920 × 1080 the width is 1440
+                // and the offset is (1920 − 1440) / 2 = 240.
+                float width = Screen.height * 1.333333f;
+                float delt = (Screen.width - width) * 0.5f;//注意：不能因此而导致截取到白屏，因为非宽屏白屏区域恰好是被显示区的两倍
+                rect = new Rect(delt, 0, width, Screen.height);
             }
 
             Texture2D tex2D = new Texture2D(Mathf.FloorToInt(rect.width), Mathf.FloorToInt(rect.height), TextureFormat.RGB24, false);
