@@ -148,7 +148,7 @@ namespace com.sytelor
                     // 服务器未给出长度时（-1）不报告进度
                     if (onProgress != null && e.TotalBytesToReceive > 0)
                     {
-                        onProgress(dataBytesReceived / (float)e.TotalBytesToReceive);
+                        onProgress(dataBytesReceived / e.TotalBytesToReceive);
                     }
                 };
             webClient.DownloadDataAsync(new Uri(url));

@@ -614,7 +614,7 @@ namespace com.sytelor {
 						_Request<OfficialTryoutApplyRequestModel, OfficialTryoutApplyResponseModel>(
 							interfaces.apply_official_xtryout,
 							new OfficialTryoutApplyRequestModel(name, mobile, kvp.Value.time),
-							(callback),
+							callback,
 							false
 						);
 					}, false);

@@ -397,11 +397,7 @@ namespace com.sytelor
                 }
                 if (cacheType == CacheType.Cached)
                 {
-                    tempList = tempList.FindAll((item) =>
-                    {
-                        bool value = true;
-                        return item.IsDownloaded() == value;
-                    });
+                    tempList = tempList.FindAll((item) => item.IsDownloaded());
                 }
                 else if (cacheType == CacheType.NotCached)
                 {

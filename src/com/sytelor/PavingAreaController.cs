@@ -91,7 +91,7 @@ namespace com.sytelor
 						
 						// Only a tap that hits this surface rotates it, so other surfaces sharing
 						// the touch stay as they were.
-						if (hit.HasValue && hit.HasValue && hit.Value.transform.Equals(_transform))
+						if (hit.HasValue && hit.Value.transform.Equals(_transform))
 						{
                             ShaderUtility.AddToGlobalRotation(_renderer.sharedMaterial, 45.0f);
 

@@ -370,10 +370,9 @@ namespace com.sytelor
         {
             HP(mat, maskTexInfo, gapTexInfo, mainTexInfo, redTexInfo, greenTexInfo, blueTexInfo);
 
-            // mainOffset is read but not used. The new offset centres a half-sized tile, for
-            // example a scale of 2 gives 0.5 - 1 = -0.5.
+            // The new offset centres a half-sized tile, for example a scale of 2 gives 0.5 - 1 =
+            // -0.5.
             UnityEngine.Vector2 mainScale = mat.mainTextureScale;
-            UnityEngine.Vector2 mainOffset = mat.mainTextureOffset;
             mat.mainTextureOffset = new UnityEngine.Vector2(0.5f - mainScale.x * 0.5f, 0.5f - mainScale.y * 0.5f);
         }
 

@@ -175,7 +175,7 @@ namespace com.sytelor
                         RaycastHit? raycastHit = _GetMainCameraRaycastHit();
                         // A tap held on an area that the current scheme cannot use flashes that
                         // area red and shows a toast instead of painting.
-                        if (raycastHit.HasValue && raycastHit.HasValue && !pavingArea.Contains(raycastHit.Value.transform.parent.name)) {
+                        if (raycastHit.HasValue && !pavingArea.Contains(raycastHit.Value.transform.parent.name)) {
                             _OnHightlight(raycastHit.Value.transform, true, Color.red);
 
                             string tip = "选择的产品（或铺贴方案）不能应用到该区域...";
@@ -195,7 +195,7 @@ namespace com.sytelor
                         RaycastHit? raycastHit = _GetMainCameraRaycastHit();
                         PavingAreaController pc = raycastHit.HasValue ? raycastHit.Value.transform.GetComponent<PavingAreaController>() : null;
 
-                        if (raycastHit.HasValue && raycastHit.HasValue) {
+                        if (raycastHit.HasValue) {
                             // An area whose name contains any of these fragments rejects gap
                             // adjustment. The match is by substring, so "PH" also matches names
                             // like "DPH".
@@ -286,7 +286,7 @@ namespace com.sytelor
                     if (productMain == null) {
                         PopupsManager.ShowToastShortTime("请先选择产品再进行换砖！");
                         return;
-                    };
+                    }
                     productMain.GetImage_1024(delegate (Texture2D mainTex) {
                         TextureInfo mainTexInfo = new TextureInfo(mainTex, float.Parse(productMain.goods_horizontal), float.Parse(productMain.goods_vertical));
                         // Scale is left at zero for each product texture, and its size comes from
@@ -486,9 +486,9 @@ namespace com.sytelor
             if (strs.Length == 2) {
                 // Expects "x,y". An empty component becomes 0, while any other count of parts
                 // gives (0,0). Non-numeric text throws.
-                float t1 = string.IsNullOrEmpty(strs[0]) ? 0 : float.Parse(strs[0]);
-                float t2 = string.IsNullOrEmpty(strs[1]) ? 0 : float.Parse(strs[1]);
-                return new Vector2(t1, t2);
+                float x = string.IsNullOrEmpty(strs[0]) ? 0 : float.Parse(strs[0]);
+                float y = string.IsNullOrEmpty(strs[1]) ? 0 : float.Parse(strs[1]);
+                return new Vector2(x, y);
             }
 
             return default(Vector2);

@@ -309,14 +309,12 @@ namespace com.sytelor
                     //统一使用正斜杠
                     url = url.Replace("\\", "/");
 
-                    string dir = localDir;
-                    AssetUtility.DownloadDataAsync(dir, url, version, callback);
+                    AssetUtility.DownloadDataAsync(localDir, url, version, callback);
                 });
             }
             else
             {
-                string dir = localDir;
-                AssetUtility.DownloadDataAsync(dir, assetNameOrURL, version, callback);
+                AssetUtility.DownloadDataAsync(localDir, assetNameOrURL, version, callback);
             }
         }
 

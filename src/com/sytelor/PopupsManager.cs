@@ -245,7 +245,7 @@ namespace com.sytelor
                 return false;
 
             //加载预制物
-            GameObject go = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(AppConfig.PopupsResourcesDirectory + type)) as GameObject;
+            GameObject go = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(AppConfig.PopupsResourcesDirectory + type));
             // The prefab is loaded by the enum name under the popups resource folder, so each
             // PopupsType value needs a prefab of the same name there.
             go.name = type.ToString();

@@ -550,8 +550,7 @@ namespace com.sytelor {
 				_globalLightIntensity = value;
 				// Maps 0..1 onto a global exposure of 0..2, so the default 0.5 gives an exposure
 				// of 1.
-				float v2 = Mathf.Lerp(0, 2, value);
-				Shader.SetGlobalFloat(_cExposure, v2);
+				Shader.SetGlobalFloat(_cExposure, Mathf.Lerp(0, 2, value));
 			}
 		}
 		public static void UseDefaultLightIntensity(Material mat, bool useDefault) {
