@@ -370,8 +370,8 @@ namespace com.sytelor
         {
             HP(mat, maskTexInfo, gapTexInfo, mainTexInfo, redTexInfo, greenTexInfo, blueTexInfo);
 
-            // The new offset centres a half-sized tile, for example a scale of 2 gives 0.5 - 1 =
-            // -0.5.
+            // The new offset centres a half-sized tile, for
+            // example a scale of 2 gives 0.5 - 1 = -0.5.
             UnityEngine.Vector2 mainScale = mat.mainTextureScale;
             mat.mainTextureOffset = new UnityEngine.Vector2(0.5f - mainScale.x * 0.5f, 0.5f - mainScale.y * 0.5f);
         }
